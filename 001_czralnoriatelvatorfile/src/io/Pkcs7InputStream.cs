@@ -1,0 +1,82 @@
+using cz.ralnoria.telvator.file.crypto;
+using cz.ralnoria.telvator.utils;
+using System;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+
+namespace cz.ralnoria.telvator.file.io
+{
+    public class ZipOperationCancelled : Exception
+    {
+        public ZipOperationCancelled()
+            :base()
+        {
+        }
+    }
+
+    public abstract class Pkcs7MessageRecipient
+    {
+        public int Index { get; private set; }
+        public byte[] Issuer { get; private set; }
+        public byte[] SerialNumber { get; private set; }
+
+        public abstract X509Certificate2 FindCertificate();
+
+        /// <summary>
+        /// Drops zero bytes from the end of the array, not the front, and keeps one byte when all
+        /// are zero. For example {01,02,00,00} becomes {01,02}, and {00,00} becomes {00}.
+        /// </summary>
+        protected byte[] RemoveLeadingZeros(byte[] n)
+        {
+            if (n.Length == 0 || n[n.Length - 1] != 0x00) return n;
+            int i = 0;
+            while (i < n.Length && n[n.Length - (1 + i)] == 0) i++;
+            if (i == n.Length) i = n.Length - 1;
+
+            byte[] a = new byte[n.Length - i];
+            for (int j = 0; j < a.Length; j++) a[j] = n[j];
+
+            return a;
+        }
+
+        /// <summary>
+        /// Self-check of RemoveLeadingZeros, pairing each input with its expected result.
+        /// </summary>
+        private void Test_RemoveLeadingZeros()
+        {
+            byte[][] before = new byte[][] {
+                new byte[0],
+                new byte[]{0x01, 0x02, 0x03, 0x04},
+                new byte[]{0x01, 0x02, 0x03, 0x0},
+                new byte[]{0x01, 0x02, 0x0, 0x0},
+                new byte[]{0x01, 0x0, 0x0, 0x0},
+                new byte[]{0x0, 0x0, 0x0, 0x0},
+                new byte[]{0x00},
+                new byte[]{0x01, 0x00, 0x03, 0x04}};
+            byte[][] after = new byte[][] {
+                new byte[0],
+                new byte[]{0x01, 0x02, 0x03, 0x04},
+                new byte[]{0x01, 0x02, 0x03},
+                new byte[]{0x01, 0x02},
+                new byte[]{0x01},
+                new byte[]{0x00},
+                new byte[]{0x00},
+                new byte[]{0x01, 0x00, 0x03, 0x04}
+            };
+            for (int i = 0; i < before.Length; i++)
+            {
+                if (!ArrayUtil.CompareEquals(RemoveLeadingZeros(before[i]), after[i]))
+                    throw new Exception();
+            }
+        }
+
+        protected Pkcs7MessageRecipient(int index, byte[] issuer, byte[] serialNumber)
+        {
+            this.Index = index;
+            this.Issuer = issuer;
+            // The serial number is normalized here, so a later comparison with the parser's
+            // unsigned serial bytes uses the same trimmed form.
+            this.SerialNumber = RemoveLeadingZeros(serialNumber);
+        }
+    }
+}

@@ -1,0 +1,26 @@
+namespace cz.ralnoria.telvator.pkcs11
+{
+    public struct AppletVersion
+    {
+        public readonly long Major;
+
+        public readonly long Minor;
+
+        public readonly long Build;
+
+        public AppletVersion(long maj, long min, long bu)
+        {
+            Major = maj;
+            Minor = min;
+            Build = bu;
+        }
+
+        /// <summary>
+        /// Formats as dotted Major.Minor.Build, for example 2.1.15, with no padding of any part.
+        /// </summary>
+        public override string ToString()
+        {
+            return Major.ToString() + "." + Minor.ToString() + "." + Build.ToString();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+namespace cz.ralnoria.telvator.pkcs11
+{
+    public struct CardIssuerAndHolder
+    {
+        public string Issuer;
+        public string Holder;
+
+        /// <summary>
+        /// Stores issuer and holder strings unchanged; either may be null.
+        /// </summary>
+        public CardIssuerAndHolder(string i, string h)
+        {
+            Issuer = i;
+            Holder = h;
+        }
+    }
+}

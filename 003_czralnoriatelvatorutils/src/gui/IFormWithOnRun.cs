@@ -1,0 +1,11 @@
+namespace cz.ralnoria.telvator.utils.gui
+{
+    public interface IFormWithOnRun
+    {
+        /// <summary>
+        /// Returning false is meant to stop the form from running.
+        /// </summary>
+        bool OnBeforeRun();
+        void OnAfterRun();
+    }
+}

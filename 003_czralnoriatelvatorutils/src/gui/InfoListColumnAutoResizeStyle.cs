@@ -1,0 +1,13 @@
+using System.Windows.Forms;
+
+namespace cz.ralnoria.telvator.utils.gui
+{
+	/// <summary>
+	/// How list columns are resized automatically.
+	/// </summary>
+	public enum InfoListColumnAutoResizeStyle
+	{
+		AllTextVisible,
+		Weighted
+	}
+}

@@ -1,0 +1,61 @@
+namespace cz.ralnoria.telvator.file
+{
+    partial class ShredFinalPage
+    {
+        /// <summary> 
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary> 
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Windows Form Designer generated code
+
+        /// <summary> 
+        /// Required method for Designer support - do not modify 
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ShredFinalPage));
+            this.SuspendLayout();
+            // 
+            // wizardBanner1
+            // 
+            resources.ApplyResources(this.wizardBanner1, "wizardBanner1");
+            // 
+            // ShredFinalPage
+            // 
+            resources.ApplyResources(this, "$this");
+            this.Name = "ShredFinalPage";
+            this.wizardNext += new cz.ralnoria.telvator.utils.gui.WizardPageEventHandler(this.ShredFinalPage_wizardNext);
+            this.setActive += new System.ComponentModel.CancelEventHandler(this.ShredFinalPage_setActive);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+
+        }
+
+        #endregion
+        ShredOperation op;
+
+        protected override OKFileOperation Operation
+        {
+            get 
+            {
+                return this.op;
+            }
+        }
+
+    }
+}
