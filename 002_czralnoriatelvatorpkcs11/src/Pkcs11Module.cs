@@ -77,10 +77,10 @@ namespace cz.ralnoria.telvator.pkcs11
 			this.initialized = false;
 
 			switch (TelvaTorEnvironment.Platform) {
-			case TelvaTorPlatform.Linux:
+			case TelvaTorPlatform.UNIX:
 				this.loadLib = new linux.LoadPkcsUnixDl ();
 				break;
-			case TelvaTorPlatform.Windows:
+			case TelvaTorPlatform.WINDOWS:
 				this.loadLib = new windows.LoadPkcsDll ();
 				break;
 			default:
@@ -271,7 +271,7 @@ namespace cz.ralnoria.telvator.pkcs11
 			InitArgs.UnlockMutex = IntPtr.Zero;
 			InitArgs.flags = P11.CKF_OS_LOCKING_OK;
 
-			string pathToModule = IntPtr.Size == 8 ? driverParams.path64 : driverParams.path;
+			string pathToModule = IntPtr.Size == 8 && !String.IsNullOrEmpty(driverParams.path64) ? driverParams.path64 : driverParams.path;
 			if (pathToModule == null)
 				throw new ArgumentException("GenericPkcs11DriverParams::path");
 

@@ -148,7 +148,7 @@ namespace cz.ralnoria.telvator.safe
                 {
                     finder = Session.CreateFinder();
 
-                    finder.Class = ObjectClass.DataObject;
+                    finder.Class = ObjectClass.DATA;
                     finder.AppId = appId;
                     databases = finder.Find();
 

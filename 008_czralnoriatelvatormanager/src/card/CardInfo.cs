@@ -30,7 +30,7 @@ namespace cz.ralnoria.telvator.manager.card
             try
             {
                 tokInfo = slot.GetTokenInfo();
-                gInfo.HasProtectedAuthPath = (tokInfo.Flags & Pkcs11.CKF_PROTECTED_AUTHENTICATION_PATH) == Pkcs11.CKF_PROTECTED_AUTHENTICATION_PATH;
+                gInfo.HasProtectedAuthPath = (tokInfo.Flags & TokenInfo.CKF_PROTECTED_AUTHENTICATION_PATH) == TokenInfo.CKF_PROTECTED_AUTHENTICATION_PATH;
                 gInfo.Name = tokInfo.Model;
                 gInfo.Serial = tokInfo.SerialNumber;
                 gInfo.Label = tokInfo.Label;
