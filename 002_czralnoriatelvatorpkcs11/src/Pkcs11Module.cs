@@ -77,10 +77,10 @@ namespace cz.ralnoria.telvator.pkcs11
 			this.initialized = false;
 
 			switch (TelvaTorEnvironment.Platform) {
-			case TelvaTorPlatform.Linux:
+			case TelvaTorPlatform.UNIX:
 				this.loadLib = new linux.LoadPkcsUnixDl ();
 				break;
-			case TelvaTorPlatform.Windows:
+			case TelvaTorPlatform.WINDOWS:
 				this.loadLib = new windows.LoadPkcsDll ();
 				break;
 			default:

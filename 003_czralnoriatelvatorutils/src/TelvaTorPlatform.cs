@@ -9,6 +9,7 @@ namespace cz.ralnoria.telvator.utils
 	{
 		UNKNOWN,
 		WINDOWS,
-		UNIX
+		UNIX,
+		MacOSX
 	}
 }

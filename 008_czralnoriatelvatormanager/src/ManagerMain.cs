@@ -348,7 +348,7 @@ namespace cz.ralnoria.telvator.manager
                     return;
                 }
                 activationToolStripMenuItem.Visible = true;
-                activationToolStripMenuItem.Enabled = value.State == ActivationState.NOT_ACTIVATED;
+                activationToolStripMenuItem.Enabled = value.State == ActivationState.NOT_ACTIVATED_OR_EXPIRED;
             }
         }
 

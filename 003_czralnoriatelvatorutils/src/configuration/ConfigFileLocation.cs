@@ -10,6 +10,7 @@ namespace cz.ralnoria.telvator.utils.configuration
         CurrentUserOrAllUsers,
         AllUsersOnly,
         CurrentUserOnly,
-        FileNameIsAbsolutePath
+        FileNameIsAbsolutePath,
+        WORKING_DIRECTORY
     }
 }

@@ -8,29 +8,6 @@ using System.Drawing;
 namespace cz.ralnoria.telvator.utils.gui
 {
     /// <summary>
-    /// Delegt udosti double-clicknut
-    /// </summary>
-    /// <param name="sender">InfoList</param>
-    /// <param name="item">double kliknut item</param>
-    public delegate void ItemDoubleClickedEventHandler(object sender, ListViewItem item);
-
-    /// <summary>
-    /// Delegt udosti key-up-delete na itemu
-    /// </summary>
-    /// <param name="sender">InfoList</param>
-    /// <param name="item">vybran item</param>
-    public delegate void ItemDeleteKeyUpEventHandler(object sender, ListViewItem item);
-
-    /// <summary>
-    /// Delegt udosti prave pt udalosti preparecontextmenu v inflistu. Pokud se vrat fla, kontextov menu se nezobraz.
-    /// </summary>
-    /// <param name="ctxMenu"></param>
-    /// <param name="itemForMenu"></param>
-    /// <param name="objectForMenu"></param>
-    /// <returns></returns>
-    public delegate bool PrepareInfoListContextMenu(ContextMenuStrip ctxMenu, ListViewItem itemForMenu, out object objectForMenu);
-
-    /// <summary>
     /// Komponenta zobrazujc informace. Pokud je zadn vce hodnot pro jeden token, jsou oddleny mezerou.
     /// </summary>
     public class InfoList : ListView

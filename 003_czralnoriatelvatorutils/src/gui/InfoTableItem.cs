@@ -55,7 +55,7 @@ namespace cz.ralnoria.telvator.utils.gui
 			}
 			set
 			{
-				subitems[0] = (value == null ? "" : value);
+				subitems[i] = (value == null ? "" : value);
 				if (InfoTable != null) InfoTable.ItemsUpdated();
 			}
 		}

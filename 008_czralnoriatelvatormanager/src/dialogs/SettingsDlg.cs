@@ -36,7 +36,7 @@ namespace cz.ralnoria.telvator.manager.dialogs
         {
             InitializeComponent();
             lblPINText.Visible = false;
-            if (TelvaTorEnvironment.Platform != TelvaTorPlatform.Windows) tab.TabPages.Remove(pinPage);
+            if (TelvaTorEnvironment.Platform != TelvaTorPlatform.WINDOWS) tab.TabPages.Remove(pinPage);
             config = Pkcs11ModulesConfig.Load();
             PopulateModulesPage();
         }

@@ -1,0 +1,26 @@
+// STAND-IN for the TelvaTor licence and activation server, which cannot be had here.
+// It refuses every installation: the state is always "not activated", and no key or
+// licence number is ever made.
+
+namespace cz.ralnoria.telvator.utils
+{
+    /// <summary>
+    /// Licence check of the installation.
+    /// </summary>
+    public class TelvaTorLicensing
+    {
+        TelvaTorLicensing()
+        {
+        }
+
+        public static TelvaTorLicensing CreateInstance()
+        {
+            return new TelvaTorLicensing();
+        }
+
+        public ActivationInfo CheckActivation()
+        {
+            return new ActivationInfo { State = ActivationState.NOT_ACTIVATED_OR_EXPIRED };
+        }
+    }
+}
