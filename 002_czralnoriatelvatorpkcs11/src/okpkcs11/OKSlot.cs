@@ -60,7 +60,8 @@ namespace cz.ralnoria.telvator.pkcs11.okpkcs11
 			{
 				int avail, free, files, longest;
 				CheckOK((pkcs11 as OKPkcs11).privateFunctions.C_GetDataInfo(_Id, out avail, out free, out files, out longest));
-				return new DataObjectMemoryInfo(avail, free, files, longest);
+				// longest is the biggest value a new object can hold, the rest of the free room its header
+				return new DataObjectMemoryInfo(avail, free, avail - free, free - longest);
 			}
 		}
 
@@ -100,8 +101,10 @@ namespace cz.ralnoria.telvator.pkcs11.okpkcs11
 				int pinRetries, pinTriesLeft, pinMaxRetries, pinStatus, pukRetries, pukTriesLeft, pukMaxRetries, pukStatus;
 				CheckOK((pkcs11 as OKPkcs11).privateFunctions.C_GetPinPuk(_Id, out pinRetries, out pinTriesLeft, out pinMaxRetries, out pinSigCanChange, out pinStatus,
 					out pukRetries, out pukTriesLeft, out pukMaxRetries, out pukSigCanChange, out pukStatus));
-				CardAuthInfo pin = new CardAuthInfo(pinRetries, pinTriesLeft, pinMaxRetries, pinSigCanChange != 0, pinStatus);
-				CardAuthInfo puk = new CardAuthInfo(pukRetries, pukTriesLeft, pukMaxRetries, pukSigCanChange != 0, pukStatus);
+				// The PIN lengths are the token's (PKCS#11 gives one range for all its PINs).
+				TokenInfo ti = GetTokenInfo();
+				CardAuthInfo pin = new CardAuthInfo((int)ti.MaxPinLen, (int)ti.MinPinLen, pinRetries, pinSigCanChange != 0, pinTriesLeft);
+				CardAuthInfo puk = new CardAuthInfo((int)ti.MaxPinLen, (int)ti.MinPinLen, pukRetries, pukSigCanChange != 0, pukTriesLeft);
 				return new PINPUKInfo(pin, puk);
 			}
 		}
