@@ -39,7 +39,6 @@ namespace cz.ralnoria.telvator.pkcs11
 		public const uint CKA_COEFFICIENT = 0x128;
 
 		public const uint CKC_X_509 = 0;
-		public const uint CKK_RSA = 0;
 
 		public const uint CKO_DATA = 0;
 		public const uint CKO_CERTIFICATE = 1;
@@ -47,7 +46,6 @@ namespace cz.ralnoria.telvator.pkcs11
 		public const uint CKO_PRIVATE_KEY = 3;
 
 		public const uint CKF_TOKEN_PRESENT = 0x1;
-		public const uint CKF_DONT_BLOCK = 0x1;
 		public const uint CKF_OS_LOCKING_OK = 0x2;
 		public const uint CKF_RW_SESSION = 0x2;
 		public const uint CKF_SERIAL_SESSION = 0x4;
@@ -59,14 +57,11 @@ namespace cz.ralnoria.telvator.pkcs11
 
 		public const uint CKR_OK = 0;
 		public const uint CKR_SLOT_ID_INVALID = 0x3;
-		public const uint CKR_GENERAL_ERROR = 0x5;
 		public const uint CKR_NO_EVENT = 0x8;
-		public const uint CKR_ATTRIBUTE_READ_ONLY = 0x10;
 		public const uint CKR_ATTRIBUTE_SENSITIVE = 0x11;
 		public const uint CKR_ATTRIBUTE_TYPE_INVALID = 0x12;
 		public const uint CKR_DEVICE_MEMORY = 0x31;
 		public const uint CKR_DEVICE_REMOVED = 0x32;
-		public const uint CKR_ENCRYPTED_DATA_INVALID = 0x40;
 		public const uint CKR_FUNCTION_NOT_SUPPORTED = 0x54;
 		public const uint CKR_PIN_INCORRECT = 0xA0;
 		public const uint CKR_PIN_INVALID = 0xA1;
