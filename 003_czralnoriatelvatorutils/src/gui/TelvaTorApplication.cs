@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
@@ -32,11 +33,16 @@ namespace cz.ralnoria.telvator.utils.gui
         }
 
         /// <summary>
-        /// Two-letter code of the user interface language, as Run chose it.
+        /// Two-letter code of the user interface language, as Run chose it. The neutral texts are
+        /// English, so the invariant culture reads as "en".
         /// </summary>
         public static string Language
         {
-            get { return (Resources.Culture ?? Thread.CurrentThread.CurrentUICulture).TwoLetterISOLanguageName; }
+            get
+            {
+                CultureInfo culture = Resources.Culture ?? Thread.CurrentThread.CurrentUICulture;
+                return culture.Equals(CultureInfo.InvariantCulture) ? "en" : culture.TwoLetterISOLanguageName;
+            }
         }
 
         /// <summary>
