@@ -1,0 +1,26 @@
+// Stand-in for System.Management.ManagementObjectCollection: the result of a stand-in WMI query
+// (see ManagementObjectSearcher.cs).
+using System.Collections;
+
+namespace System.Management
+{
+    public class ManagementObjectCollection : IEnumerable
+    {
+        private ManagementObject[] objects;
+
+        internal ManagementObjectCollection(ManagementObject[] objects)
+        {
+            this.objects = objects;
+        }
+
+        public int Count
+        {
+            get { return objects.Length; }
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return objects.GetEnumerator();
+        }
+    }
+}
