@@ -4,8 +4,8 @@
  * certificate, whose SHA-1 thumbprint is read through Mono's own libmono-btls-shared. The property
  * is the line "THUMBPRINT CONTAINER" of $SECURITY_STUBS_DIR/crypt32/keyprovinfo for that thumbprint,
  * in the card's provider "RalnoRia Key Storage Provider"; a certificate not listed there has no
- * such property (FALSE, CRYPT_E_NOT_FOUND). Built as libcrypt32.so into BdeGui's folder, where
- * Mono finds it for "crypt32.dll". */
+ * such property (FALSE, CRYPT_E_NOT_FOUND). Built as libcrypt32.so into BdeGui's folder;
+ * BdeGui.exe.config maps "crypt32.dll" to it. */
 #include <ctype.h>
 #include <dlfcn.h>
 #include <errno.h>

@@ -3,7 +3,7 @@
  * containers, free). The containers of the inserted card(s) are the lines of
  * $SECURITY_STUBS_DIR/ncrypt/containers (one container name a line): an empty file means no card,
  * no file means the provider is not available (0x8010006E, which the callers take for that).
- * Built as libncrypt.so into BdeGui's folder, where Mono finds it for "ncrypt.dll". */
+ * Built as libncrypt.so into BdeGui's folder; BdeGui.exe.config maps "ncrypt.dll" to it. */
 #include "state.h"
 
 #define NTE_BAD_PROVIDER 0x80090013
