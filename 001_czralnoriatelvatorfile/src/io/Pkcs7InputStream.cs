@@ -1,6 +1,7 @@
 using cz.ralnoria.telvator.file.crypto;
 using cz.ralnoria.telvator.utils;
 using System;
+using System.IO;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 
@@ -74,9 +75,86 @@ namespace cz.ralnoria.telvator.file.io
         {
             this.Index = index;
             this.Issuer = issuer;
-            // The serial number is normalized here, so a later comparison with the parser's
-            // unsigned serial bytes uses the same trimmed form.
-            this.SerialNumber = RemoveLeadingZeros(serialNumber);
+            // The serial number is kept as the parser gives it (big-endian, unsigned), so the
+            // comparison with the parser's serial bytes matches.
+            this.SerialNumber = serialNumber;
+        }
+    }
+
+    /// <summary>
+    /// Readable stream of the decrypted content of a CMS envelope read from the underlying
+    /// stream. Disposing it closes the underlying stream.
+    /// </summary>
+    public class Pkcs7InputStream : Stream
+    {
+        private CmsEnvelopeReader reader = CmsEnvelopeReader.CreateInstance();
+
+        public Stream UnderlyingStream { get; private set; }
+
+        public Pkcs7InputStream(Stream underlyingStream)
+        {
+            this.UnderlyingStream = underlyingStream;
+        }
+
+        public Pkcs7MessageRecipient[] GetRecipients()
+        {
+            reader.BeginReading(UnderlyingStream);
+            return reader.GetRecipients();
+        }
+
+        public void BeginDecryption(Pkcs7MessageRecipient recipient)
+        {
+            reader.SelectRecipient(recipient);
+        }
+
+        /// <summary>
+        /// Starts reading the content again from its beginning, with the recipient selected
+        /// before.
+        /// </summary>
+        public void ResetFilePointer()
+        {
+            UnderlyingStream.Seek(0, SeekOrigin.Begin);
+            reader.BeginReading(UnderlyingStream);
+        }
+
+        public override int Read(byte[] buffer, int offset, int count)
+        {
+            return reader.Read(buffer, offset, count);
+        }
+
+        public override bool CanRead { get { return true; } }
+
+        public override bool CanSeek { get { return false; } }
+
+        public override bool CanWrite { get { return false; } }
+
+        public override long Length { get { throw new NotSupportedException(); } }
+
+        public override long Position { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+
+        public override void Flush()
+        {
+        }
+
+        public override long Seek(long offset, SeekOrigin origin)
+        {
+            throw new NotSupportedException();
+        }
+
+        public override void SetLength(long value)
+        {
+            throw new NotSupportedException();
+        }
+
+        public override void Write(byte[] buffer, int offset, int count)
+        {
+            throw new NotSupportedException();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) UnderlyingStream.Close();
+            base.Dispose(disposing);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace cz.ralnoria.telvator.file.io
 {
@@ -38,6 +39,21 @@ namespace cz.ralnoria.telvator.file.io
 
     public abstract class ZipIO : CancellableIO
     {
+        private static readonly uint[] crcTable = Enumerable.Range(0, 256).Select(n =>
+            Enumerable.Range(0, 8).Aggregate((uint)n, (c, k) => (c & 1) != 0 ? 0xEDB88320 ^ (c >> 1) : c >> 1)).ToArray();
+
+        /// <summary>
+        /// CRC-32 of the ZIP format (reflected polynomial 0xEDB88320), continued from crc over the
+        /// given bytes; the CRC of no data is 0.
+        /// </summary>
+        protected static uint UpdateCrc32(uint crc, byte[] buffer, int offset, int count)
+        {
+            crc = ~crc;
+            for (int i = offset; i < offset + count; i++)
+                crc = crcTable[(crc ^ buffer[i]) & 0xFF] ^ (crc >> 8);
+            return ~crc;
+        }
+
         /// <summary>
         /// DOS date/time: the year counts from 1980 in 7 bits, and seconds are stored halved. For
         /// example 2000-03-15 10:20:31 gives year 20, month 3, day 15, and 10:20 with second 15,

@@ -178,7 +178,7 @@ namespace cz.ralnoria.telvator.file.operations
             
             string outputFile;
             int n = SourceFile.LastIndexOf('.');
-            if (n > 0)
+            if (n > SourceFile.Length - Path.GetFileName(SourceFile).Length)
                 outputFile = SourceFile.Substring(0, n);
             else
                 outputFile = SourceFile + ".decrypted";

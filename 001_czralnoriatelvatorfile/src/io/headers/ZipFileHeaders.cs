@@ -90,6 +90,13 @@ namespace cz.ralnoria.telvator.file.io.headers
             if (c != 2) throw new UnexpectedEndOfStreamException();
             return BitConverter.ToUInt16(word, 0);
         }
+
+        internal static byte[] ReadBytes(Stream input, int count)
+        {
+            byte[] bytes = new byte[count];
+            if (input.Read(bytes, 0, count) != count) throw new UnexpectedEndOfStreamException();
+            return bytes;
+        }
     }
 
     /// <summary>
@@ -197,6 +204,153 @@ namespace cz.ralnoria.telvator.file.io.headers
             output.Write(fn, 0, fn.Length);
             output.Write(ef, 0, ef.Length);
             output.Write(com, 0, com.Length);
+        }
+    }
+
+    /// <summary>
+    /// One chunk of a header's extra field.
+    /// </summary>
+    class ZipExtraFieldChunk
+    {
+        public ushort ID;
+        public byte[] Data;
+
+        public ushort Length { get { return (ushort)Data.Length; } }
+
+        public ZipExtraFieldChunk(UInt16 id, byte[] data)
+        {
+            this.ID = id;
+            this.Data = data;
+        }
+    }
+
+    /// <summary>
+    /// Local file header before each entry's data. The field order in Write and Read follows the
+    /// ZIP local header layout.
+    /// </summary>
+    class ZipLocalFileHeader : ZipFileHeader
+    {
+        public const uint Signature = 0x04034b50;
+        public ushort MinimumVersion = 0x0014;
+
+        public ushort GeneralPurposeBitFlag;
+        public ushort Method;
+        public ushort LastModificationTime;
+        public ushort LastModificationDate;
+        public uint CRC32;
+        public uint CompressedSize;
+        public uint UncompressedSize;
+        public string FileName;
+        public override List<ZipExtraFieldChunk> ExtraField { get; protected set; }
+
+        public ZipLocalFileHeader()
+        {
+            ExtraField = new List<ZipExtraFieldChunk>();
+        }
+
+        private Encoding NameEncoding
+        {
+            get { return (GeneralPurposeBitFlag & FLAGS_ENCODE_UTF8) == FLAGS_ENCODE_UTF8 ? Encoding.UTF8 : Encoding.Default; }
+        }
+
+        public void Write(Stream output)
+        {
+            byte[] fn = NameEncoding.GetBytes(FileName);
+            if (fn.Length > 65535) throw new ArgumentOutOfRangeException("FileName");
+            byte[] ef = EncodeExtraField();
+            if (ef.Length > 65535) throw new ArgumentOutOfRangeException("ExtraField");
+
+            output.Write(BitConverter.GetBytes(Signature), 0, 4);
+            output.Write(BitConverter.GetBytes(MinimumVersion), 0, 2);
+            output.Write(BitConverter.GetBytes(GeneralPurposeBitFlag), 0, 2);
+            output.Write(BitConverter.GetBytes(Method), 0, 2);
+            output.Write(BitConverter.GetBytes(LastModificationTime), 0, 2);
+            output.Write(BitConverter.GetBytes(LastModificationDate), 0, 2);
+            output.Write(BitConverter.GetBytes(CRC32), 0, 4);
+            output.Write(BitConverter.GetBytes(CompressedSize), 0, 4);
+            output.Write(BitConverter.GetBytes(UncompressedSize), 0, 4);
+            output.Write(BitConverter.GetBytes((UInt16)fn.Length), 0, 2);
+            output.Write(BitConverter.GetBytes((UInt16)ef.Length), 0, 2);
+            output.Write(fn, 0, fn.Length);
+            output.Write(ef, 0, ef.Length);
+        }
+
+        /// <summary>
+        /// Reads the header that follows its signature.
+        /// </summary>
+        public static ZipLocalFileHeader Read(Stream input)
+        {
+            ZipLocalFileHeader h = new ZipLocalFileHeader();
+            h.MinimumVersion = ReadUShort(input);
+            h.GeneralPurposeBitFlag = ReadUShort(input);
+            h.Method = ReadUShort(input);
+            h.LastModificationTime = ReadUShort(input);
+            h.LastModificationDate = ReadUShort(input);
+            h.CRC32 = ReadUInt(input);
+            h.CompressedSize = ReadUInt(input);
+            h.UncompressedSize = ReadUInt(input);
+            ushort fnLen = ReadUShort(input);
+            ushort efLen = ReadUShort(input);
+            h.FileName = h.NameEncoding.GetString(ReadBytes(input, fnLen));
+            h.ExtraField = DecodeExtraField(ReadBytes(input, efLen));
+            return h;
+        }
+    }
+
+    /// <summary>
+    /// Data descriptor after an entry's data, used when FLAGS_SIZE_UNKNOWN is set.
+    /// </summary>
+    class ZipLocalFileHeaderLengthInfo
+    {
+        public const uint Signature = 0x08074b50;
+
+        public uint CRC32;
+        public uint CompressedSize;
+        public uint UncompressedSize;
+
+        public void Write(Stream output)
+        {
+            output.Write(BitConverter.GetBytes(Signature), 0, 4);
+            output.Write(BitConverter.GetBytes(CRC32), 0, 4);
+            output.Write(BitConverter.GetBytes(CompressedSize), 0, 4);
+            output.Write(BitConverter.GetBytes(UncompressedSize), 0, 4);
+        }
+
+        /// <summary>
+        /// The signature is optional in the format: a first value other than it is the CRC.
+        /// </summary>
+        public static ZipLocalFileHeaderLengthInfo Read(Stream input)
+        {
+            ZipLocalFileHeaderLengthInfo i = new ZipLocalFileHeaderLengthInfo();
+            i.CRC32 = ZipFileHeader.ReadUInt(input);
+            if (i.CRC32 == Signature) i.CRC32 = ZipFileHeader.ReadUInt(input);
+            i.CompressedSize = ZipFileHeader.ReadUInt(input);
+            i.UncompressedSize = ZipFileHeader.ReadUInt(input);
+            return i;
+        }
+    }
+
+    /// <summary>
+    /// End of central directory record, for a single-disk archive without a comment.
+    /// </summary>
+    class ZipEndOfCentralDirRecord
+    {
+        public const uint Signature = 0x06054b50;
+
+        public ushort EntryCount;
+        public uint Size;
+        public uint Offset;
+
+        public void Write(Stream output)
+        {
+            output.Write(BitConverter.GetBytes(Signature), 0, 4);
+            output.Write(BitConverter.GetBytes((UInt16)0), 0, 2);
+            output.Write(BitConverter.GetBytes((UInt16)0), 0, 2);
+            output.Write(BitConverter.GetBytes(EntryCount), 0, 2);
+            output.Write(BitConverter.GetBytes(EntryCount), 0, 2);
+            output.Write(BitConverter.GetBytes(Size), 0, 4);
+            output.Write(BitConverter.GetBytes(Offset), 0, 4);
+            output.Write(BitConverter.GetBytes((UInt16)0), 0, 2);
         }
     }
 
