@@ -129,15 +129,15 @@ namespace cz.ralnoria.telvator.file
 			// The comparison ignores case, so "AES", "aes" and "Aes" all give Aes256.
 			if (algName.Equals("aes", StringComparison.CurrentCultureIgnoreCase))
 			{
-				return CmsEncryptionAlgorithm.Aes256;
+				return CmsEncryptionAlgorithm.ALG_AES;
 			}
 			else if (algName.Equals("3des", StringComparison.CurrentCultureIgnoreCase))
 			{
-				return CmsEncryptionAlgorithm.TripleDes;
+				return CmsEncryptionAlgorithm.ALG_3DES;
 			}
 			else if (algName.Equals("rc2", StringComparison.CurrentCultureIgnoreCase))
 			{
-				return CmsEncryptionAlgorithm.Rc2;
+				return CmsEncryptionAlgorithm.ALG_RC2;
 			}
 
 			// The exception message is shown by Run as a parameter error, followed by the help
@@ -172,7 +172,7 @@ namespace cz.ralnoria.telvator.file
 					useForAllFiles = true;
 					return true;
 				}
-				else if (response == Properties.Resources.charNone)
+				else if (response == null || response == Properties.Resources.charNone)
 				{
 					useForAllFiles = true;
 					return false;
@@ -275,13 +275,15 @@ namespace cz.ralnoria.telvator.file
 			}
 
 			string answer;
-			int cisloCertifikatu;
+			int cisloCertifikatu = 0;
 			do
 			{
 				System.Console.Write(Properties.Resources.msgSelectCertificateQuestion);
 				answer = System.Console.ReadLine();
 			}
-			while (!(Int32.TryParse(answer, out cisloCertifikatu) && (cisloCertifikatu > 0) && (cisloCertifikatu <= usableRecipients.Count)));
+			while (answer != null && !(Int32.TryParse(answer, out cisloCertifikatu) && (cisloCertifikatu > 0) && (cisloCertifikatu <= usableRecipients.Count)));
+
+			if (answer == null) return null;
 
 			return usableRecipients[cisloCertifikatu - 1];
 		}

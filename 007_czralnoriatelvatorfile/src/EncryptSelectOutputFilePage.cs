@@ -24,8 +24,8 @@ namespace cz.ralnoria.telvator.file {
 		    // The compatibility note is visible only while AES is selected.
 		    lblCompat.Visible=ALG_AES.Equals((string)cmbAlg.SelectedItem);
 			switch((string)cmbAlg.SelectedItem) {
-				case ALG_AES: SelectedAlgorithm=crypto.CmsEncryptionAlgorithm.AES128_CBC; break;
-				case ALG_3DES: SelectedAlgorithm=crypto.CmsEncryptionAlgorithm.DES_EDE3_CBC; break;
+				case ALG_AES: SelectedAlgorithm=crypto.CmsEncryptionAlgorithm.ALG_AES; break;
+				case ALG_3DES: SelectedAlgorithm=crypto.CmsEncryptionAlgorithm.ALG_3DES; break;
 			}
 
 		}
