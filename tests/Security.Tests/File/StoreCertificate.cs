@@ -1,0 +1,57 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Security.Cryptography.X509Certificates;
+
+namespace Security.Tests.Files
+{
+    /// <summary>
+    /// A key pair made with openssl whose certificate and private key are put into Mono's
+    /// CurrentUser\My store with certmgr, as the README shows; removed again on Dispose. The
+    /// subject is unique and the serial number ends in 0x00.
+    /// </summary>
+    public sealed class StoreCertificate : IDisposable
+    {
+        public string Folder { get; } = Path.Combine(Path.GetTempPath(), "i4cert-" + Guid.NewGuid().ToString("N"));
+        public string CerFile { get { return Path.Combine(Folder, "me.cer"); } }
+        public X509Certificate2 Certificate { get; }
+
+        public StoreCertificate()
+        {
+            Directory.CreateDirectory(Folder);
+            string serial = "0x" + Guid.NewGuid().ToString("N").Substring(0, 12) + "00";
+            Run("openssl", "req -x509 -newkey rsa:2048 -nodes -keyout me.key -out me.pem -days 2 -subj /CN=Security.Tests-file-" + Guid.NewGuid().ToString("N") + " -set_serial " + serial);
+            Run("openssl", "x509 -in me.pem -outform DER -out me.cer");
+            Run("openssl", "pkcs12 -export -in me.pem -inkey me.key -out me.p12 -passout pass:test -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1");
+            Run("certmgr", "-add -c My me.cer");
+            Run("certmgr", "-importKey -c -p test My me.p12");
+            Certificate = new X509Certificate2(CerFile);
+        }
+
+        public void Run(string program, string arguments)
+        {
+            ProcessStartInfo info = new ProcessStartInfo(program, arguments) { WorkingDirectory = Folder, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            using (Process p = Process.Start(info))
+            {
+                p.StandardOutput.ReadToEnd();
+                p.StandardError.ReadToEnd();
+                p.WaitForExit();
+                if (p.ExitCode != 0) throw new Exception(program + " " + arguments + " failed");
+            }
+        }
+
+        public void Dispose()
+        {
+            X509Store store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadWrite);
+            store.Remove(Certificate);
+            store.Close();
+            // certmgr keeps the key in a key-pair file of its own: the one holding this modulus.
+            string modulus = Convert.ToBase64String(Certificate.GetRSAPublicKey().ExportParameters(false).Modulus);
+            string keypairs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), ".mono", "keypairs");
+            foreach (string file in Directory.GetFiles(keypairs))
+                if (File.ReadAllText(file).Contains(modulus)) File.Delete(file);
+            Directory.Delete(Folder, true);
+        }
+    }
+}
