@@ -83,9 +83,12 @@ namespace cz.ralnoria.telvator.file.operations
             }
         }
 
+        /// <summary>
+        /// Not raised when there is nothing to read, so bytesTotal is never 0.
+        /// </summary>
         private void InputReadCountChanged(object sender, int count)
         {
-            if (UpdateProgress != null)
+            if (UpdateProgress != null && bytesTotal > 0)
                 UpdateProgress.Invoke(this, currentFileName, bytesDone + count, bytesTotal);
         }
 

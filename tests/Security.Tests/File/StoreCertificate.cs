@@ -50,7 +50,16 @@ namespace Security.Tests.Files
             string modulus = Convert.ToBase64String(Certificate.GetRSAPublicKey().ExportParameters(false).Modulus);
             string keypairs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), ".mono", "keypairs");
             foreach (string file in Directory.GetFiles(keypairs))
-                if (File.ReadAllText(file).Contains(modulus)) File.Delete(file);
+            {
+                try
+                {
+                    if (File.ReadAllText(file).Contains(modulus)) File.Delete(file);
+                }
+                catch (IOException)
+                {
+                    // Another process removed its own key meanwhile.
+                }
+            }
             Directory.Delete(Folder, true);
         }
     }
