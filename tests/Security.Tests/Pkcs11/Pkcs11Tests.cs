@@ -18,7 +18,6 @@ using Xunit;
 
 namespace Security.Tests.Pkcs11
 {
-    [Collection("stubs")]
     public class Pkcs11Tests : IDisposable
     {
         readonly StandInCard card = new StandInCard();

@@ -10,8 +10,7 @@ namespace Security.Tests.Pkcs11
 {
     /// <summary>
     /// A fresh stand-in card (stubs/okcard) in a temporary SECURITY_STUBS_DIR, and the OK module
-    /// over it. Tests that set SECURITY_STUBS_DIR share the collection "stubs", so they run one
-    /// after another.
+    /// over it.
     /// </summary>
     public sealed class StandInCard : IDisposable
     {
