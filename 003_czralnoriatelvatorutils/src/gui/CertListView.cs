@@ -159,7 +159,15 @@ namespace cz.ralnoria.telvator.utils.gui
 			}
 			else
 			{
-				X509Certificate2UI.DisplayCertificate((X509Certificate2)item.Tag, this.Handle);
+				try
+				{
+					X509Certificate2UI.DisplayCertificate((X509Certificate2)item.Tag, this.Handle);
+				}
+				catch (NotImplementedException)
+				{
+					// Mono has no system certificate dialog.
+					ViewCertificateOKSCrypt.DisplayCertificate((X509Certificate2)item.Tag, this);
+				}
 			}
 		}
 	}
