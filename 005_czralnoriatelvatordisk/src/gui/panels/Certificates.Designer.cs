@@ -177,7 +177,7 @@ namespace cz.ralnoria.telvator.disk.gui.panels
 			this.certSelector.AccessibleDescription = null;
 			this.certSelector.AccessibleName = null;
 			resources.ApplyResources(this.certSelector, "certSelector");
-			this.certSelector.AvailableStores = cz.ralnoria.telvator.utils.gui.CertificateSelectorStore.SC;
+			this.certSelector.AvailableStores = cz.ralnoria.telvator.utils.gui.CertificateSelectorStore.PKCS_MODULE;
 			this.certSelector.BackgroundImage = null;
 			this.certSelector.Font = null;
 			this.certSelector.Name = "certSelector";
