@@ -96,10 +96,10 @@ namespace cz.ralnoria.telvator.disk
 					break;
 				}
 
-				// The inner message is appended through the errDetail format, whose placeholder
-				// takes that text.
+				// The inner exception is appended through the errDetail format: its kind, then its
+				// message.
 				if (innerMsg != null) {
-					msg += string.Format(Properties.Resources.errDetail, innerMsg);
+					msg += string.Format(Properties.Resources.errDetail, InnerException.GetType().Name, innerMsg);
 				}
 				return msg;
 			}

@@ -308,6 +308,7 @@ namespace cz.ralnoria.telvator.disk.gui.panels
 		private void unlockThreadPwd(object o)
 		{
 			_unlockError = null;
+			_usedSlot = null;
 
 			try
 			{
