@@ -171,5 +171,59 @@ namespace cz.ralnoria.telvator.pkcs11.Properties {
                 return ResourceManager.GetString("exUserNotLoggedIn", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No PKCS#11 module is set as the default of this program. Choose one in the Manager's settings..
+        /// </summary>
+        internal static string errNoDefaultModule {
+            get {
+                return ResourceManager.GetString("errNoDefaultModule", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The PKCS#11 module {0} names an unknown driver {1}..
+        /// </summary>
+        internal static string errUnknownDriver {
+            get {
+                return ResourceManager.GetString("errUnknownDriver", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Libraries (*.so;*.dll)|*.so;*.dll|All files (*.*)|*.*.
+        /// </summary>
+        internal static string fileFilterDynamicLibrary {
+            get {
+                return ResourceManager.GetString("fileFilterDynamicLibrary", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Fill in: {0}.
+        /// </summary>
+        internal static string msgFieldMissing {
+            get {
+                return ResourceManager.GetString("msgFieldMissing", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Enter the name of the module..
+        /// </summary>
+        internal static string msgNameMissing {
+            get {
+                return ResourceManager.GetString("msgNameMissing", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to PKCS#11 module.
+        /// </summary>
+        internal static string titleModuleLoadError {
+            get {
+                return ResourceManager.GetString("titleModuleLoadError", resourceCulture);
+            }
+        }
     }
 }
