@@ -218,7 +218,7 @@ namespace cz.ralnoria.telvator.pkcs11.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to PKCS#11 module.
+        ///   Looks up a localized string similar to The PKCS#11 module could not be loaded.
         /// </summary>
         internal static string titleModuleLoadError {
             get {
