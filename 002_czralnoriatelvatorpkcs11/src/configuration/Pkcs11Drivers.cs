@@ -18,7 +18,7 @@ namespace cz.ralnoria.telvator.pkcs11.configuration
 		/// <summary>
 		/// Class whose [DriverParamField] fields are the parameters; null when there are none.
 		/// </summary>
-		public readonly Type ParamsType;
+		internal readonly Type ParamsType;
 		private readonly Func<object, Pkcs11Module> create;
 
 		internal Pkcs11Driver (string name, bool canBeAddedOrRemoved, Type paramsType, Func<object, Pkcs11Module> create)
@@ -32,7 +32,7 @@ namespace cz.ralnoria.telvator.pkcs11.configuration
 		/// <summary>
 		/// Loads and initializes the module.
 		/// </summary>
-		public Pkcs11Module CreateModule (object driverParams)
+		internal Pkcs11Module CreateModule (object driverParams)
 		{
 			return create (driverParams);
 		}
@@ -45,7 +45,7 @@ namespace cz.ralnoria.telvator.pkcs11.configuration
 	{
 		public const string OK = "OKpkcs11";
 
-		public static readonly Pkcs11Driver[] All = {
+		internal static readonly Pkcs11Driver[] All = {
 			new Pkcs11Driver (OK, false, null, p => new OKPkcs11 ()),
 			new Pkcs11Driver ("PKCS#11", true, typeof(GenericPkcs11DriverParams), p => new GenericPkcs11Module ((GenericPkcs11DriverParams)p)),
 			new Pkcs11Driver ("Gemalto .NET", true, typeof(GenericPkcs11DriverParams), p => new GemaltoNETPkcs11 ((GenericPkcs11DriverParams)p))
