@@ -1,5 +1,4 @@
 using cz.ralnoria.util.Localization;
-using cz.ralnoria.telvator.safe.GUI.Properties;
 
 namespace cz.ralnoria.telvator.safe
 {

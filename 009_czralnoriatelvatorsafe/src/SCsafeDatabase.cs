@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Security.Cryptography;
+using Org.BouncyCastle.Asn1;
 
 namespace cz.ralnoria.telvator.safe
 {
@@ -15,6 +16,36 @@ namespace cz.ralnoria.telvator.safe
         private List<IWebPageRecord> webpageList;
         private List<INoteRecord> notesList;
         private byte[] data;
+
+        /// <summary>
+        /// Layout (SEQUENCE { version INTEGER, applications, web pages, notes }, each a SEQUENCE
+        /// OF records) chosen by DatabaseManager; a web page is SEQUENCE { url UTF8String, form
+        /// data }, a note is read as an OKsafe note. The lists are sorted by name and the bytes
+        /// are kept as given.
+        /// </summary>
+        internal SCsafeDatabase(byte[] data, Asn1Sequence seq)
+        {
+            this.data = data;
+            Version = DerInteger.GetInstance(seq[0]).Value.IntValue;
+            appsList = new List<IApplicationRecord>();
+            foreach (DerSequence rec in (Asn1Sequence)seq[1])
+            {
+                appsList.Add(new SCsafeRecordApplication(rec));
+            }
+            webpageList = new List<IWebPageRecord>();
+            foreach (DerSequence rec in (Asn1Sequence)seq[2])
+            {
+                webpageList.Add(new SCsafeRecordWebPage(DerUtf8String.GetInstance(rec[0]).GetString(), (DerSequence)rec[1]));
+            }
+            notesList = new List<INoteRecord>();
+            foreach (DerSequence rec in (Asn1Sequence)seq[3])
+            {
+                notesList.Add(new OKsafeRecordNote(rec));
+            }
+            appsList.Sort(CompareRecordsByName);
+            webpageList.Sort(CompareRecordsByName);
+            notesList.Sort(CompareRecordsByName);
+        }
 
         /// <summary>
         /// Text dump with one section per record kind. An empty list prints "&lt;None&gt;" instead

@@ -12,6 +12,19 @@ namespace cz.ralnoria.telvator.safe
         public string Password { get; set; }
         public string KeysCommand { get; set; }
 
+        /// <summary>
+        /// SEQUENCE { name, login, password, keys command (code form) } of UTF8Strings, as
+        /// SCsafeDatabase reads it; the layout has no active flag, so every record is active.
+        /// </summary>
+        public SCsafeRecordApplication(DerSequence seq)
+            : base("")
+        {
+            Name = DerUtf8String.GetInstance(seq[0]).GetString();
+            Login = DerUtf8String.GetInstance(seq[1]).GetString();
+            Password = DerUtf8String.GetInstance(seq[2]).GetString();
+            KeysCommand = DerUtf8String.GetInstance(seq[3]).GetString();
+            Active = true;
+        }
 
         public override Asn1Object ToAsn1Object()
         {

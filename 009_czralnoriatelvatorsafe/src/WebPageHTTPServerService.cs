@@ -78,6 +78,7 @@ namespace cz.ralnoria.telvator.safe
             get
             {
                 string homepath = Environment.ExpandEnvironmentVariables("%HOMEDRIVE%%HOMEPATH%");
+                if (!Directory.Exists(homepath)) homepath = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
                 return Path.Combine(homepath, PORT_FILENAME);
             }
         }
@@ -122,7 +123,7 @@ namespace cz.ralnoria.telvator.safe
                 int? remoteClientProcessId = null; //Nothing.
                 foreach (var row in tt.Rows)
                 {
-                    if (row.RemoteEndPoint.Equals(client.Client.RemoteEndPoint))
+                    if (row.LocalEndPoint.Equals(client.Client.RemoteEndPoint))
                     {
                         remoteClientProcessId = row.ProcessId;
                     }
@@ -279,7 +280,7 @@ namespace cz.ralnoria.telvator.safe
             foreach (IWebPageRecord record in provider.Database.WebPages)
             {
                 string currURL = record.Name;
-                if (requestedURL.StartsWith(currURL, StringComparison.OrdinalIgnoreCase) && (currURL.Length > len))
+                if (record.Active && requestedURL.StartsWith(currURL, StringComparison.OrdinalIgnoreCase) && (currURL.Length > len))
                 {
                     webPageRecord = record;
                     len = currURL.Length;

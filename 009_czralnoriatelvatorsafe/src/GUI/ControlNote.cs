@@ -7,12 +7,6 @@ using cz.ralnoria.telvator.utils.gui;
 namespace cz.ralnoria.telvator.safe.GUI
 {
 
-    /// <summary>
-    /// Raised with the record and whether the editor text currently differs from it, after each
-    /// load, edit and save.
-    /// </summary>
-    public delegate void RecordModifiedStatusChangedHandler(ICustomRecord record, bool modified);
-
     public partial class ControlNote : UserControl, IRecordGUI
     {
         public event EventHandler ConvertProviderClicked;

@@ -49,6 +49,7 @@ namespace cz.ralnoria.telvator.safe.GUI.Dialogs
         protected override void onWizardFinish(CancelEventArgs e)
         {
             base.onWizardFinish(e);
+            if (e.Cancel) return;
             // The result of DoRestore is not used; errors are already shown to the user.
             DoRestore();
         }
@@ -105,6 +106,7 @@ namespace cz.ralnoria.telvator.safe.GUI.Dialogs
                 }
             }
 
+            DatabaseManager.GetDatabase(rawDB); // a backup of unknown format leaves the database in place
             DataProvider.RemoveDatabase();
             DataProvider.Restore(ReservedSize, rawDB);
             DataProvider.Save();
