@@ -158,7 +158,8 @@ namespace cz.ralnoria.telvator.utils.card.wizardpages
             if (size <= nFileSize.Maximum && size >= nFileSize.Minimum)
             {
                 nFileSize.Value = (decimal)size;
-                reservedSizeBar.Value = size;
+                if (size >= reservedSizeBar.Minimum && size <= reservedSizeBar.Maximum)
+                    reservedSizeBar.Value = size;
             }
         }
 
