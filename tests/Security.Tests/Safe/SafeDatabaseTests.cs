@@ -1,6 +1,8 @@
 using System;
+using System.IO;
 using System.Linq;
 using cz.ralnoria.telvator.safe;
+using cz.ralnoria.telvator.utils.card;
 using Org.BouncyCastle.Asn1;
 using Security.Tests.Pkcs11;
 using Xunit;
@@ -68,6 +70,30 @@ namespace Security.Tests.Safe
             Assert.Same(first, db.Applications.Single());
             db.Revert();
             Assert.Same(second, db.Applications[1]);
+        }
+
+        [Fact]
+        public void BackupFileOpensReadOnlyWithItsPassword()
+        {
+            OKsafeDatabase db = new OKsafeDatabase();
+            db.Name = "Backed up";
+            db.AddRecordForNote().Text = "kept";
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".dao");
+            new CardDataObjectEncryptor { Contents = db.ToByteArray() }.CreateBackupFile(file, "secret");
+            try
+            {
+                FileStorage storage = new FileStorage(file);
+                Assert.Throws<InvalidPINException>(() => storage.Login("wrong"));
+                storage.Login("secret");
+                Assert.True(storage.IsDataAvaliable);
+                Assert.True(storage.IsReadOnly);
+                Assert.Equal("Backed up", storage.Name);
+                Assert.Equal("kept", storage.Database.Notes.Single().Text);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
 
         static DerUtf8String S(string text)
