@@ -115,7 +115,7 @@ namespace cz.ralnoria.telvator.file
 
         private void AddFilesPage_setActive(object sender, CancelEventArgs e)
         {
-            base.setWizardButtons(WizardButtons.btnBackNext);
+            base.setWizardButtons(WizardButtons.Back | WizardButtons.Next);
 
             if (filesFromCmdLine != null)
             {

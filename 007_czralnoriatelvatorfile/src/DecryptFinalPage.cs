@@ -99,13 +99,13 @@ namespace cz.ralnoria.telvator.file
 
 		private void ArchiveExtractionFailedShowWarning()
 		{
-			setWizardButtons( WizardButtons.Menu | WizardButtons.Continue | WizardButtons.Cancel );
+			setWizardButtons( WizardButtons.Home | WizardButtons.FinishDisabled );
 			MessageBox.Show( this, Properties.Resources.msgExtractionFailed, TelvaTorPackApplication.File.Name, MessageBoxButtons.OK, MessageBoxIcon.Warning );
 		}
 
 		private void ArchiveExtractionFailedResetButtons()
 		{
-			setWizardButtons( WizardButtons.Menu | WizardButtons.Cancel );
+			setWizardButtons( WizardButtons.Home );
 		}
 
 		/// <summary>

@@ -59,7 +59,7 @@ namespace cz.ralnoria.telvator.file
 
 		private void DecryptInputFilePage_setActive(object sender, CancelEventArgs e)
 		{
-			setWizardButtons( WizardButtons.Menu | WizardButtons.Back );
+			setWizardButtons( WizardButtons.Home | WizardButtons.Back );
 
 			if( cmdLineInputFile != null )
 			{

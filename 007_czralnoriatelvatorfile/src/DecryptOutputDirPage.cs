@@ -44,7 +44,7 @@ namespace cz.ralnoria.telvator.file
 
         private void DecryptOutputDirPage_setActive(object sender, CancelEventArgs e)
         {
-            base.setWizardButtons(WizardButtons.btnBackNext);
+            base.setWizardButtons(WizardButtons.Back | WizardButtons.Next);
 
             if (cmdLineOutputDir != null)
             {

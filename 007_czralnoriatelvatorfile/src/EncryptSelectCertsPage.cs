@@ -93,7 +93,7 @@ namespace cz.ralnoria.telvator.file
 
 		private void EncryptSelectCertsPage_setActive(object sender, CancelEventArgs e)
 		{
-			setWizardButtons( WizardButtons.Menu | WizardButtons.Back );
+			setWizardButtons( WizardButtons.Home | WizardButtons.Back );
             getWizard().setContinuationButtonEnabled( certSelect.SelectedCertificates.Count > 0 );
 		}
 		

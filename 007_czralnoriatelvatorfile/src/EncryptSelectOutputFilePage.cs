@@ -55,7 +55,7 @@ namespace cz.ralnoria.telvator.file {
 		}
 
 		private void EncryptSelectOutputFile_setActive(object sender, CancelEventArgs e) {
-		    setWizardButtons(cz.ralnoria.telvator.utils.gui.WizardButtons.BACK_AND_NEXT);
+		    setWizardButtons(cz.ralnoria.telvator.utils.gui.WizardButtons.Back | cz.ralnoria.telvator.utils.gui.WizardButtons.Next);
 			FileWizard parentWizard=(FileWizard)getWizard();
             // Set before any name is filled in. When the default name is applied below, the
             // continuation button is enabled again through TextChanged.

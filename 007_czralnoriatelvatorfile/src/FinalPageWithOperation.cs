@@ -141,7 +141,7 @@ namespace cz.ralnoria.telvator.file
             else
             {
                 lblInfo.Text = wizardBanner1.Subtitle = MsgCompleted;
-                setWizardButtons(HasNext ? WizardButtons.HomeNext : WizardButtons.HomeFinish);
+                setWizardButtons(HasNext ? WizardButtons.Home | WizardButtons.Next : WizardButtons.Home | WizardButtons.Finish);
                 // Runs after the buttons are set, because a subclass may move straight to the next
                 // page here.
                 OnCompleted();

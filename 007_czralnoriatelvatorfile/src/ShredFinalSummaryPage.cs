@@ -45,7 +45,7 @@ namespace cz.ralnoria.telvator.file
 
         private void ShredFinalSummaryPage_setActive(object sender, CancelEventArgs e)
         {
-            base.setWizardButtons(WizardButtons.btnFinish);
+            base.setWizardButtons(WizardButtons.Finish);
         }
 
         private void lstFailed_DoubleClick(object sender, EventArgs e)

@@ -29,7 +29,7 @@ namespace cz.ralnoria.telvator.file
 
         private void ShredOptsPage_setActive(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            setWizardButtons(WizardButtons.CancelSomething);
+            setWizardButtons(WizardButtons.Back | WizardButtons.Next);
             // setActive fires every time the page is shown, so the list is filled only on the
             // first visit. This avoids duplicate methods and keeps the user's earlier choice.
             if (cmbMethod.Items.Count == 0)

@@ -22,5 +22,14 @@ namespace cz.ralnoria.telvator.utils
         {
             return new ActivationInfo { State = ActivationState.NOT_ACTIVATED_OR_EXPIRED };
         }
+
+        /// <summary>
+        /// Would send the code to the licence server and give the licence number; the stand-in
+        /// refuses every code.
+        /// </summary>
+        public string Activate(string activationCode)
+        {
+            throw new System.Exception(Properties.Resources.exFailedToActivate);
+        }
     }
 }

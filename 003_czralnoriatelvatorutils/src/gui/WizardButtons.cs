@@ -13,6 +13,10 @@ namespace cz.ralnoria.telvator.utils.gui
         Next = 2,
         Finish = 4,
         FinishDisabled = 8,
-        CancelDisabled = 16
+        CancelDisabled = 16,
+        /// <summary>
+        /// Returns to the first page.
+        /// </summary>
+        Home = 32
     }
 }

@@ -34,11 +34,11 @@ namespace cz.ralnoria.telvator.disk.gui.pages
         /// </summary>
         private void AlgorithmPage_setActive(object sender, CancelEventArgs e)
         {
-            WizardButtons buttons = WizardButtons.PREVIOUS;
+            WizardButtons buttons = WizardButtons.Back;
 
             if (alg.algorithm != null)
             {
-                buttons |= WizardButtons.NEXT;
+                buttons |= WizardButtons.Next;
             }
 
             setWizardButtons(buttons);

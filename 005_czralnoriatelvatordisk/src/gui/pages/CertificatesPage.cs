@@ -34,7 +34,7 @@ namespace cz.ralnoria.telvator.disk.gui.pages
         private void CertificatesPage_setActive(object sender, CancelEventArgs e)
         {
             // Next is always allowed here, even with no certificate selected.
-            setWizardButtons(WizardButtons.PREVIOUS | WizardButtons.NEXT);
+            setWizardButtons(WizardButtons.Back | WizardButtons.Next);
         }
 
         public void refresh()

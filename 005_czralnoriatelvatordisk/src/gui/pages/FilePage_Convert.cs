@@ -85,10 +85,10 @@ namespace cz.ralnoria.telvator.disk.gui.pages
         private void updateButtons()
         {
             // Next is always offered; Finish is added only while the panel reports valid input.
-            WizardButtons buttons = WizardButtons.BTN_NEXT;
+            WizardButtons buttons = WizardButtons.Next;
             if (file.isValid())
             {
-                buttons |= WizardButtons.BTN_FINISH;
+                buttons |= WizardButtons.Finish;
             }
 
             setWizardButtons(buttons);

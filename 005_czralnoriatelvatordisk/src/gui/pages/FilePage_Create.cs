@@ -87,10 +87,10 @@ namespace cz.ralnoria.telvator.disk.gui.pages
         private void updateButtons()
         {
             // Next stays on at all times; Finish appears only while the panel input is valid.
-            WizardButtons buttons = WizardButtons.BTN_NEXT;
+            WizardButtons buttons = WizardButtons.Next;
             if (file.isValid())
             {
-                buttons |= WizardButtons.BTN_FINISH;
+                buttons |= WizardButtons.Finish;
             }
 
             setWizardButtons(buttons);

@@ -91,8 +91,8 @@ namespace cz.ralnoria.telvator.disk.gui.pages
 		/// input, and this is rechecked both on activation and on every validation change.
 		/// </summary>
 		private void updateButtons() {
-			WizardButtons buttons = WizardButtons.BACK;
-			if (pwd.isValid()) buttons |= WizardButtons.NEXT;
+			WizardButtons buttons = WizardButtons.Back;
+			if (pwd.isValid()) buttons |= WizardButtons.Next;
 			setWizardButtons(buttons);
 		}
 	}

@@ -27,7 +27,7 @@ namespace cz.ralnoria.telvator.disk.gui.pages
 
 		private void ReviewPage_Create_setActive(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			setWizardButtons(WizardButtons.BACK | WizardButtons.CANCEL);
+			setWizardButtons(WizardButtons.Back | WizardButtons.Finish);
 		}
 
 		private void mount_CheckedChanged(object sender, EventArgs e)

@@ -90,7 +90,7 @@ namespace cz.ralnoria.telvator.safe.GUI.Dialogs
                     }
                     else
                     {
-                        setWizardButtons(WizardButtons.Disabled);
+                        setWizardButtons(WizardButtons.FinishDisabled);
                     }
                 }
             }

@@ -1,0 +1,109 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using cz.ralnoria.telvator.utils.gui;
+using Microsoft.Win32;
+using Xunit;
+
+namespace Security.Tests.Utils
+{
+    public class WizardTests
+    {
+        class Wizard : WizardDialog
+        {
+            internal WizardPage P1 = new WizardPage { Name = "P1" };
+            internal WizardPage P2 = new WizardPage { Name = "P2" };
+            internal WizardPage P3 = new WizardPage { Name = "P3" };
+
+            internal Wizard()
+            {
+                pages.Add(P1);
+                pages.Add(P2);
+                pages.Add(P3);
+            }
+        }
+
+        static void Press(Form form, string button)
+        {
+            ((Button)form.Controls.Find(button, true)[0]).PerformClick();
+        }
+
+        [Fact]
+        public void NextByNameOrOrderCancelStopsHomeReturnsFinishGivesOk()
+        {
+            Wizard wizard = new Wizard();
+            List<string> seen = new List<string>();
+            bool refuseNext = true, done = false;
+            wizard.P1.wizardNext += (s, e) => e.newPage = "P3";
+            wizard.P2.wizardNext += (s, e) => e.Cancel = refuseNext;
+            wizard.P3.wizardDone += (s, e) => done = !e.Cancelled;
+            wizard.Shown += delegate
+            {
+                Press(wizard, "bNext");
+                seen.Add(wizard.getActivePage().Name);
+                Press(wizard, "bBack");
+                seen.Add(wizard.getActivePage().Name);
+                Press(wizard, "bNext");
+                seen.Add(wizard.getActivePage().Name);
+                refuseNext = false;
+                Press(wizard, "bNext");
+                seen.Add(wizard.getActivePage().Name);
+                wizard.setWizardButtons(WizardButtons.Home | WizardButtons.Finish);
+                Press(wizard, "bHome");
+                seen.Add(wizard.getActivePage().Name);
+                wizard.setWizardButtons(WizardButtons.Finish);
+                Press(wizard, "bFinish");
+            };
+
+            Assert.Equal(DialogResult.OK, wizard.ShowDialog());
+            Assert.Equal(new[] { "P3", "P2", "P2", "P3", "P1" }, seen);
+            Assert.True(done);
+        }
+
+        [Fact]
+        public void PageRefusingCancelKeepsTheWizardOpen()
+        {
+            Wizard wizard = new Wizard();
+            bool refuse = true, openAfterRefusal = false, cancelled = false;
+            wizard.P1.wizardCancel += (s, e) => e.Cancel = refuse;
+            wizard.P1.wizardDone += (s, e) => cancelled = e.Cancelled;
+            wizard.Shown += delegate
+            {
+                Press(wizard, "bCancel");
+                openAfterRefusal = wizard.Visible;
+                refuse = false;
+                Press(wizard, "bCancel");
+            };
+
+            Assert.Equal(DialogResult.Cancel, wizard.ShowDialog());
+            Assert.True(openAfterRefusal);
+            Assert.True(cancelled);
+        }
+
+        [Fact]
+        public void MessageBoxReturnsTheKeptAnswerWithoutShowingOnceDontAskWasTicked()
+        {
+            string key = @"Software\RalnoRia\TelvaTor\Tests-" + Guid.NewGuid().ToString("N");
+            try
+            {
+                DisableableMessageBox box = new DisableableMessageBox(DisableableMessageBox.Type.NO_YES, "c", "text", "don't ask");
+                box.Shown += delegate
+                {
+                    ((CheckBox)box.Controls.Find("chkDisable", true)[0]).Checked = true;
+                    Press(box, "bYes");
+                };
+                Assert.Equal(DisableableMessageBox.Answer.YES_ANSWER, box.display(null, DisableableMessageBox.Answer.NO_ANSWER, key, "dont_x"));
+
+                bool shown = false;
+                DisableableMessageBox again = new DisableableMessageBox(DisableableMessageBox.Type.NO_YES, "c", "text", "don't ask");
+                again.Shown += delegate { shown = true; again.Close(); };
+                Assert.Equal(DisableableMessageBox.Answer.YES_ANSWER, again.display(null, DisableableMessageBox.Answer.NO_ANSWER, key, "dont_x"));
+                Assert.False(shown);
+            }
+            finally
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(key, false);
+            }
+        }
+    }
+}
