@@ -18,10 +18,10 @@ namespace cz.ralnoria.telvator.safe
         private byte[] data;
 
         /// <summary>
-        /// Layout (SEQUENCE { version INTEGER, applications, web pages, notes }, each a SEQUENCE
-        /// OF records) chosen by DatabaseManager; a web page is SEQUENCE { url UTF8String, form
-        /// data }, a note is read as an OKsafe note. The lists are sorted by name and the bytes
-        /// are kept as given.
+        /// Of the legacy layout only a web page's form data is known; this reads SEQUENCE {
+        /// version INTEGER, applications, web pages, notes }, each a SEQUENCE OF records, a web
+        /// page being SEQUENCE { url UTF8String, form data } and a note read as an OKsafe note.
+        /// The lists are sorted by name and the bytes are kept as given.
         /// </summary>
         internal SCsafeDatabase(byte[] data, Asn1Sequence seq)
         {
