@@ -24,8 +24,8 @@ namespace cz.ralnoria.telvator.file {
 		    // The compatibility note is visible only while AES is selected.
 		    lblCompat.Visible=ALG_AES.Equals((string)cmbAlg.SelectedItem);
 			switch((string)cmbAlg.SelectedItem) {
-				case ALG_AES: SelectedAlgorithm=crypto.CmsEncryptionAlgorithm.AES128_CBC; break;
-				case ALG_3DES: SelectedAlgorithm=crypto.CmsEncryptionAlgorithm.DES_EDE3_CBC; break;
+				case ALG_AES: SelectedAlgorithm=crypto.CmsEncryptionAlgorithm.ALG_AES; break;
+				case ALG_3DES: SelectedAlgorithm=crypto.CmsEncryptionAlgorithm.ALG_3DES; break;
 			}
 
 		}
@@ -55,7 +55,7 @@ namespace cz.ralnoria.telvator.file {
 		}
 
 		private void EncryptSelectOutputFile_setActive(object sender, CancelEventArgs e) {
-		    setWizardButtons(cz.ralnoria.telvator.utils.gui.WizardButtons.BACK_AND_NEXT);
+		    setWizardButtons(cz.ralnoria.telvator.utils.gui.WizardButtons.Back | cz.ralnoria.telvator.utils.gui.WizardButtons.Next);
 			FileWizard parentWizard=(FileWizard)getWizard();
             // Set before any name is filled in. When the default name is applied below, the
             // continuation button is enabled again through TextChanged.
