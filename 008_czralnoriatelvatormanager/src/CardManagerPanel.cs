@@ -55,6 +55,8 @@ namespace cz.ralnoria.telvator.manager
             SplitContainer split = new SplitContainer();
             split.Dock = DockStyle.Fill;
             split.FixedPanel = FixedPanel.Panel1;
+            // Sized before the split is set, as a new container is too narrow for it.
+            split.Size = new System.Drawing.Size(900, 500);
             split.SplitterDistance = 220;
             readerMenu.Dock = DockStyle.Fill;
             readerMenu.ItemSelected += readerMenu_ItemSelected;
@@ -551,7 +553,7 @@ namespace cz.ralnoria.telvator.manager
             if (pki.PubKey != null)
             {
                 objectDetails.AddPropAlways(Resources.propPubLabel, pki.PubLabel);
-                objectDetails.AddPropAlways(Resources.propKeySize, pki.PubSize.ToString());
+                objectDetails.AddPropAlways(Resources.propPubSize, pki.PubSize.ToString());
             }
             if (pki.PrKey != null)
             {

@@ -26,11 +26,6 @@ namespace cz.ralnoria.telvator.manager
 
         internal ReaderMenuNode SelectedNode { get; private set; }
 
-        internal IList<ReaderNode> Readers
-        {
-            get { return readers; }
-        }
-
         internal ReaderNode AddReader(Slot slot)
         {
             ReaderNode node = new ReaderNode(this, slot);

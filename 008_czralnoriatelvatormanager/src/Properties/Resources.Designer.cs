@@ -381,7 +381,7 @@ namespace cz.ralnoria.telvator.manager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} changed since the card was issued.
+        ///   Looks up a localized string similar to {0} changed or the card is new.
         /// </summary>
         internal static string propChanged {
             get {
@@ -557,6 +557,15 @@ namespace cz.ralnoria.telvator.manager.Properties {
         internal static string propPublicMemory {
             get {
                 return ResourceManager.GetString("propPublicMemory", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Public key size (bits).
+        /// </summary>
+        internal static string propPubSize {
+            get {
+                return ResourceManager.GetString("propPubSize", resourceCulture);
             }
         }
         

@@ -35,7 +35,7 @@ namespace Security.Tests.Pkcs11
             return g.GenerateKeyPair();
         }
 
-        static byte[] Certificate(string cn)
+        internal static byte[] Certificate(string cn)
         {
             X509V3CertificateGenerator g = new X509V3CertificateGenerator();
             g.SetSerialNumber(BigInteger.One);
