@@ -315,6 +315,8 @@ namespace cz.ralnoria.telvator.manager
         {
             foreach (Control c in pagePanel.Controls)
                 c.Visible = c == page;
+            // A page that fills the panel scrolls down to its least size.
+            pagePanel.AutoScrollMinSize = page.MinimumSize;
         }
 
         /// <summary>
