@@ -28,6 +28,7 @@ namespace cz.ralnoria.telvator.pkcs11
 		public const uint CKA_WRAP = 0x106;
 		public const uint CKA_UNWRAP = 0x107;
 		public const uint CKA_SIGN = 0x108;
+		public const uint CKA_VERIFY = 0x10A;
 		public const uint CKA_MODULUS = 0x120;
 		public const uint CKA_MODULUS_BITS = 0x121;
 		public const uint CKA_PUBLIC_EXPONENT = 0x122;

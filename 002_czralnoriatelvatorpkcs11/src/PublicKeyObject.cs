@@ -7,6 +7,27 @@ namespace cz.ralnoria.telvator.pkcs11
 		{
 		}
 
+		/// <summary>
+		/// Creates the persistent public half of an RSA key: its modulus and public exponent, usable
+		/// for what the private key's material allows (encrypt for decrypt, wrap for unwrap, verify
+		/// for sign).
+		/// </summary>
+		public static PublicKeyObject Create(Session session, byte[] id, PrivateKeyMaterial prMat, string label)
+		{
+			CheckNotNull(id, prMat);
+
+			AttributeTemplate templ = new AttributeTemplate()
+			.AddULONG(P11.CKA_CLASS, (uint)ObjectClass.PUBLIC_KEY)
+			.AddBytes(P11.CKA_MODULUS, prMat.Modulus)
+			.AddBytes(P11.CKA_PUBLIC_EXPONENT, prMat.PublicExponent)
+			.AddBBOOL(P11.CKA_VERIFY, prMat.Sign)
+			.AddBBOOL(P11.CKA_WRAP, prMat.Unwrap)
+			.AddBBOOL(P11.CKA_ENCRYPT, prMat.Decrypt)
+			;
+
+			return (PublicKeyObject)CreateKeyObject(session, templ, 0, id, label, false);
+		}
+
 		public bool HasEncryptAttribute
 		{
 			get { return ReadBBoolAttribute(P11.CKA_ENCRYPT, false); }

@@ -133,6 +133,8 @@ namespace cz.ralnoria.telvator.manager
 
         private ToolStripMenuItem changeThePrivateKeyLabelToolStripMenuItem;
 
+        private ToolStripMenuItem changeStrongProtectionToolStripMenuItem;
+
         public MainStatusBar statusBar;
 
         private ToolStripStatusLabel toolStripStatusLabel1;
@@ -503,6 +505,7 @@ namespace cz.ralnoria.telvator.manager
             changeTheCertificatelabelToolStripMenuItem.Enabled = hasCert;
             changeThepublicKeyLabelToolStripMenuItem.Enabled = hasPubK;
             changeThePrivateKeyLabelToolStripMenuItem.Enabled = hasPrivK;
+            changeStrongProtectionToolStripMenuItem.Enabled = canSetStrongProt;
             bImportP12.Enabled = true;
             bDisplayCert.Enabled = hasCert;
             bRegisterCert.Enabled = canBeRegistered;
@@ -668,6 +671,11 @@ namespace cz.ralnoria.telvator.manager
         private void changeThePrivateKeyLabelToolStripMenuItem_Click(object sender, EventArgs e)
         {
             pkiObjectForMenu.ChangePrivLabel(cardManager);
+        }
+
+        private void changeStrongProtectionToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            pkiObjectForMenu.ChangeStrongProtection(cardManager);
         }
 
         private void setAsdefaultToolStripMenuItem_Click(object sender, EventArgs e)
@@ -845,6 +853,7 @@ namespace cz.ralnoria.telvator.manager
             changeTheCertificatelabelToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             changeThepublicKeyLabelToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             changeThePrivateKeyLabelToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            changeStrongProtectionToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             dataObjectsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             restoreDOFromBackupToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             importDOToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -910,7 +919,7 @@ namespace cz.ralnoria.telvator.manager
             exitToolStripMenuItem.Name = "exitToolStripMenuItem";
             resources.ApplyResources(exitToolStripMenuItem, "exitToolStripMenuItem");
             exitToolStripMenuItem.Click += new System.EventHandler(exitToolStripMenuItem_Click);
-            pKIObjectsToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[13] { importPKCS12ToolStripMenuItem, importcertificateToKeyPairToolStripMenuItem, showCertificateToolStripMenuItem, exportCertificateToolStripMenuItem, registerCertificateToWindowsToolStripMenuItem, setAsdefaultToolStripMenuItem, deleteCertificateonlyToolStripMenuItem, deleteCertificateIncludingkeysToolStripMenuItem, deletekeypairToolStripMenuItem, toolStripSeparator3, changeTheCertificatelabelToolStripMenuItem, changeThepublicKeyLabelToolStripMenuItem, changeThePrivateKeyLabelToolStripMenuItem });
+            pKIObjectsToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[14] { importPKCS12ToolStripMenuItem, importcertificateToKeyPairToolStripMenuItem, showCertificateToolStripMenuItem, exportCertificateToolStripMenuItem, registerCertificateToWindowsToolStripMenuItem, setAsdefaultToolStripMenuItem, deleteCertificateonlyToolStripMenuItem, deleteCertificateIncludingkeysToolStripMenuItem, deletekeypairToolStripMenuItem, toolStripSeparator3, changeTheCertificatelabelToolStripMenuItem, changeThepublicKeyLabelToolStripMenuItem, changeThePrivateKeyLabelToolStripMenuItem, changeStrongProtectionToolStripMenuItem });
             pKIObjectsToolStripMenuItem.Name = "pKIObjectsToolStripMenuItem";
             resources.ApplyResources(pKIObjectsToolStripMenuItem, "pKIObjectsToolStripMenuItem");
             importPKCS12ToolStripMenuItem.Name = "importPKCS12ToolStripMenuItem";
@@ -951,6 +960,9 @@ namespace cz.ralnoria.telvator.manager
             changeThePrivateKeyLabelToolStripMenuItem.Name = "changeThePrivateKeyLabelToolStripMenuItem";
             resources.ApplyResources(changeThePrivateKeyLabelToolStripMenuItem, "changeThePrivateKeyLabelToolStripMenuItem");
             changeThePrivateKeyLabelToolStripMenuItem.Click += new System.EventHandler(changeThePrivateKeyLabelToolStripMenuItem_Click);
+            changeStrongProtectionToolStripMenuItem.Name = "changeStrongProtectionToolStripMenuItem";
+            resources.ApplyResources(changeStrongProtectionToolStripMenuItem, "changeStrongProtectionToolStripMenuItem");
+            changeStrongProtectionToolStripMenuItem.Click += new System.EventHandler(changeStrongProtectionToolStripMenuItem_Click);
             dataObjectsToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[6] { restoreDOFromBackupToolStripMenuItem, importDOToolStripMenuItem, backupDOToolStripMenuItem, exportDOToolStripMenuItem, deleteDOToolStripMenuItem, changeDOLabelToolStripMenuItem });
             dataObjectsToolStripMenuItem.Name = "dataObjectsToolStripMenuItem";
             resources.ApplyResources(dataObjectsToolStripMenuItem, "dataObjectsToolStripMenuItem");

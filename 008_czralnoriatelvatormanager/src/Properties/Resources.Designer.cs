@@ -138,11 +138,83 @@ namespace cz.ralnoria.telvator.manager.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to The new {0} must be {1} to {2} characters long..
+        /// </summary>
+        internal static string exCodeLength {
+            get {
+                return ResourceManager.GetString("exCodeLength", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The new {0} and its confirmation differ..
+        /// </summary>
+        internal static string exCodesDiffer {
+            get {
+                return ResourceManager.GetString("exCodesDiffer", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The file holds no RSA private key..
+        /// </summary>
+        internal static string exP12NoKey {
+            get {
+                return ResourceManager.GetString("exP12NoKey", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The password and its confirmation differ..
+        /// </summary>
+        internal static string exPasswordsDiffer {
+            get {
+                return ResourceManager.GetString("exPasswordsDiffer", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to All files (*.*)|*.*.
+        /// </summary>
+        internal static string fileFilterAll {
+            get {
+                return ResourceManager.GetString("fileFilterAll", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Certificates (*.cer;*.crt;*.der;*.pem)|*.cer;*.crt;*.der;*.pem|All files (*.*)|*.*.
         /// </summary>
         internal static string fileFilterCer {
             get {
                 return ResourceManager.GetString("fileFilterCer", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Certificates (*.cer)|*.cer|PEM files (*.pem)|*.pem|All files (*.*)|*.*.
+        /// </summary>
+        internal static string fileFilterCerExport {
+            get {
+                return ResourceManager.GetString("fileFilterCerExport", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Data object backups (*.dao)|*.dao|All files (*.*)|*.*.
+        /// </summary>
+        internal static string fileFilterDao {
+            get {
+                return ResourceManager.GetString("fileFilterDao", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to PKCS#12 files (*.p12;*.pfx)|*.p12;*.pfx|All files (*.*)|*.*.
+        /// </summary>
+        internal static string fileFilterP12 {
+            get {
+                return ResourceManager.GetString("fileFilterP12", resourceCulture);
             }
         }
         
@@ -210,11 +282,38 @@ namespace cz.ralnoria.telvator.manager.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to The data object has been backed up..
+        /// </summary>
+        internal static string msgDataBackedUp {
+            get {
+                return ResourceManager.GetString("msgDataBackedUp", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The data object has been exported..
+        /// </summary>
+        internal static string msgDataExported {
+            get {
+                return ResourceManager.GetString("msgDataExported", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Do you really want to delete the certificate? The keys stay on the card..
         /// </summary>
         internal static string msgDeleteCertQuestion {
             get {
                 return ResourceManager.GetString("msgDeleteCertQuestion", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Do you really want to delete the data object?.
+        /// </summary>
+        internal static string msgDeleteDataQuestion {
+            get {
+                return ResourceManager.GetString("msgDeleteDataQuestion", resourceCulture);
             }
         }
         
@@ -246,11 +345,47 @@ namespace cz.ralnoria.telvator.manager.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to The PIN has been changed..
+        /// </summary>
+        internal static string msgPinChanged {
+            get {
+                return ResourceManager.GetString("msgPinChanged", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The PIN has been unblocked and set to the new one..
+        /// </summary>
+        internal static string msgPinUnblocked {
+            get {
+                return ResourceManager.GetString("msgPinUnblocked", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The PIN is correct..
+        /// </summary>
+        internal static string msgPinVerified {
+            get {
+                return ResourceManager.GetString("msgPinVerified", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to The PKCS#11 module settings have been saved. A changed default module is loaded at the next start of the application..
         /// </summary>
         internal static string msgPkcsModuleConfigChanged {
             get {
                 return ResourceManager.GetString("msgPkcsModuleConfigChanged", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The PUK has been changed..
+        /// </summary>
+        internal static string msgPukChanged {
+            get {
+                return ResourceManager.GetString("msgPukChanged", resourceCulture);
             }
         }
         
@@ -264,11 +399,38 @@ namespace cz.ralnoria.telvator.manager.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Backing up the data object....
+        /// </summary>
+        internal static string processBackupData {
+            get {
+                return ResourceManager.GetString("processBackupData", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Changing the label....
         /// </summary>
         internal static string processChangeLabel {
             get {
                 return ResourceManager.GetString("processChangeLabel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Changing the PIN....
+        /// </summary>
+        internal static string processChangePin {
+            get {
+                return ResourceManager.GetString("processChangePin", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Changing the PUK....
+        /// </summary>
+        internal static string processChangePuk {
+            get {
+                return ResourceManager.GetString("processChangePuk", resourceCulture);
             }
         }
         
@@ -291,6 +453,15 @@ namespace cz.ralnoria.telvator.manager.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Deleting the data object....
+        /// </summary>
+        internal static string processDeletingData {
+            get {
+                return ResourceManager.GetString("processDeletingData", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Deleting the key pair....
         /// </summary>
         internal static string processDeletingKeyPair {
@@ -309,6 +480,15 @@ namespace cz.ralnoria.telvator.manager.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Exporting the data object....
+        /// </summary>
+        internal static string processExportData {
+            get {
+                return ResourceManager.GetString("processExportData", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Importing the certificate....
         /// </summary>
         internal static string processImportCert {
@@ -318,11 +498,56 @@ namespace cz.ralnoria.telvator.manager.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Importing the data object....
+        /// </summary>
+        internal static string processImportData {
+            get {
+                return ResourceManager.GetString("processImportData", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Importing the keys and the certificate....
+        /// </summary>
+        internal static string processImportP12 {
+            get {
+                return ResourceManager.GetString("processImportP12", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Logging in to the card....
+        /// </summary>
+        internal static string processLogin {
+            get {
+                return ResourceManager.GetString("processLogin", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Restoring the data object....
+        /// </summary>
+        internal static string processRestoreData {
+            get {
+                return ResourceManager.GetString("processRestoreData", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Setting the default certificate....
         /// </summary>
         internal static string processSetDefaultCert {
             get {
                 return ResourceManager.GetString("processSetDefaultCert", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Unblocking the PIN....
+        /// </summary>
+        internal static string processUnblockPin {
+            get {
+                return ResourceManager.GetString("processUnblockPin", resourceCulture);
             }
         }
         
@@ -704,6 +929,42 @@ namespace cz.ralnoria.telvator.manager.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to The certificate is not registered yet..
+        /// </summary>
+        internal static string strCertNotRegistered {
+            get {
+                return ResourceManager.GetString("strCertNotRegistered", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The certificate is registered..
+        /// </summary>
+        internal static string strCertRegistered {
+            get {
+                return ResourceManager.GetString("strCertRegistered", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Confirm the new {0}:.
+        /// </summary>
+        internal static string strConfirmCode {
+            get {
+                return ResourceManager.GetString("strConfirmCode", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Current {0}:.
+        /// </summary>
+        internal static string strCurrentCode {
+            get {
+                return ResourceManager.GetString("strCurrentCode", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to {0} free of {1}.
         /// </summary>
         internal static string strFreeOfTotal {
@@ -727,6 +988,15 @@ namespace cz.ralnoria.telvator.manager.Properties {
         internal static string strLengthRange {
             get {
                 return ResourceManager.GetString("strLengthRange", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to New {0}:.
+        /// </summary>
+        internal static string strNewCode {
+            get {
+                return ResourceManager.GetString("strNewCode", resourceCulture);
             }
         }
         
@@ -772,6 +1042,15 @@ namespace cz.ralnoria.telvator.manager.Properties {
         internal static string strPublicKey {
             get {
                 return ResourceManager.GetString("strPublicKey", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to PUK:.
+        /// </summary>
+        internal static string strPuk {
+            get {
+                return ResourceManager.GetString("strPuk", resourceCulture);
             }
         }
         
@@ -834,5 +1113,50 @@ namespace cz.ralnoria.telvator.manager.Properties {
                 return ((global::System.Drawing.Bitmap)(obj));
             }
         }
+        /// <summary>
+        ///   Looks up a localized string similar to Back up data object.
+        /// </summary>
+        internal static string titleBackupData {
+            get {
+                return ResourceManager.GetString("titleBackupData", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Change PIN.
+        /// </summary>
+        internal static string titleChangePin {
+            get {
+                return ResourceManager.GetString("titleChangePin", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Change PUK.
+        /// </summary>
+        internal static string titleChangePuk {
+            get {
+                return ResourceManager.GetString("titleChangePuk", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Import PKCS#12.
+        /// </summary>
+        internal static string titleImportP12 {
+            get {
+                return ResourceManager.GetString("titleImportP12", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Unblock PIN.
+        /// </summary>
+        internal static string titleUnblockPin {
+            get {
+                return ResourceManager.GetString("titleUnblockPin", resourceCulture);
+            }
+        }
+        
     }
 }

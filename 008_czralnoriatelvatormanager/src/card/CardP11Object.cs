@@ -1,5 +1,3 @@
-using System;
-
 namespace cz.ralnoria.telvator.manager.card
 {
     /// <summary>
@@ -20,12 +18,12 @@ namespace cz.ralnoria.telvator.manager.card
         }
 
         /// <summary>
-        /// [P14 manager-ops] (issue 15) asks for the PIN here before an operation that changes the
-        /// card.
+        /// Asks for the PIN and logs in before an operation that changes the card, unless the
+        /// card's session is logged in already. False when cancelled or refused.
         /// </summary>
         public bool LoginIfNeeded(CardManagerPanel managerPanel)
         {
-            throw new NotImplementedException();
+            return card.Login(managerPanel, false);
         }
     }
 }

@@ -125,6 +125,7 @@ namespace cz.ralnoria.telvator.manager.card
             catch
             {
                 this.X509Cert = null;
+                this.X509KeySize = 0;
                 this.CertCanBeSetDefault = false;
             }
         }
@@ -346,6 +347,11 @@ namespace cz.ralnoria.telvator.manager.card
             // stays as it was.
             this.Cert.Delete();
             this.DeleteCertInfo();
+            // An entry that held only the certificate is gone with it.
+            if (this.PubKey == null && this.PrKey == null)
+            {
+                this.card.RemovePki(this.Id);
+            }
             // The deleted certificate may have been the default one.
             this.card.UpdateDefaultCertificateInfo();
             this.card.UpdateMemoryInfoIncludingKeys();
@@ -488,6 +494,8 @@ namespace cz.ralnoria.telvator.manager.card
             if (dlg.ShowDialog(managerPanel) != DialogResult.OK) return;
             // Nothing is written when the choice matches the current state.
             if (dlg.StrongProtected == this.PrIsStrongProtected) return;
+
+            if (!this.LoginIfNeeded(managerPanel)) return;
 
             bool param = dlg.StrongProtected;
             CardOperationDlg.StartAndCheck(managerPanel, Properties.Resources.processChangingAttr, this.ChangeStrongProtectionProc, param);

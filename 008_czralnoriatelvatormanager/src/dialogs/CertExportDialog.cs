@@ -1,18 +1,116 @@
 using System;
+using System.IO;
+using System.Text;
 using System.Windows.Forms;
+using cz.ralnoria.telvator.manager.Properties;
+using cz.ralnoria.telvator.utils.gui;
 
 namespace cz.ralnoria.telvator.manager.dialogs
 {
     /// <summary>
-    /// [P14 manager-ops] (issue 15) writes this dialog (saving a certificate to a file).
+    /// Saves a certificate to a file, binary (DER) or as Base64 text (PEM). OK writes the file and
+    /// closes; a write that fails shows the error and the dialog stays.
     /// </summary>
-    public class CertExportDialog : Form
+    public class CertExportDialog : System.Windows.Forms.Form
     {
+        private SaveFileTextBox fileBox;
+        private System.Windows.Forms.Label lblFormat;
+        private System.Windows.Forms.RadioButton rbDer;
+        private System.Windows.Forms.RadioButton rbBase64;
+        private System.Windows.Forms.Button bOK;
+        private System.Windows.Forms.Button bCancel;
+
         public CertExportDialog()
         {
-            throw new NotImplementedException();
+            InitializeComponent();
+            this.fileBox.Filter = Resources.fileFilterCerExport;
+            this.fileBox.DefaultExt = "cer";
+            this.rbDer.Checked = true;
+            this.bOK.Enabled = false;
         }
 
+        private void InitializeComponent()
+        {
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CertExportDialog));
+            this.fileBox = new SaveFileTextBox();
+            this.lblFormat = new System.Windows.Forms.Label();
+            this.rbDer = new System.Windows.Forms.RadioButton();
+            this.rbBase64 = new System.Windows.Forms.RadioButton();
+            this.bOK = new System.Windows.Forms.Button();
+            this.bCancel = new System.Windows.Forms.Button();
+            this.SuspendLayout();
+            resources.ApplyResources(this.fileBox, "fileBox");
+            this.fileBox.Name = "fileBox";
+            this.fileBox.TextChanged += new System.EventHandler(this.fileBox_TextChanged);
+            resources.ApplyResources(this.lblFormat, "lblFormat");
+            this.lblFormat.Name = "lblFormat";
+            resources.ApplyResources(this.rbDer, "rbDer");
+            this.rbDer.Name = "rbDer";
+            this.rbDer.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.rbBase64, "rbBase64");
+            this.rbBase64.Name = "rbBase64";
+            this.rbBase64.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.bOK, "bOK");
+            this.bOK.Name = "bOK";
+            this.bOK.UseVisualStyleBackColor = true;
+            this.bOK.Click += new System.EventHandler(this.bOK_Click);
+            resources.ApplyResources(this.bCancel, "bCancel");
+            this.bCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.bCancel.Name = "bCancel";
+            this.bCancel.UseVisualStyleBackColor = true;
+            this.AcceptButton = this.bOK;
+            resources.ApplyResources(this, "$this");
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.CancelButton = this.bCancel;
+            this.Controls.Add(this.fileBox);
+            this.Controls.Add(this.lblFormat);
+            this.Controls.Add(this.rbDer);
+            this.Controls.Add(this.rbBase64);
+            this.Controls.Add(this.bOK);
+            this.Controls.Add(this.bCancel);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.Name = "CertExportDialog";
+            this.ShowInTaskbar = false;
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+
+        /// <summary>
+        /// The certificate, DER encoded.
+        /// </summary>
         public byte[] BinaryData { get; set; }
+
+        private void fileBox_TextChanged(object sender, EventArgs e)
+        {
+            this.bOK.Enabled = this.fileBox.Text.Trim() != "";
+        }
+
+        private void bOK_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                if (this.rbDer.Checked)
+                {
+                    File.WriteAllBytes(this.fileBox.Text.Trim(), this.BinaryData);
+                }
+                else
+                {
+                    string base64 = Convert.ToBase64String(this.BinaryData);
+                    StringBuilder pem = new StringBuilder("-----BEGIN CERTIFICATE-----\n");
+                    for (int i = 0; i < base64.Length; i += 64)
+                        pem.Append(base64, i, Math.Min(64, base64.Length - i)).Append('\n');
+                    pem.Append("-----END CERTIFICATE-----\n");
+                    File.WriteAllText(this.fileBox.Text.Trim(), pem.ToString(), Encoding.ASCII);
+                }
+            }
+            catch (Exception ex)
+            {
+                Program.ShowError(this, ex.Message);
+                return;
+            }
+            this.DialogResult = DialogResult.OK;
+        }
     }
 }
