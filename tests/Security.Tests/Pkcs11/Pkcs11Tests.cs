@@ -21,7 +21,7 @@ namespace Security.Tests.Pkcs11
     public class Pkcs11Tests : IDisposable
     {
         readonly StandInCard card = new StandInCard();
-        static readonly AsymmetricCipherKeyPair key = NewKey();
+        internal static readonly AsymmetricCipherKeyPair key = NewKey();
 
         public void Dispose()
         {
