@@ -31,50 +31,15 @@ namespace cz.ralnoria.telvator.manager.dialogs
 
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CertExportDialog));
-            this.fileBox = new SaveFileTextBox();
-            this.lblFormat = new System.Windows.Forms.Label();
-            this.rbDer = new System.Windows.Forms.RadioButton();
-            this.rbBase64 = new System.Windows.Forms.RadioButton();
-            this.bOK = new System.Windows.Forms.Button();
-            this.bCancel = new System.Windows.Forms.Button();
-            this.SuspendLayout();
-            resources.ApplyResources(this.fileBox, "fileBox");
-            this.fileBox.Name = "fileBox";
+            this.fileBox = new SaveFileTextBox { Name = "fileBox" };
+            this.lblFormat = new System.Windows.Forms.Label { Name = "lblFormat" };
+            this.rbDer = new System.Windows.Forms.RadioButton { Name = "rbDer" };
+            this.rbBase64 = new System.Windows.Forms.RadioButton { Name = "rbBase64" };
+            this.bOK = new System.Windows.Forms.Button { Name = "bOK" };
+            this.bCancel = new System.Windows.Forms.Button { Name = "bCancel" };
             this.fileBox.TextChanged += new System.EventHandler(this.fileBox_TextChanged);
-            resources.ApplyResources(this.lblFormat, "lblFormat");
-            this.lblFormat.Name = "lblFormat";
-            resources.ApplyResources(this.rbDer, "rbDer");
-            this.rbDer.Name = "rbDer";
-            this.rbDer.UseVisualStyleBackColor = true;
-            resources.ApplyResources(this.rbBase64, "rbBase64");
-            this.rbBase64.Name = "rbBase64";
-            this.rbBase64.UseVisualStyleBackColor = true;
-            resources.ApplyResources(this.bOK, "bOK");
-            this.bOK.Name = "bOK";
-            this.bOK.UseVisualStyleBackColor = true;
             this.bOK.Click += new System.EventHandler(this.bOK_Click);
-            resources.ApplyResources(this.bCancel, "bCancel");
-            this.bCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.bCancel.Name = "bCancel";
-            this.bCancel.UseVisualStyleBackColor = true;
-            this.AcceptButton = this.bOK;
-            resources.ApplyResources(this, "$this");
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.CancelButton = this.bCancel;
-            this.Controls.Add(this.fileBox);
-            this.Controls.Add(this.lblFormat);
-            this.Controls.Add(this.rbDer);
-            this.Controls.Add(this.rbBase64);
-            this.Controls.Add(this.bOK);
-            this.Controls.Add(this.bCancel);
-            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.Name = "CertExportDialog";
-            this.ShowInTaskbar = false;
-            this.ResumeLayout(false);
-            this.PerformLayout();
+            DialogForm.Build(this, this.bOK, this.bCancel, this.fileBox, this.lblFormat, this.rbDer, this.rbBase64, this.bOK, this.bCancel);
         }
 
         /// <summary>

@@ -27,48 +27,15 @@ namespace cz.ralnoria.telvator.manager.dialogs
 
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CertRegDlg));
-            this.lblCert = new System.Windows.Forms.Label();
-            this.lblState = new System.Windows.Forms.Label();
-            this.lblName = new System.Windows.Forms.Label();
-            this.txtName = new System.Windows.Forms.TextBox();
-            this.bOK = new System.Windows.Forms.Button();
-            this.bCancel = new System.Windows.Forms.Button();
-            this.SuspendLayout();
-            resources.ApplyResources(this.lblCert, "lblCert");
-            this.lblCert.Name = "lblCert";
-            resources.ApplyResources(this.lblState, "lblState");
-            this.lblState.Name = "lblState";
-            resources.ApplyResources(this.lblName, "lblName");
-            this.lblName.Name = "lblName";
-            resources.ApplyResources(this.txtName, "txtName");
-            this.txtName.Name = "txtName";
-            resources.ApplyResources(this.bOK, "bOK");
-            this.bOK.Name = "bOK";
-            this.bOK.UseVisualStyleBackColor = true;
+            this.lblCert = new System.Windows.Forms.Label { Name = "lblCert" };
+            this.lblState = new System.Windows.Forms.Label { Name = "lblState" };
+            this.lblName = new System.Windows.Forms.Label { Name = "lblName" };
+            this.txtName = new System.Windows.Forms.TextBox { Name = "txtName" };
+            this.bOK = new System.Windows.Forms.Button { Name = "bOK" };
+            this.bCancel = new System.Windows.Forms.Button { Name = "bCancel" };
             this.bOK.Click += new System.EventHandler(this.bOK_Click);
-            resources.ApplyResources(this.bCancel, "bCancel");
-            this.bCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.bCancel.Name = "bCancel";
-            this.bCancel.UseVisualStyleBackColor = true;
-            this.AcceptButton = this.bOK;
-            resources.ApplyResources(this, "$this");
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.CancelButton = this.bCancel;
-            this.Controls.Add(this.lblCert);
-            this.Controls.Add(this.lblState);
-            this.Controls.Add(this.lblName);
-            this.Controls.Add(this.txtName);
-            this.Controls.Add(this.bOK);
-            this.Controls.Add(this.bCancel);
-            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.Name = "CertRegDlg";
-            this.ShowInTaskbar = false;
             this.Load += new System.EventHandler(this.CertRegDlg_Load);
-            this.ResumeLayout(false);
-            this.PerformLayout();
+            DialogForm.Build(this, this.bOK, this.bCancel, this.lblCert, this.lblState, this.lblName, this.txtName, this.bOK, this.bCancel);
         }
 
         public X509Certificate2 Certificate { get; set; }

@@ -43,58 +43,19 @@ namespace cz.ralnoria.telvator.manager.dialogs
 
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ChangePinDlg));
-            this.lblFirst = new System.Windows.Forms.Label();
-            this.txtFirst = new System.Windows.Forms.TextBox();
-            this.lblNew = new System.Windows.Forms.Label();
-            this.txtNew = new System.Windows.Forms.TextBox();
-            this.lblConfirm = new System.Windows.Forms.Label();
-            this.txtConfirm = new System.Windows.Forms.TextBox();
-            this.bOK = new System.Windows.Forms.Button();
-            this.bCancel = new System.Windows.Forms.Button();
-            this.SuspendLayout();
-            resources.ApplyResources(this.lblFirst, "lblFirst");
-            this.lblFirst.Name = "lblFirst";
-            resources.ApplyResources(this.txtFirst, "txtFirst");
-            this.txtFirst.Name = "txtFirst";
+            this.lblFirst = new System.Windows.Forms.Label { Name = "lblFirst" };
+            this.txtFirst = new System.Windows.Forms.TextBox { Name = "txtFirst" };
+            this.lblNew = new System.Windows.Forms.Label { Name = "lblNew" };
+            this.txtNew = new System.Windows.Forms.TextBox { Name = "txtNew" };
+            this.lblConfirm = new System.Windows.Forms.Label { Name = "lblConfirm" };
+            this.txtConfirm = new System.Windows.Forms.TextBox { Name = "txtConfirm" };
+            this.bOK = new System.Windows.Forms.Button { Name = "bOK" };
+            this.bCancel = new System.Windows.Forms.Button { Name = "bCancel" };
             this.txtFirst.TextChanged += new System.EventHandler(this.txt_TextChanged);
-            resources.ApplyResources(this.lblNew, "lblNew");
-            this.lblNew.Name = "lblNew";
-            resources.ApplyResources(this.txtNew, "txtNew");
-            this.txtNew.Name = "txtNew";
             this.txtNew.TextChanged += new System.EventHandler(this.txt_TextChanged);
-            resources.ApplyResources(this.lblConfirm, "lblConfirm");
-            this.lblConfirm.Name = "lblConfirm";
-            resources.ApplyResources(this.txtConfirm, "txtConfirm");
-            this.txtConfirm.Name = "txtConfirm";
             this.txtConfirm.TextChanged += new System.EventHandler(this.txt_TextChanged);
-            resources.ApplyResources(this.bOK, "bOK");
-            this.bOK.Name = "bOK";
-            this.bOK.UseVisualStyleBackColor = true;
             this.bOK.Click += new System.EventHandler(this.bOK_Click);
-            resources.ApplyResources(this.bCancel, "bCancel");
-            this.bCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.bCancel.Name = "bCancel";
-            this.bCancel.UseVisualStyleBackColor = true;
-            this.AcceptButton = this.bOK;
-            resources.ApplyResources(this, "$this");
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.CancelButton = this.bCancel;
-            this.Controls.Add(this.lblFirst);
-            this.Controls.Add(this.txtFirst);
-            this.Controls.Add(this.lblNew);
-            this.Controls.Add(this.txtNew);
-            this.Controls.Add(this.lblConfirm);
-            this.Controls.Add(this.txtConfirm);
-            this.Controls.Add(this.bOK);
-            this.Controls.Add(this.bCancel);
-            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.Name = "ChangePinDlg";
-            this.ShowInTaskbar = false;
-            this.ResumeLayout(false);
-            this.PerformLayout();
+            DialogForm.Build(this, this.bOK, this.bCancel, this.lblFirst, this.txtFirst, this.lblNew, this.txtNew, this.lblConfirm, this.txtConfirm, this.bOK, this.bCancel);
         }
 
         /// <summary>

@@ -46,53 +46,17 @@ namespace cz.ralnoria.telvator.manager.dialogs
 
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FilePasswordDlg));
-            this.fileBox = new FileTextBox(newPassword ? (FileDialog)new SaveFileDialog() : new OpenFileDialog());
-            this.lblPassword = new System.Windows.Forms.Label();
-            this.txtPassword = new System.Windows.Forms.TextBox();
-            this.lblConfirm = new System.Windows.Forms.Label();
-            this.txtConfirm = new System.Windows.Forms.TextBox();
-            this.bOK = new System.Windows.Forms.Button();
-            this.bCancel = new System.Windows.Forms.Button();
-            this.SuspendLayout();
-            resources.ApplyResources(this.fileBox, "fileBox");
-            this.fileBox.Name = "fileBox";
+            this.fileBox = new FileTextBox(newPassword ? (FileDialog)new SaveFileDialog() : new OpenFileDialog()) { Name = "fileBox" };
+            this.lblPassword = new System.Windows.Forms.Label { Name = "lblPassword" };
+            this.txtPassword = new System.Windows.Forms.TextBox { Name = "txtPassword" };
+            this.lblConfirm = new System.Windows.Forms.Label { Name = "lblConfirm" };
+            this.txtConfirm = new System.Windows.Forms.TextBox { Name = "txtConfirm" };
+            this.bOK = new System.Windows.Forms.Button { Name = "bOK" };
+            this.bCancel = new System.Windows.Forms.Button { Name = "bCancel" };
             this.fileBox.TextChanged += new System.EventHandler(this.input_TextChanged);
-            resources.ApplyResources(this.lblPassword, "lblPassword");
-            this.lblPassword.Name = "lblPassword";
-            resources.ApplyResources(this.txtPassword, "txtPassword");
-            this.txtPassword.Name = "txtPassword";
             this.txtPassword.TextChanged += new System.EventHandler(this.input_TextChanged);
-            resources.ApplyResources(this.lblConfirm, "lblConfirm");
-            this.lblConfirm.Name = "lblConfirm";
-            resources.ApplyResources(this.txtConfirm, "txtConfirm");
-            this.txtConfirm.Name = "txtConfirm";
-            resources.ApplyResources(this.bOK, "bOK");
-            this.bOK.Name = "bOK";
-            this.bOK.UseVisualStyleBackColor = true;
             this.bOK.Click += new System.EventHandler(this.bOK_Click);
-            resources.ApplyResources(this.bCancel, "bCancel");
-            this.bCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.bCancel.Name = "bCancel";
-            this.bCancel.UseVisualStyleBackColor = true;
-            this.AcceptButton = this.bOK;
-            resources.ApplyResources(this, "$this");
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.CancelButton = this.bCancel;
-            this.Controls.Add(this.fileBox);
-            this.Controls.Add(this.lblPassword);
-            this.Controls.Add(this.txtPassword);
-            this.Controls.Add(this.lblConfirm);
-            this.Controls.Add(this.txtConfirm);
-            this.Controls.Add(this.bOK);
-            this.Controls.Add(this.bCancel);
-            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.Name = "FilePasswordDlg";
-            this.ShowInTaskbar = false;
-            this.ResumeLayout(false);
-            this.PerformLayout();
+            DialogForm.Build(this, this.bOK, this.bCancel, this.fileBox, this.lblPassword, this.txtPassword, this.lblConfirm, this.txtConfirm, this.bOK, this.bCancel);
         }
 
         public string FileName

@@ -32,57 +32,16 @@ namespace cz.ralnoria.telvator.manager.dialogs
 
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ImportDataObjectDlg));
-            this.fileBox = new OpenFileTextBox();
-            this.lblLabel = new System.Windows.Forms.Label();
-            this.txtLabel = new System.Windows.Forms.TextBox();
-            this.lblApp = new System.Windows.Forms.Label();
-            this.txtApp = new System.Windows.Forms.TextBox();
-            this.chkPrivate = new System.Windows.Forms.CheckBox();
-            this.bOK = new System.Windows.Forms.Button();
-            this.bCancel = new System.Windows.Forms.Button();
-            this.SuspendLayout();
-            resources.ApplyResources(this.fileBox, "fileBox");
-            this.fileBox.Name = "fileBox";
+            this.fileBox = new OpenFileTextBox { Name = "fileBox" };
+            this.lblLabel = new System.Windows.Forms.Label { Name = "lblLabel" };
+            this.txtLabel = new System.Windows.Forms.TextBox { Name = "txtLabel" };
+            this.lblApp = new System.Windows.Forms.Label { Name = "lblApp" };
+            this.txtApp = new System.Windows.Forms.TextBox { Name = "txtApp" };
+            this.chkPrivate = new System.Windows.Forms.CheckBox { Name = "chkPrivate" };
+            this.bOK = new System.Windows.Forms.Button { Name = "bOK", DialogResult = System.Windows.Forms.DialogResult.OK };
+            this.bCancel = new System.Windows.Forms.Button { Name = "bCancel" };
             this.fileBox.TextChanged += new System.EventHandler(this.fileBox_TextChanged);
-            resources.ApplyResources(this.lblLabel, "lblLabel");
-            this.lblLabel.Name = "lblLabel";
-            resources.ApplyResources(this.txtLabel, "txtLabel");
-            this.txtLabel.Name = "txtLabel";
-            resources.ApplyResources(this.lblApp, "lblApp");
-            this.lblApp.Name = "lblApp";
-            resources.ApplyResources(this.txtApp, "txtApp");
-            this.txtApp.Name = "txtApp";
-            resources.ApplyResources(this.chkPrivate, "chkPrivate");
-            this.chkPrivate.Name = "chkPrivate";
-            this.chkPrivate.UseVisualStyleBackColor = true;
-            resources.ApplyResources(this.bOK, "bOK");
-            this.bOK.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.bOK.Name = "bOK";
-            this.bOK.UseVisualStyleBackColor = true;
-            resources.ApplyResources(this.bCancel, "bCancel");
-            this.bCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.bCancel.Name = "bCancel";
-            this.bCancel.UseVisualStyleBackColor = true;
-            this.AcceptButton = this.bOK;
-            resources.ApplyResources(this, "$this");
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.CancelButton = this.bCancel;
-            this.Controls.Add(this.fileBox);
-            this.Controls.Add(this.lblLabel);
-            this.Controls.Add(this.txtLabel);
-            this.Controls.Add(this.lblApp);
-            this.Controls.Add(this.txtApp);
-            this.Controls.Add(this.chkPrivate);
-            this.Controls.Add(this.bOK);
-            this.Controls.Add(this.bCancel);
-            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.Name = "ImportDataObjectDlg";
-            this.ShowInTaskbar = false;
-            this.ResumeLayout(false);
-            this.PerformLayout();
+            DialogForm.Build(this, this.bOK, this.bCancel, this.fileBox, this.lblLabel, this.txtLabel, this.lblApp, this.txtApp, this.chkPrivate, this.bOK, this.bCancel);
         }
 
         public string FileName
