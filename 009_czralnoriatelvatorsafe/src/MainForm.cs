@@ -812,6 +812,7 @@ namespace cz.ralnoria.telvator.safe {
         }
 
         private void showDebugWindowToolStripMenuItem_Click(object sender, EventArgs e) {
+            DebugConsoleDlg.Show(this);
         }
 
         /// <summary>
@@ -1042,8 +1043,7 @@ namespace cz.ralnoria.telvator.safe {
 
             // pokud je provider pøipraven k práci pøijímám nabídku, že se vytvoøí datové úložištì
             if (isDataAvaliable == false) {
-                // The create-database panel is built for the selected provider.
-                InsertControlPanel(new ControlCreateDatabase(this.treeDataProviders.SelectedProvider));
+                InsertControlPanel(new ControlCreateDatabase(provider));
 
                 // During convert or restore, the empty-database panel is shown without asking. The
                 // wizard will create the data.
@@ -1064,8 +1064,8 @@ namespace cz.ralnoria.telvator.safe {
                 // naètení záznamù dat na úrovni provideru
                 this.treeDataProviders.AppendRecordNodes(provider);
 
-                // After the records are loaded, the info panel for the selected provider is shown.
-                InsertControlPanel(new ControlProviderInfo(this.treeDataProviders.SelectedProvider));
+                // After the records are loaded, the provider's info panel is shown.
+                InsertControlPanel(new ControlProviderInfo(provider));
 
                 // An automatic backup is offered only for writable providers.
                 if (provider.IsAuthorized && !provider.IsReadOnly) {
@@ -1137,9 +1137,8 @@ namespace cz.ralnoria.telvator.safe {
 
                 String filePath = Path.Combine(folder, fileName);
 
-                // The backup dialog gets the selected provider and the suggested path. The user
-                // can still change the path there.
-                BackupDatabaseDlg dlg = new BackupDatabaseDlg(this.treeDataProviders.SelectedProvider);
+                // The backup dialog gets the suggested path. The user can still change it there.
+                BackupDatabaseDlg dlg = new BackupDatabaseDlg(provider);
                 dlg.FileName = filePath;
                 DialogResult result = dlg.ShowDialog(this);
                 if (result == DialogResult.OK) {

@@ -41,9 +41,9 @@ namespace cz.ralnoria.telvator.safe.GUI.Dialogs
 
         private void saveFileTextBox_TextChanged(object sender, EventArgs e)
         {
-            // While IsAccessible is false, text changes don't refresh the buttons. setActive
+            // Before the page is shown, text changes don't refresh the buttons. setActive
             // refreshes them when the page is entered.
-            if (!IsAccessible) return;
+            if (!Visible) return;
 
             UpdateGUI();
         }

@@ -55,6 +55,8 @@ namespace cz.ralnoria.telvator.safe.GUI.Dialogs
 
         private void btnOK_Click(object sender, EventArgs e)
         {
+            // the dialog stays open unless the database is created
+            this.DialogResult = DialogResult.None;
             int DBsize = wizard.DatabaseSize;
             string DBname = wizard.DatabaseName.Trim();
             if (ProviderFreeTokenSize == -1)
@@ -82,6 +84,7 @@ namespace cz.ralnoria.telvator.safe.GUI.Dialogs
                     // its message.
                     throw ee;
                 }
+                this.DialogResult = DialogResult.OK;
             }
             catch (Pkcs11Exception pkcs11Ex)
             {

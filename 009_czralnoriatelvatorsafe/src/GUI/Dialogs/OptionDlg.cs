@@ -66,6 +66,7 @@ namespace cz.ralnoria.telvator.safe.GUI.Dialogs
             {
                 string msg = String.Format(Resources.MSG_SAVE_SETTINGS_ERROR, ex.Message);
                 TelvaTorApplication.ShowError(this, msg);
+                this.DialogResult = DialogResult.None;
             }
         }
 

@@ -426,12 +426,10 @@ namespace cz.ralnoria.telvator.safe.GUI.helpers
         {
             //selectnuty uzel
             TreeNode tn = tree.SelectedNode;
-            // This runs before the null check below, so tn must be non-null here: both tn.Tag and
-            // nodeColorer.Color dereference it.
+            if (tn == null) return; //pokud se nepovedlo ziskat selectnuty uzel, nic se nedeje
+
             bool useColor = tn.Tag is ICustomRecord;
             nodeColorer.Color(tn, useColor);
-
-            if (tn == null) return; //pokud se nepovedlo ziskat selectnuty uzel, nic se nedeje
 
             NODE_TYPE type = GetNodeType(tn);
             switch (type)
@@ -537,6 +535,13 @@ namespace cz.ralnoria.telvator.safe.GUI.helpers
         /// <param name="pattern">hledany retezec</param>
         public void Search(string pattern)
         {
+            if (pattern == "")
+            {
+                // an empty pattern ends the search: its node goes
+                if (searchNode != null) tree.Nodes.Remove(searchNode);
+                searchNode = null;
+                return;
+            }
             tree.BeginUpdate(); //zahajeni editace ze stromem
             if (searchNode == null) //pri prvni hledani se uzel podstromu neexistuje. vyrobim si ho
             {
