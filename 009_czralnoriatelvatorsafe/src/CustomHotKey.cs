@@ -83,7 +83,16 @@ namespace cz.ralnoria.telvator.safe
         private bool UnregisterHotKey()
         {
             //Call the API Unregister function
-            return NativeWin32.UnregisterHotKey(recieveForm.Handle, hotkeyID);
+            try
+            {
+                return NativeWin32.UnregisterHotKey(recieveForm.Handle, hotkeyID);
+            }
+            catch (Exception)
+            {
+                // as in RegisterHotKey: a failed native call, or a window already gone, is no
+                // registration to remove
+                return false;
+            }
         }
 
         //review messages of parent form

@@ -84,6 +84,8 @@ namespace cz.ralnoria.telvator.safe {
             this.btnAddWebPage.ImageKey = "zaznam_www_pridat_16.png";
             this.btnAddNote.ImageKey = "zaznam_poznamka_pridat_16.png";
             this.btnRemoveRecord.ImageKey = "zaznam_smazat_16.png";
+            // Mono sizes a tool strip text box by its text, so an empty search box would vanish.
+            this.cmbSearch.TextBox.MinimumSize = new System.Drawing.Size(160, 0);
         }
 
         /// <summary>
@@ -99,6 +101,12 @@ namespace cz.ralnoria.telvator.safe {
         }
 
         public void OnAfterRun() {
+            // Mono's Application.Exit raises FormClosing but not FormClosed, so the module, the
+            // services and the tray icon are shut down here when FormClosed has not done it.
+            if (!this.isUnloading) {
+                MainForm_FormClosed(this, null);
+                this.notifyIcon.Dispose();
+            }
         }
 
 

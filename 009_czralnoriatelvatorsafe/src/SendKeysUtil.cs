@@ -27,7 +27,7 @@ namespace cz.ralnoria.telvator.safe
                 // "{}}" closes at its third character, so the search starts two places on
                 int end = c == '{' ? sendKeysSequence.IndexOf('}', Math.Min(i + 2, sendKeysSequence.Length)) : c == '(' ? sendKeysSequence.IndexOf(')', i) : i;
                 i = end < 0 ? sendKeysSequence.Length : end + 1;
-                System.Windows.Forms.SendKeys.SendWait(sendKeysSequence.Substring(start, i - start));
+                System.Windows.Forms.SendKeys.Send(sendKeysSequence.Substring(start, i - start));
                 if (pauseMs > 0)
                 {
                     Thread.Sleep(pauseMs);
