@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Security.Tests.Safe
 {
-    public class SafeDatabaseTests : IDisposable
+    public partial class SafeDatabaseTests : IDisposable
     {
         readonly StandInCard card = new StandInCard();
 

@@ -81,6 +81,7 @@ namespace cz.ralnoria.telvator.safe.GUI.Dialogs
             this.MinimizeBox = false;
             this.Name = "CommandEditTextDlg";
             this.ShowInTaskbar = false;
+            this.StartPosition = FormStartPosition.CenterParent;
             this.Text = "Text";
             this.ResumeLayout(false);
             this.PerformLayout();

@@ -1,0 +1,113 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using cz.ralnoria.telvator.safe;
+using cz.ralnoria.telvator.safe.GUI;
+using cz.ralnoria.telvator.safe.GUI.Dialogs;
+using cz.ralnoria.telvator.safe.GUI.helpers;
+using cz.ralnoria.telvator.utils.card;
+using Org.BouncyCastle.Asn1;
+using Xunit;
+
+namespace Security.Tests.Safe
+{
+    /// <summary>
+    /// The window-level jobs: editors, conversion wizard, auto-type keys.
+    /// </summary>
+    public partial class SafeDatabaseTests
+    {
+        static void Fill(Control parent, string name, string text)
+        {
+            parent.Controls.Find(name, true).Single().Text = text;
+        }
+
+        [Fact]
+        public void RecordsEditedInTheirControlsAndSavedReachTheCard()
+        {
+            SmartCard provider = LoggedIn();
+            provider.CreateDatabase(4000, "Safe");
+            IApplicationRecord app = provider.Database.AddRecordForApplication();
+            IWebPageRecord web = provider.Database.AddRecordForWebPage();
+            provider.Save();
+            TreeDataProviders tree = new TreeDataProviders();
+            tree.AddProvider(provider);
+            tree.AppendRecordNodes(provider);
+
+            ControlApplication appControl = new ControlApplication(provider, app, tree);
+            Fill(appControl, "cmbName", " Mail ");
+            Fill(appControl, "edLogin", "me");
+            Fill(appControl, "edPassword", "pw");
+            Fill(appControl, "edCommands", "{Login}{Tab}{Password}{Enter}x");
+            Assert.True(appControl.Save());
+            ControlWebPage webControl = new ControlWebPage(provider, web, tree);
+            Fill(webControl, "edURL", "https://example.org/");
+            Fill(webControl, "edLogin", "web");
+            Fill(webControl, "edPassword", "secret");
+            ((CheckBox)webControl.Controls.Find("cbActive", true).Single()).Checked = false;
+            Assert.True(webControl.Save());
+            provider.Logout();
+
+            IDatabase onCard = LoggedIn().Database;
+            IApplicationRecord app2 = onCard.Applications.Single();
+            Assert.Equal(new object[] { "Mail", "me", "pw", @"\F1\09\F2\0Dx" }, new object[] { app2.Name, app2.Login, app2.Password, app2.KeysCommand });
+            IWebPageRecord web2 = onCard.WebPages.Single();
+            Assert.Equal(new object[] { "https://example.org/", "web", "secret", false }, new object[] { web2.Name, web2.Login, web2.Password, web2.Active });
+        }
+
+        [Fact]
+        public void ConvertWizardTurnsScsafeDataIntoAnOksafeDatabaseWithTheSameWebRecords()
+        {
+            byte[] scsafe = new DerSequence(new DerInteger(2), new DerSequence(),
+                new DerSequence(new DerSequence(S("https://example.org/"), new DerSequence(
+                    new DerSequence(new DerEnumerated(0), S("me")),
+                    new DerSequence(new DerEnumerated(1), S("secret"))))),
+                new DerSequence()).GetDerEncoded();
+            SmartCard provider = LoggedIn();
+            provider.Restore(2000, scsafe);
+            string backup = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".dao");
+
+            ConvertDatabaseWizard wizard = new ConvertDatabaseWizard(provider);
+            wizard.Shown += delegate
+            {
+                Button next = (Button)wizard.Controls.Find("bNext", true)[0];
+                next.PerformClick();
+                // the file last, as when it is chosen after the passwords
+                Fill(wizard, "txtPass", "old");
+                Fill(wizard, "txtConfirmPass", "old");
+                Fill(wizard, "saveFileTextBox", backup);
+                next.PerformClick();
+                Fill(wizard, "edName", "Converted");
+                next.PerformClick();
+                if (wizard.DialogResult != DialogResult.OK)
+                    wizard.Close();
+            };
+            try
+            {
+                Assert.Equal(DialogResult.OK, wizard.ShowDialog());
+                Assert.Equal(scsafe, CardDataObjectEncryptor.DecryptBackupFile(backup, "old").Contents);
+            }
+            finally
+            {
+                File.Delete(backup);
+            }
+            provider.Logout();
+
+            SmartCard again = LoggedIn();
+            Assert.False(again.IsReadOnly);
+            Assert.Equal("Converted", again.Name);
+            IWebPageRecord web = again.Database.WebPages.Single();
+            Assert.Equal(new object[] { "https://example.org/", "me", "secret", true }, new object[] { web.Name, web.Login, web.Password, web.Active });
+        }
+
+        [Fact]
+        public void AutoTypeTranslatesARecordsKeysForSendKeys()
+        {
+            string kcode = ControlApplication.DEFAULT_KCODE_KEY_SEQUENCE;
+            Assert.Equal("{Login}{Tab}{Password}{Enter}", CommandKeyManager.KCodeSequence2UserSequence(kcode));
+            Assert.Equal(kcode, CommandKeyManager.UserSequence2KCodeSequence("{Login}{Tab}{Password}{Enter}"));
+            // SendKeys' own characters in the values are typed as themselves
+            Assert.Equal("me{TAB}p{+}w{{}x{}}{ENTER}", CommandKeyManager.KCodeSequence2SendKeySequence(kcode, "me", "p+w{x}", "Mail"));
+        }
+    }
+}
