@@ -1,3 +1,5 @@
+using cz.ralnoria.telvator.file.operations;
+
 namespace cz.ralnoria.telvator.file
 {
     partial class EncryptFinalPage

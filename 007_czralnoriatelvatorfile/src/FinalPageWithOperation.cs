@@ -63,9 +63,8 @@ namespace cz.ralnoria.telvator.file
 
         private void SetPercentCompleted(int percent)
         {
-            // Only the top is clamped. The bar keeps its default 0..100 range, so a negative value
-            // would throw.
-            progBar.Value = Math.Min(100, percent);
+            // The bar keeps its default 0..100 range; a total of 0 gives NaN, cast to int.MinValue.
+            progBar.Value = Math.Max(0, Math.Min(100, percent));
             lblPercent.Text = progBar.Value.ToString() + "%";
         }
 
@@ -89,7 +88,8 @@ namespace cz.ralnoria.telvator.file
         private void ShowCancellingState()
         {
             lblInfo.Text = Properties.Resources.msgOpCancelling;
-            setWizardButtons(HasNext ? WizardButtons.Home : WizardButtons.Finish);
+            // Finish stays disabled until the undo on the worker has ended.
+            setWizardButtons(HasNext ? WizardButtons.Home : WizardButtons.FinishDisabled);
         }
 
         /// <summary>
@@ -136,7 +136,8 @@ namespace cz.ralnoria.telvator.file
                     lblInfo.Text = wizardBanner1.Subtitle = Properties.Resources.msgOpFailed;
                     MessageBox.Show(this, e.Error.Message, TelvaTorPackApplication.File.Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
-                setWizardButtons(HasNext ? WizardButtons.Next : WizardButtons.Finish);
+                // Not Next: the following summary page tells of a completed run only.
+                setWizardButtons(HasNext ? WizardButtons.Home | WizardButtons.Finish : WizardButtons.Finish);
             }
             else
             {

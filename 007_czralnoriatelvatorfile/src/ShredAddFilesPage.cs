@@ -6,7 +6,7 @@ using System.IO;
 
 using cz.ralnoria.telvator.utils.gui;
 
-using cz.ralnoria.telvator.@file.components;
+using cz.ralnoria.telvator.@file;
 
 namespace cz.ralnoria.telvator.@file
 {

@@ -231,6 +231,15 @@ namespace cz.ralnoria.telvator.file.Properties {
         }
         
         /// <summary>
+        ///   Vyhledá zlokalizovaný řetězec podobný Vyberte složku, do které se uloží dešifrované soubory..
+        /// </summary>
+        internal static string msgDecryptOutputDir {
+            get {
+                return ResourceManager.GetString("msgDecryptOutputDir", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Vyhledá zlokalizovaný řetězec podobný Šifrování souboru..
         /// </summary>
         internal static string msgEncryptingFile {
