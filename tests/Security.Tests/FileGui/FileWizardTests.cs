@@ -23,10 +23,18 @@ namespace Security.Tests.FileGui
         StoreCertificate key;
         string dir = Path.Combine(Path.GetTempPath(), "i9wizard-" + Guid.NewGuid().ToString("N"));
         FileWizard wizard = new FileWizard();
+        System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 200 };
 
         public FileWizardTests(StoreCertificate key)
         {
             this.key = key;
+            // Message boxes and dialogs on top of the wizard get Yes, so none waits for a user.
+            answer.Tick += delegate
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != wizard).ToArray())
+                    box.DialogResult = DialogResult.Yes;
+            };
+            answer.Start();
             Directory.CreateDirectory(Path.Combine(dir, "folder", "sub"));
             Directory.CreateDirectory(Path.Combine(dir, "out"));
             File.WriteAllBytes(Path.Combine(dir, "a.bin"), Enumerable.Range(0, 200000).Select(i => (byte)(i * 13)).ToArray());
@@ -35,6 +43,7 @@ namespace Security.Tests.FileGui
 
         public void Dispose()
         {
+            answer.Dispose();
             wizard.Dispose();
             Directory.Delete(dir, true);
         }
@@ -65,23 +74,6 @@ namespace Security.Tests.FileGui
                 Assert.True(DateTime.Now < end, "timed out");
                 Application.DoEvents();
                 Thread.Sleep(10);
-            }
-        }
-
-        /// <summary>
-        /// Answers Yes to the message box the next step shows.
-        /// </summary>
-        void PressAnsweringYes(string button)
-        {
-            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 })
-            {
-                timer.Tick += delegate
-                {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != wizard).ToArray())
-                        box.DialogResult = DialogResult.Yes;
-                };
-                timer.Start();
-                Press(button);
             }
         }
 
@@ -135,7 +127,8 @@ namespace Security.Tests.FileGui
             Until(() => Find<ListBox>(wizard.ShredAddFiles, "lstFiles").Items.Count == 3);
             Press("bNext");
             Find<ComboBox>(wizard.ShredOpts, "cmbMethod").SelectedIndex = 1;
-            PressAnsweringYes("bNext");
+            // "Really delete?" is answered Yes.
+            Press("bNext");
             Until(() => wizard.getActivePage() == wizard.ShredFinalSummary);
 
             Assert.False(File.Exists(In("a.bin")));
