@@ -84,6 +84,8 @@ namespace cz.ralnoria.telvator.safe {
             this.btnAddWebPage.ImageKey = "zaznam_www_pridat_16.png";
             this.btnAddNote.ImageKey = "zaznam_poznamka_pridat_16.png";
             this.btnRemoveRecord.ImageKey = "zaznam_smazat_16.png";
+            // Mono sizes a tool strip text box by its text, so an empty search box would vanish.
+            this.cmbSearch.TextBox.MinimumSize = new System.Drawing.Size(160, 0);
         }
 
         /// <summary>
@@ -99,6 +101,12 @@ namespace cz.ralnoria.telvator.safe {
         }
 
         public void OnAfterRun() {
+            // Mono's Application.Exit raises FormClosing but not FormClosed, so the module, the
+            // services and the tray icon are shut down here when FormClosed has not done it.
+            if (!this.isUnloading) {
+                MainForm_FormClosed(this, null);
+                this.notifyIcon.Dispose();
+            }
         }
 
 
@@ -812,6 +820,7 @@ namespace cz.ralnoria.telvator.safe {
         }
 
         private void showDebugWindowToolStripMenuItem_Click(object sender, EventArgs e) {
+            DebugConsoleDlg.Show(this);
         }
 
         /// <summary>
@@ -1042,8 +1051,7 @@ namespace cz.ralnoria.telvator.safe {
 
             // pokud je provider pøipraven k práci pøijímám nabídku, že se vytvoøí datové úložištì
             if (isDataAvaliable == false) {
-                // The create-database panel is built for the selected provider.
-                InsertControlPanel(new ControlCreateDatabase(this.treeDataProviders.SelectedProvider));
+                InsertControlPanel(new ControlCreateDatabase(provider));
 
                 // During convert or restore, the empty-database panel is shown without asking. The
                 // wizard will create the data.
@@ -1064,8 +1072,8 @@ namespace cz.ralnoria.telvator.safe {
                 // naètení záznamù dat na úrovni provideru
                 this.treeDataProviders.AppendRecordNodes(provider);
 
-                // After the records are loaded, the info panel for the selected provider is shown.
-                InsertControlPanel(new ControlProviderInfo(this.treeDataProviders.SelectedProvider));
+                // After the records are loaded, the provider's info panel is shown.
+                InsertControlPanel(new ControlProviderInfo(provider));
 
                 // An automatic backup is offered only for writable providers.
                 if (provider.IsAuthorized && !provider.IsReadOnly) {
@@ -1137,9 +1145,8 @@ namespace cz.ralnoria.telvator.safe {
 
                 String filePath = Path.Combine(folder, fileName);
 
-                // The backup dialog gets the selected provider and the suggested path. The user
-                // can still change the path there.
-                BackupDatabaseDlg dlg = new BackupDatabaseDlg(this.treeDataProviders.SelectedProvider);
+                // The backup dialog gets the suggested path. The user can still change it there.
+                BackupDatabaseDlg dlg = new BackupDatabaseDlg(provider);
                 dlg.FileName = filePath;
                 DialogResult result = dlg.ShowDialog(this);
                 if (result == DialogResult.OK) {
