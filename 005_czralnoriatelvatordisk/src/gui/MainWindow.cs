@@ -210,7 +210,7 @@ namespace cz.ralnoria.telvator.disk.gui
 		/// </summary>
 		void aboutMainMenuItem_Click(object sender, EventArgs e)
 		{
-			DiskAboutDlg adlg = new DiskAboutDlg(System.Reflection.Assembly.GetExecutingAssembly());
+			AboutDlg adlg = new AboutDlg(System.Reflection.Assembly.GetExecutingAssembly());
 			adlg.LargeApplicationIcon = Properties.Resources.mainicon.ToBitmap();
 			adlg.ShowDialog(this);
 		}
@@ -495,7 +495,7 @@ namespace cz.ralnoria.telvator.disk.gui
 		protected override void WndProc(ref Message m)
 		{
 			// "Open OKdisk" instance sends WM_OPEN_OKDISK message
-			if (m.Msg == WM_OPEN_OKDISK) {
+			if (WM_OPEN_OKDISK != 0 && m.Msg == WM_OPEN_OKDISK) {
 				// show the window
 				this.showMainWindow();
 			}

@@ -68,10 +68,11 @@ namespace cz.ralnoria.telvator.disk.gui.dialogs
             {
                 Error.show(ex);
                 timer.Stop();
+                state = State.STOPPED;
                 Close();
+                return;
             }
 
-            // After a failed update above, this check still runs on the last known status.
             if (_convertor.inProgress)
             {
                 progressBar.Value = _convertor.percent;

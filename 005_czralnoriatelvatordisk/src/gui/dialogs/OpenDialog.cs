@@ -67,7 +67,7 @@ namespace cz.ralnoria.telvator.disk.gui.dialogs
 
             if (_volMan.isFileNameUsed(filename))
             {
-                Error.show(Properties.Resources.errDuplicateFile);
+                Error.show(Properties.Resources.errDuplicateFile, filename);
                 return;
             }
 

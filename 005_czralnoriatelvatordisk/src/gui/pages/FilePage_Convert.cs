@@ -84,11 +84,11 @@ namespace cz.ralnoria.telvator.disk.gui.pages
         /// </summary>
         private void updateButtons()
         {
-            // Next is always offered; Finish is added only while the panel reports valid input.
-            WizardButtons buttons = WizardButtons.Next;
+            // Next is offered only while the panel reports valid input; the later pages finish.
+            WizardButtons buttons = WizardButtons.Back;
             if (file.isValid())
             {
-                buttons |= WizardButtons.Finish;
+                buttons |= WizardButtons.Next;
             }
 
             setWizardButtons(buttons);

@@ -86,11 +86,11 @@ namespace cz.ralnoria.telvator.disk.gui.pages
         /// </summary>
         private void updateButtons()
         {
-            // Next stays on at all times; Finish appears only while the panel input is valid.
-            WizardButtons buttons = WizardButtons.Next;
+            // Next is offered only while the panel input is valid; the later pages finish.
+            WizardButtons buttons = WizardButtons.Back;
             if (file.isValid())
             {
-                buttons |= WizardButtons.Finish;
+                buttons |= WizardButtons.Next;
             }
 
             setWizardButtons(buttons);

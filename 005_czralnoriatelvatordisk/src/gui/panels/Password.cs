@@ -89,7 +89,7 @@ namespace cz.ralnoria.telvator.disk.gui.panels
 		{
 			passwordPanel.Enabled = usePassword.Checked && (!_editMode || change.Checked);
 			
-			_changePassword = change.Enabled;
+			_changePassword = change.Checked;
 
 			updateButtons();
 		}
