@@ -7,7 +7,8 @@
  * A drive letter is only a name here. A mounted volume's body is decrypted into the plain file
  * $SECURITY_STUBS_DIR/okdisk/<letter>.img (default ~/.security-stubs/okdisk), which stands for the
  * drive: read and write it there. Unmounting encrypts it back into the image (unless mounted
- * read-only) and deletes it. <letter>.mount beside it records the image file, body size,
+ * read-only) and deletes it; while a process holds the drive's file open, the drive is busy as
+ * a kernel's would be and only a forced unmount goes on. <letter>.mount beside it records the image file, body size,
  * algorithm, key data and read-only flag, so mounts outlive the program as a kernel's would.
  * The body cipher is the algorithm's block cipher in counter mode (Image.keystream) over the whole
  * body, with the key and IV of the key data.
@@ -16,7 +17,9 @@ using System;
 using System.ComponentModel;
 using System.Globalization;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Security.Cryptography;
+using System.Text;
 using System.Threading;
 using cz.ralnoria.telvator.utils;
 
@@ -326,12 +329,52 @@ namespace cz.ralnoria.telvator.disk.core
             }
         }
 
+        [DllImport("libc")]
+        private static extern int readlink(string path, byte[] buffer, int size);
+
+        /// <summary>
+        /// Whether a process has the file open, read from its descriptors in /proc
+        /// </summary>
+        private static bool inUse(string file)
+        {
+            string full = Path.GetFullPath(file);
+            byte[] buffer = new byte[4096];
+            try
+            {
+                foreach (string fdDir in Directory.GetDirectories("/proc", "*"))
+                {
+                    string[] fds;
+                    try
+                    {
+                        fds = Directory.GetFileSystemEntries(Path.Combine(fdDir, "fd"));
+                    }
+                    catch (Exception)
+                    {
+                        continue;
+                    }
+                    foreach (string fd in fds)
+                    {
+                        int n = readlink(fd, buffer, buffer.Length);
+                        if (n > 0 && Encoding.UTF8.GetString(buffer, 0, n) == full)
+                        {
+                            return true;
+                        }
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                // no /proc: nothing is known to be busy
+            }
+            return false;
+        }
+
         /// <summary>
         /// Unmounts a drive: encrypts the drive's file back into the image unless it was mounted
-        /// read-only. Nothing here keeps a drive busy, so a plain unmount always succeeds and
-        /// force changes nothing.
+        /// read-only
         /// </summary>
-        /// <returns>true when the drive is no longer mounted</returns>
+        /// <param name="force">unmount even while a process has the drive's file open</param>
+        /// <returns>false when the drive is busy and force is not set, else true</returns>
         public bool unmount(char drive, bool force)
         {
             Mount m = readMount(drive);
@@ -340,6 +383,10 @@ namespace cz.ralnoria.telvator.disk.core
                 return true;
             }
             string body = bodyFile(drive);
+            if (!force && inUse(body))
+            {
+                return false;
+            }
             try
             {
                 if (!m.readOnly)
