@@ -81,6 +81,12 @@ namespace cz.ralnoria.telvator.disk.gui.dialogs
             {
                 /* stop the timer and close the dialog */
                 timer.Stop();
+                // STOPPED must be set before DialogResult, which closes a modal dialog at once on
+                // Mono, and before Close, or FormClosing would cancel the close.
+                lock (stateLock)
+                {
+                    state = State.STOPPED;
+                }
                 if (_convertor.error != null)
                 {
                     // An error caused by the user's own cancel is not shown as a failure.
@@ -93,12 +99,6 @@ namespace cz.ralnoria.telvator.disk.gui.dialogs
                 else
                 {
                     DialogResult = DialogResult.OK;
-                }
-
-                // STOPPED must be set before Close, or FormClosing would cancel the close.
-                lock (stateLock)
-                {
-                    state = State.STOPPED;
                 }
                 Close();
             }
