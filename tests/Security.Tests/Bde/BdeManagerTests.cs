@@ -1,9 +1,8 @@
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using cz.ralnoria.telvator;
+using Security.Tests.Files;
 using Xunit;
 
 namespace Security.Tests.Bde
@@ -16,43 +15,18 @@ namespace Security.Tests.Bde
     public class BdeFixture : IDisposable
     {
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "bde-" + Guid.NewGuid().ToString("N"));
-        public readonly X509Certificate2 Certificate;
+        readonly StoreCertificate key = new StoreCertificate();
+        public X509Certificate2 Certificate { get { return key.Certificate; } }
 
         public BdeFixture()
         {
             foreach (string state in new[] { "bitlocker", "ncrypt", "crypt32" }) Directory.CreateDirectory(Path.Combine(Dir, state));
-            run("openssl", "req -x509 -newkey rsa:2048 -nodes -days 2 -subj /CN=Security.Tests.Bde-" + Guid.NewGuid().ToString("N") + " -keyout key.pem -out cert.pem");
-            run("openssl", "x509 -in cert.pem -outform DER -out cert.cer");
-            run("openssl", "pkcs12 -export -in cert.pem -inkey key.pem -out key.p12 -passout pass:test -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1");
-            run("certmgr", "-add -c My cert.cer");
-            run("certmgr", "-importKey -c -p test My key.p12");
-            Certificate = new X509Certificate2(Path.Combine(Dir, "cert.cer"));
             File.WriteAllText(Path.Combine(Dir, "crypt32", "keyprovinfo"), Certificate.Thumbprint + " bde-test-key\n");
-        }
-
-        void run(string program, string arguments)
-        {
-            ProcessStartInfo start = new ProcessStartInfo(program, arguments) { UseShellExecute = false, WorkingDirectory = Dir, RedirectStandardOutput = true, RedirectStandardError = true };
-            using (Process process = Process.Start(start))
-            {
-                process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                Assert.Equal(0, process.ExitCode);
-            }
         }
 
         public void Dispose()
         {
-            X509Store store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
-            store.Open(OpenFlags.ReadWrite);
-            store.Remove(Certificate);
-            store.Close();
-            // Mono keeps the key pair apart from the certificate; it is the file holding our modulus.
-            string modulus = Convert.ToBase64String(((RSA)Certificate.PublicKey.Key).ExportParameters(false).Modulus);
-            foreach (string keyPair in Directory.GetFiles(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), ".mono", "keypairs")))
-            {
-                if (File.ReadAllText(keyPair).Contains(modulus)) File.Delete(keyPair);
-            }
+            key.Dispose();
             Directory.Delete(Dir, true);
         }
     }

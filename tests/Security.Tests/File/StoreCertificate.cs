@@ -14,18 +14,35 @@ namespace Security.Tests.Files
     {
         public string Folder { get; } = Path.Combine(Path.GetTempPath(), "i4cert-" + Guid.NewGuid().ToString("N"));
         public string CerFile { get { return Path.Combine(Folder, "me.cer"); } }
-        public X509Certificate2 Certificate { get; }
+        public X509Certificate2 Certificate { get; private set; }
 
         public StoreCertificate()
         {
             Directory.CreateDirectory(Folder);
-            string serial = "0x" + Guid.NewGuid().ToString("N").Substring(0, 12) + "00";
-            Run("openssl", "req -x509 -newkey rsa:2048 -nodes -keyout me.key -out me.pem -days 2 -subj /CN=Security.Tests-file-" + Guid.NewGuid().ToString("N") + " -set_serial " + serial);
-            Run("openssl", "x509 -in me.pem -outform DER -out me.cer");
-            Run("openssl", "pkcs12 -export -in me.pem -inkey me.key -out me.p12 -passout pass:test -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1");
-            Run("certmgr", "-add -c My me.cer");
-            Run("certmgr", "-importKey -c -p test My me.p12");
-            Certificate = new X509Certificate2(CerFile);
+            // Mono loads no private key whose numbers have a leading zero byte (a key in some
+            // dozens): such a key is made again.
+            for (int attempt = 0; ; attempt++)
+            {
+                string serial = "0x" + Guid.NewGuid().ToString("N").Substring(0, 12) + "00";
+                Run("openssl", "req -x509 -newkey rsa:2048 -nodes -keyout me.key -out me.pem -days 2 -subj /CN=Security.Tests-file-" + Guid.NewGuid().ToString("N") + " -set_serial " + serial);
+                Run("openssl", "x509 -in me.pem -outform DER -out me.cer");
+                Run("openssl", "pkcs12 -export -in me.pem -inkey me.key -out me.p12 -passout pass:test -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1");
+                Run("certmgr", "-add -c My me.cer");
+                Run("certmgr", "-importKey -c -p test My me.p12");
+                Certificate = new X509Certificate2(CerFile);
+                if (HasPrivateKeyInStore() || attempt == 5)
+                    break;
+                RemoveFromStore();
+            }
+        }
+
+        bool HasPrivateKeyInStore()
+        {
+            X509Store store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadOnly);
+            X509Certificate2Collection found = store.Certificates.Find(X509FindType.FindByThumbprint, Certificate.Thumbprint, false);
+            store.Close();
+            return found.Count == 1 && found[0].HasPrivateKey;
         }
 
         public void Run(string program, string arguments)
@@ -41,6 +58,12 @@ namespace Security.Tests.Files
         }
 
         public void Dispose()
+        {
+            RemoveFromStore();
+            Directory.Delete(Folder, true);
+        }
+
+        void RemoveFromStore()
         {
             X509Store store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
             store.Open(OpenFlags.ReadWrite);
@@ -60,7 +83,6 @@ namespace Security.Tests.Files
                     // Another process removed its own key meanwhile.
                 }
             }
-            Directory.Delete(Folder, true);
         }
     }
 }

@@ -14,14 +14,13 @@ namespace Security.Tests.Manager
 {
     /// <summary>
     /// The manager's window as it starts: the default module (the stand-in card, as the module
-    /// configuration in a temporary XDG_CONFIG_HOME has none) loads when it is shown, and its panel
+    /// configuration, the user's own set aside, has none) loads when it is shown, and its panel
     /// reads the card, which holds a certificate and a public data object.
     /// </summary>
     public sealed class CardManagerPanelTests : IDisposable
     {
         readonly StandInCard card = new StandInCard();
-        readonly string config = Path.Combine(Path.GetTempPath(), "mgrconf-" + Guid.NewGuid().ToString("N"));
-        readonly string oldConfig = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+        readonly UserModulesConfig config = new UserModulesConfig();
         readonly ManagerMain main;
         readonly ReaderMenu menu;
         readonly ReaderNode reader;
@@ -35,7 +34,6 @@ namespace Security.Tests.Manager
                 cz.ralnoria.telvator.pkcs11.DataObject.Create(s, "Notes", new byte[] { 1, 2, 3 }, "My notes", false);
             }
             card.Module.FinalizePkcsModule(); // the window loads the module itself
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
 
             main = new ManagerMain();
             main.Show();
@@ -49,9 +47,7 @@ namespace Security.Tests.Manager
         {
             main.Close();
             main.Dispose();
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldConfig);
-            if (Directory.Exists(config))
-                Directory.Delete(config, true);
+            config.Dispose();
             card.Dispose();
         }
 

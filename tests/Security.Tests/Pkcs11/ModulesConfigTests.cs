@@ -9,24 +9,15 @@ using Xunit;
 namespace Security.Tests.Pkcs11
 {
     /// <summary>
-    /// The module configuration lives in a temporary XDG_CONFIG_HOME (Mono's application data),
-    /// so the user's own stays untouched.
+    /// The module configuration of the tests stands in place of the user's own, which is put back.
     /// </summary>
     public class ModulesConfigTests : IDisposable
     {
-        readonly string dir = Path.Combine(Path.GetTempPath(), "p11conf-" + Guid.NewGuid().ToString("N"));
-        readonly string oldDir = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-
-        public ModulesConfigTests()
-        {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir);
-        }
+        readonly UserModulesConfig userConfig = new UserModulesConfig();
 
         public void Dispose()
         {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldDir);
-            if (Directory.Exists(dir))
-                Directory.Delete(dir, true);
+            userConfig.Dispose();
         }
 
         static string AddGenericModule(Pkcs11ModulesConfig config, string name, string path)
