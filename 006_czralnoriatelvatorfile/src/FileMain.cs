@@ -188,11 +188,12 @@ namespace cz.ralnoria.telvator.file
 		/// <param name="inputFiles">seznam souvovů určených k zašifrování</param>
 		private string GetAutoEncryptedFileName(List<string> inputFiles)
 		{
-			// With more than one input the inputs are zipped first, so the name gets ".zip.ok7";
-			// with one input "report.docx" gives "report.docx.ok7". The name always comes from the
-			// first input.
-			string ext = inputFiles.Count > 1 ? ".zip.ok7" : ".ok7";
-			string name = System.IO.Path.GetFileName(inputFiles[0]) + ext;
+			// With more than one input, or a folder, the inputs are zipped first, so the name gets
+			// ".zip.ok7"; with one file "report.docx" gives "report.docx.ok7". The name always comes
+			// from the first input, a trailing separator left out.
+			string first = inputFiles[0].TrimEnd(System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar);
+			string ext = inputFiles.Count > 1 || System.IO.Directory.Exists(first) ? ".zip.ok7" : ".ok7";
+			string name = System.IO.Path.GetFileName(first) + ext;
 			return name;
 		}
 

@@ -114,21 +114,20 @@ namespace cz.ralnoria.telvator.file.operations
             if (File.Exists(OutputPath) && !ConfirmFileOverwrite(OutputPath))
                 return false;
 
-            // Entries of the archive: full path and the name in the archive; a directory gives
-            // every file under it, named by the path from the directory's parent.
+            // Entries of the archive: full path and the name in the archive, the path below the
+            // folder that all the inputs share; a directory gives every file under it.
             bool zip = InputFiles.Count > 1 || Directory.Exists(InputFiles[0]);
+            List<string> fullPaths = InputFiles.Select(input => Path.GetFullPath(input).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar)).ToList();
+            string shared = Path.GetDirectoryName(fullPaths[0]);
+            while (shared != null && !fullPaths.All(full => full.StartsWith(shared.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar)))
+                shared = Path.GetDirectoryName(shared);
+            int sharedLength = shared == null ? 0 : shared.TrimEnd(Path.DirectorySeparatorChar).Length + 1;
             List<KeyValuePair<string, string>> entries = new List<KeyValuePair<string, string>>();
-            foreach (string input in InputFiles)
+            foreach (string full in fullPaths)
             {
-                string full = Path.GetFullPath(input).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
-                if (Directory.Exists(full))
-                {
-                    int parentLength = Path.GetDirectoryName(full).TrimEnd(Path.DirectorySeparatorChar).Length + 1;
-                    foreach (string file in Directory.GetFiles(full, "*", SearchOption.AllDirectories))
-                        entries.Add(new KeyValuePair<string, string>(file, file.Substring(parentLength).Replace('\\', '/')));
-                }
-                else
-                    entries.Add(new KeyValuePair<string, string>(full, Path.GetFileName(full)));
+                string[] files = Directory.Exists(full) ? Directory.GetFiles(full, "*", SearchOption.AllDirectories) : new string[] { full };
+                foreach (string file in files)
+                    entries.Add(new KeyValuePair<string, string>(file, file.Substring(sharedLength).Replace('\\', '/')));
             }
             bytesTotal = entries.Sum(e => new FileInfo(e.Key).Length);
             bytesDone = 0;

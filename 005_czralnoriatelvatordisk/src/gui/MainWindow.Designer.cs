@@ -110,6 +110,8 @@ namespace cz.ralnoria.telvator.disk.gui
 		public void OnAfterRun() {
 			cz.ralnoria.telvator.disk.core.Driver.finalize();
 			OKdisk.PkcsModule.FinalizePkcsModule();
+			// The tray icon goes now, so its finalizer does not touch the closed display.
+			this.notifyIcon.Dispose();
 		}
 		
 		/// <summary>

@@ -17,6 +17,8 @@ namespace Security.Tests.Bde
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "bde-" + Guid.NewGuid().ToString("N"));
         readonly StoreCertificate key = new StoreCertificate();
         public X509Certificate2 Certificate { get { return key.Certificate; } }
+        /// <summary>A key of the store's own, not on the card: its container is not listed.</summary>
+        public readonly StoreCertificate Software = new StoreCertificate();
 
         public BdeFixture()
         {
@@ -27,6 +29,7 @@ namespace Security.Tests.Bde
         public void Dispose()
         {
             key.Dispose();
+            Software.Dispose();
             Directory.Delete(Dir, true);
         }
     }
@@ -71,7 +74,9 @@ namespace Security.Tests.Bde
         [Fact]
         public void LockThenUnlockWithMatchingCertificate()
         {
-            state("unlocked\n{6C1A4C5E-0000-4000-8000-000000000001} " + fixture.Certificate.Thumbprint + "\n", "bde-test-key\n");
+            // The software certificate among the protectors is passed over.
+            state("unlocked\n{6C1A4C5E-0000-4000-8000-000000000002} " + fixture.Software.Certificate.Thumbprint +
+                "\n{6C1A4C5E-0000-4000-8000-000000000001} " + fixture.Certificate.Thumbprint + "\n", "bde-test-key\n");
             BDEManager bde = BDEManager.forDrive("E:");
 
             bde.lockDrive();

@@ -7,6 +7,8 @@ using cz.ralnoria.telvator.disk;
 using cz.ralnoria.telvator.disk.core;
 using cz.ralnoria.telvator.disk.gui;
 using cz.ralnoria.telvator.disk.gui.dialogs;
+using cz.ralnoria.telvator.pkcs11;
+using Security.Tests.Pkcs11;
 using Xunit;
 
 namespace Security.Tests.Disk
@@ -122,6 +124,20 @@ namespace Security.Tests.Disk
             {
                 old.unmount(true);
                 converted.unmount(true);
+            }
+        }
+
+        /// <summary>What runs after the window closes takes the tray icon away with the module.</summary>
+        [Fact]
+        public void AfterExitTheTrayIconIsGone()
+        {
+            using (MainWindow w = new MainWindow())
+            {
+                OKdisk.PkcsModule = (Pkcs11Module)StandInCard.New("okpkcs11.OKPkcs11");
+                bool gone = false;
+                Field<NotifyIcon>(w, "notifyIcon").Disposed += delegate { gone = true; };
+                w.OnAfterRun();
+                Assert.True(gone);
             }
         }
 

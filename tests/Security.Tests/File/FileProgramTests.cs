@@ -83,6 +83,19 @@ namespace Security.Tests.Files
         }
 
         [Fact]
+        public void AFolderAloneGoesIntoAZipAndComesBackAsTheFolder()
+        {
+            string o, e;
+            Directory.CreateDirectory(Path1("folder/sub"));
+            File.WriteAllBytes(Path1("folder/sub/a.txt"), data);
+            Assert.Equal(0, Run("-e -c \"" + key.CerFile + "\" folder/", out o, out e));
+            Assert.True(File.Exists(Path1("folder.zip.ok7")), e);
+
+            Assert.Equal(0, Run("-d folder.zip.ok7 -t out", out o, out e));
+            Assert.Equal(data, File.ReadAllBytes(Path1("out/folder/sub/a.txt")));
+        }
+
+        [Fact]
         public void NameWithoutExtensionInADottedFolderDecryptsBesideIt()
         {
             string o, e;

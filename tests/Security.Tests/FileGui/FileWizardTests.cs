@@ -39,6 +39,7 @@ namespace Security.Tests.FileGui
             Directory.CreateDirectory(Path.Combine(dir, "out"));
             File.WriteAllBytes(Path.Combine(dir, "a.bin"), Enumerable.Range(0, 200000).Select(i => (byte)(i * 13)).ToArray());
             File.WriteAllText(Path.Combine(dir, "folder", "sub", "b.txt"), "second");
+            File.WriteAllText(Path.Combine(dir, "folder", "b.txt"), "first");
         }
 
         public void Dispose()
@@ -84,7 +85,7 @@ namespace Security.Tests.FileGui
             wizard.Intro.SkipToEncrypt();
             wizard.EncryptAddFiles.SetFilesFromCmdLine(new[] { In("a.bin"), In("folder") });
             wizard.Show();
-            Until(() => Find<ListBox>(wizard.EncryptAddFiles, "lstFiles").Items.Count == 2);
+            Until(() => Find<ListBox>(wizard.EncryptAddFiles, "lstFiles").Items.Count == 3);
             Press("bNext");
 
             CertListView available = Find<CertListView>(wizard.EncryptSelectCerts, "lvAvailable");
@@ -101,7 +102,7 @@ namespace Security.Tests.FileGui
             Assert.Equal(cz.ralnoria.telvator.file.Properties.Resources.msgEncryptionCompleted, Find<WizardBanner>(wizard.EncryptFinal, "wizardBanner1").Subtitle);
 
             // Home, then Decrypt as "-d all.zip.ok7" would, extracting into another folder; the
-            // add page listed the folder's files one by one, so they come back side by side.
+            // add page listed the folder's files one by one, and each comes back in its folder.
             wizard.Intro.SkipToDecrypt();
             wizard.DecryptInputFile.SetFileFromCmdLine(In("all.zip.ok7"));
             Press("bHome");
@@ -112,7 +113,8 @@ namespace Security.Tests.FileGui
             Until(() => Find<Button>(wizard, "bFinish").Visible);
 
             Assert.Equal(File.ReadAllBytes(In("a.bin")), File.ReadAllBytes(In("out/a.bin")));
-            Assert.Equal("second", File.ReadAllText(In("out/b.txt")));
+            Assert.Equal("first", File.ReadAllText(In("out/folder/b.txt")));
+            Assert.Equal("second", File.ReadAllText(In("out/folder/sub/b.txt")));
             Press("bFinish");
             Assert.False(wizard.Visible);
         }
