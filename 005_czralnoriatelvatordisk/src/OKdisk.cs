@@ -7,8 +7,18 @@ using cz.ralnoria.telvator.disk.gui;
 namespace cz.ralnoria.telvator.disk
 {
     /// <summary>informace o aplikaci</summary>    
-    static partial class OKdisk
+    static class OKdisk
     {
+        /// <summary>
+        /// klíč v registry pro uložení dat
+        /// </summary>
+        public const string REGKEY = @"Software\RalnoRia\TelvaTor\OKdisk";
+
+        /// <summary>tady bude uložen PKCS#11 modul pro celou dobu existence aplikace</summary>
+        internal static Pkcs11Module PkcsModule;
+        /// <summary>tady bude uložen PKCS#11 monitor pro celou dobu existence aplikace</summary>
+        internal static SlotEventMonitor SlotMonitor;
+
         /// <summary>Aktivuje běžici instanci aplikace</summary>
         private static void ActivateAlreadyRunningInstance()
         {
