@@ -66,7 +66,6 @@ namespace cz.ralnoria.telvator.utils.gui
         public SortOrder SortOrder { get; private set; }
 
         public event ItemDoubleClickEventHandler ItemDoubleClick;
-        public event EventHandler SelectionChanged;
 
         /// <summary>
         /// Raised with the first selected row when the user presses Delete.
@@ -169,8 +168,6 @@ namespace cz.ralnoria.telvator.utils.gui
         internal void FireSelectionChanged()
         {
             rows.InvalidateIfNotUpdating();
-            if (SelectionChanged != null)
-                SelectionChanged(this, EventArgs.Empty);
         }
 
         /// <summary>
