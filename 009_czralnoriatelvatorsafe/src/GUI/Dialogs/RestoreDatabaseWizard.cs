@@ -106,7 +106,6 @@ namespace cz.ralnoria.telvator.safe.GUI.Dialogs
                 }
             }
 
-            DatabaseManager.GetDatabase(rawDB); // a backup of unknown format leaves the database in place
             DataProvider.RemoveDatabase();
             DataProvider.Restore(ReservedSize, rawDB);
             DataProvider.Save();
