@@ -225,6 +225,7 @@ namespace Security.Tests.Manager
         {
             string file = Path.Combine(dir, "notes.txt"), backup = Path.Combine(dir, "notes.dao");
             File.WriteAllBytes(file, new byte[] { 7, 8, 9 });
+            DataObjectMemoryInfo before = info.DataObjectMemory.Value;
             Answering(() => info.ImportDAOFromFile(panel), form =>
             {
                 Find<CheckBox>(form, "chkPrivate").Checked = true;
@@ -232,6 +233,7 @@ namespace Security.Tests.Manager
             }, Pin(StandInCard.Pin));
             CardDataObject data = info.DataObjects.Single();
             Assert.Equal("notes.txt", data.Info.Label);
+            Assert.True(info.DataObjectMemory.Value.Used >= before.Used + 3);
             Answering(() => data.ChangeLabel(panel), Fill("txtLabel", "My notes"));
 
             Answering(() => data.BackupData(panel), Fill("fileBox", backup, "txtPassword", "pw", "txtConfirm", "pw"), Ok);
