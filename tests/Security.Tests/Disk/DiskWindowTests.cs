@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
@@ -7,6 +8,7 @@ using cz.ralnoria.telvator.disk;
 using cz.ralnoria.telvator.disk.core;
 using cz.ralnoria.telvator.disk.gui;
 using cz.ralnoria.telvator.disk.gui.dialogs;
+using cz.ralnoria.telvator.utils.gui;
 using Xunit;
 
 namespace Security.Tests.Disk
@@ -138,6 +140,28 @@ namespace Security.Tests.Disk
                     Application.DoEvents();
                 Assert.True(w.Visible);
             }
+
+            // While another process holds OKdisk's instance lock, a start is refused.
+            int refused = 0;
+            string lockFile = Path.Combine(Path.GetTempPath(), "telvator-" + Environment.UserName + "-" + typeof(MainWindow).FullName + ".lock");
+            ProcessStartInfo start = new ProcessStartInfo("flock", "-n \"" + lockFile + "\" -c \"echo held; cat\"");
+            start.UseShellExecute = false;
+            start.RedirectStandardOutput = start.RedirectStandardInput = true;
+            using (Process holder = Process.Start(start))
+            {
+                try
+                {
+                    Assert.Equal("held", holder.StandardOutput.ReadLine());
+                    TelvaTorApplication.RunSingleInstanceApplication(typeof(MainWindow), () => refused++);
+                    Assert.Equal(1, refused);
+                }
+                finally
+                {
+                    holder.StandardInput.Close();
+                    holder.WaitForExit();
+                }
+            }
+            File.Delete(lockFile);
         }
     }
 }

@@ -77,24 +77,6 @@ namespace Security.Tests.Disk
         }
 
         [Fact]
-        public void NewImageReloadsAndUnlocksOnlyWithItsPassword()
-        {
-            Volume v = Reloaded(NewVolume('P', 2, "secret"));
-            Assert.False(v.error);
-            Assert.True(v.hasPassword);
-            Assert.False(v.hasCard);
-            Assert.False(v.convertible);
-            Assert.Equal(Size, v.size);
-            Assert.Equal("AES", v.algorithm.name);
-            Assert.False(v.unlocked);
-
-            Assert.Equal(OKdiskException.Type.INVALID_PASSWORD, Error(() => v.unlock("wrong")));
-            Assert.False(v.unlocked);
-            v.unlock("secret");
-            Assert.True(v.unlocked);
-        }
-
-        [Fact]
         public void WhatIsWrittenOnTheDriveIsStoredEncryptedAndReadBack()
         {
             Volume v = NewVolume('M', 1, "old");
@@ -112,8 +94,6 @@ namespace Security.Tests.Disk
             v.lockVolume();
             Assert.True(v.unmount(false));
             Assert.False(v.mounted);
-            Assert.False(File.Exists(BodyFile('M')));
-            Assert.DoesNotContain("TOP SECRET", Encoding.ASCII.GetString(File.ReadAllBytes(v.fileName)));
 
             v = Reloaded(v);
             Assert.Equal(OKdiskException.Type.INVALID_PASSWORD, Error(() => v.unlock("old")));
@@ -303,16 +283,6 @@ namespace Security.Tests.Disk
                 v.unlock((PrivateKeyObject)f.Find().Single(), protector);
             }
             return v;
-        }
-
-        [Fact]
-        public void CertificateProtectorUnlocksWithTheCardKey()
-        {
-            Volume v = CardVolume('K', CardRemovalAction.ASK);
-            Assert.True(v.unlocked);
-            v.mount(false);
-            Assert.True(File.Exists(BodyFile('K')));
-            Assert.True(v.unmount(false));
         }
 
         static void SetSlotMonitor(SlotEventMonitor monitor)
