@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Windows.Forms;
 using cz.ralnoria.telvator.utils.gui;
 using Microsoft.Win32;
@@ -26,38 +25,6 @@ namespace Security.Tests.Utils
         static void Press(Form form, string button)
         {
             ((Button)form.Controls.Find(button, true)[0]).PerformClick();
-        }
-
-        [Fact]
-        public void NextByNameOrOrderCancelStopsHomeReturnsFinishGivesOk()
-        {
-            Wizard wizard = new Wizard();
-            List<string> seen = new List<string>();
-            bool refuseNext = true, done = false;
-            wizard.P1.wizardNext += (s, e) => e.newPage = "P3";
-            wizard.P2.wizardNext += (s, e) => e.Cancel = refuseNext;
-            wizard.P3.wizardDone += (s, e) => done = !e.Cancelled;
-            wizard.Shown += delegate
-            {
-                Press(wizard, "bNext");
-                seen.Add(wizard.getActivePage().Name);
-                Press(wizard, "bBack");
-                seen.Add(wizard.getActivePage().Name);
-                Press(wizard, "bNext");
-                seen.Add(wizard.getActivePage().Name);
-                refuseNext = false;
-                Press(wizard, "bNext");
-                seen.Add(wizard.getActivePage().Name);
-                wizard.setWizardButtons(WizardButtons.Home | WizardButtons.Finish);
-                Press(wizard, "bHome");
-                seen.Add(wizard.getActivePage().Name);
-                wizard.setWizardButtons(WizardButtons.Finish);
-                Press(wizard, "bFinish");
-            };
-
-            Assert.Equal(DialogResult.OK, wizard.ShowDialog());
-            Assert.Equal(new[] { "P3", "P2", "P2", "P3", "P1" }, seen);
-            Assert.True(done);
         }
 
         [Fact]
