@@ -153,7 +153,20 @@ namespace cz.ralnoria.telvator.safe.GUI
 
         private void btnGeneratePassword_Click(object sender, EventArgs e)
         {
-         
+            // 12 letters and digits; a byte from 248 (4 x 62) up is drawn again, so none is likelier
+            const string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789";
+            StringBuilder password = new StringBuilder();
+            byte[] random = new byte[1];
+            using (var rng = System.Security.Cryptography.RandomNumberGenerator.Create())
+            {
+                while (password.Length < 12)
+                {
+                    rng.GetBytes(random);
+                    if (random[0] < 248)
+                        password.Append(chars[random[0] % chars.Length]);
+                }
+            }
+            edPassword.Text = password.ToString();
         }
 
         public event EventHandler ConvertProviderClicked;

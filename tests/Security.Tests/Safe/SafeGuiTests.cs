@@ -35,9 +35,14 @@ namespace Security.Tests.Safe
             tree.AppendRecordNodes(provider);
 
             ControlApplication appControl = new ControlApplication(provider, app, tree);
+            bool modified = false;
+            appControl.RecordModifiedStatusChanged += (record, changed) => modified = changed;
+            ((Button)appControl.Controls.Find("btnGeneratePassword", true).Single()).PerformClick();
+            string password = appControl.Controls.Find("edPassword", true).Single().Text;
+            Assert.Matches("^[A-Za-z0-9]{12}$", password);
+            Assert.True(modified);
             Fill(appControl, "cmbName", " Mail ");
             Fill(appControl, "edLogin", "me");
-            Fill(appControl, "edPassword", "pw");
             Fill(appControl, "edCommands", "{Login}{Tab}{Password}{Enter}x");
             Assert.True(appControl.Save());
             ControlWebPage webControl = new ControlWebPage(provider, web, tree);
@@ -50,7 +55,7 @@ namespace Security.Tests.Safe
 
             IDatabase onCard = LoggedIn().Database;
             IApplicationRecord app2 = onCard.Applications.Single();
-            Assert.Equal(new object[] { "Mail", "me", "pw", @"\F1\09\F2\0Dx" }, new object[] { app2.Name, app2.Login, app2.Password, app2.KeysCommand });
+            Assert.Equal(new object[] { "Mail", "me", password, @"\F1\09\F2\0Dx" }, new object[] { app2.Name, app2.Login, app2.Password, app2.KeysCommand });
             IWebPageRecord web2 = onCard.WebPages.Single();
             Assert.Equal(new object[] { "https://example.org/", "web", "secret", false }, new object[] { web2.Name, web2.Login, web2.Password, web2.Active });
         }
