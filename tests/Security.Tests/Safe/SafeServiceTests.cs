@@ -17,6 +17,9 @@ namespace Security.Tests.Safe
 
         public SafeServiceTests()
         {
+            // Mono posts every BackgroundWorker's end to the thread that first used Windows Forms;
+            // the service's save dialog runs on its listener thread, so the tests' thread goes first.
+            System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = true;
             // The port file goes to %HOMEDRIVE%%HOMEPATH%, here a folder of the test's own.
             Directory.CreateDirectory(home);
             Environment.SetEnvironmentVariable("HOMEDRIVE", home);
