@@ -105,6 +105,95 @@ namespace Security.Tests.Safe
             Assert.Equal(new object[] { "https://example.org/", "me", "secret", true }, new object[] { web.Name, web.Login, web.Password, web.Active });
         }
 
+        /// <summary>Hands the window's messages to the hotkey service, as OKsafe's main window does.</summary>
+        class HotKeyWindow : Form
+        {
+            public AutoTypeHotKeyService Service;
+
+            protected override void WndProc(ref Message m)
+            {
+                if (Service != null) Service.ProcessMessage(ref m);
+                base.WndProc(ref m);
+            }
+        }
+
+        static void Run(string program, string arguments)
+        {
+            using (System.Diagnostics.Process p = System.Diagnostics.Process.Start(program, arguments)) p.WaitForExit();
+        }
+
+        /// <summary>
+        /// Two records match the foreign window's title: the one chosen is typed into the box the
+        /// hotkey was pressed in. Mono types only into the window a window manager marks active,
+        /// so jwm runs meanwhile, and xdotool presses the hotkey.
+        /// </summary>
+        [Fact]
+        public void AutoTypeTypesTheChosenOfTwoMatchingRecordsWhereTheHotkeyWasPressed()
+        {
+            SmartCard provider = LoggedIn();
+            provider.CreateDatabase(4000, "Safe");
+            foreach (string name in new[] { "Terminal", "Editor" })
+            {
+                IApplicationRecord app = provider.Database.AddRecordForApplication();
+                app.Name = name;
+                app.Login = name + "-login";
+                app.Password = name + "-pw";
+                app.KeysCommand = ControlApplication.DEFAULT_KCODE_KEY_SEQUENCE;
+                app.Active = true;
+            }
+            string foreground = Path.Combine(Environment.GetEnvironmentVariable("SECURITY_STUBS_DIR"), "win32", "foreground");
+            Directory.CreateDirectory(Path.GetDirectoryName(foreground));
+            File.WriteAllText(foreground, "xterm - Terminal Editor\n1\n");
+
+            System.Diagnostics.Process wm = System.Diagnostics.Process.Start("jwm");
+            HotKeyWindow window = new HotKeyWindow();
+            TextBox first = new TextBox(), pressedIn = new TextBox { Top = 30 };
+            window.Controls.AddRange(new Control[] { first, pressedIn });
+            System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 200 };
+            answer.Tick += delegate
+            {
+                foreach (Button b in Application.OpenForms.OfType<AppSelectionDlg>().SelectMany(f => Descendants(f)).OfType<Button>().ToArray())
+                    if (((IApplicationRecord)b.Tag).Name == "Editor") b.PerformClick();
+            };
+            try
+            {
+                window.Service = new AutoTypeHotKeyService(Keys.Control | Keys.Alt | Keys.Q, window);
+                window.Service.DataProviderAdded(provider);
+                window.Show();
+                window.Service.Start();
+                answer.Start();
+                Until(() => { window.Activate(); return Form.ActiveForm == window; });
+                pressedIn.Focus();
+                Run("xdotool", "keydown ctrl keydown alt key q keyup alt keyup ctrl");
+                // DoEvents does not move the focus on Tab: the login and the password both land here.
+                Until(() => pressedIn.Text.EndsWith("Editor-pw"));
+                Assert.StartsWith("Editor-login", pressedIn.Text);
+                Assert.Equal("", first.Text);
+            }
+            finally
+            {
+                answer.Dispose();
+                window.Dispose();
+                File.Delete(foreground);
+                wm.Kill();
+                wm.WaitForExit();
+            }
+        }
+
+        static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+        }
+
+        static void Until(Func<bool> done)
+        {
+            for (DateTime end = DateTime.Now.AddSeconds(20); !done(); System.Threading.Thread.Sleep(10))
+            {
+                Assert.True(DateTime.Now < end, "timed out");
+                Application.DoEvents();
+            }
+        }
+
         [Fact]
         public void AutoTypeTranslatesARecordsKeysForSendKeys()
         {
