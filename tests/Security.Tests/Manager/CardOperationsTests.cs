@@ -123,7 +123,7 @@ namespace Security.Tests.Manager
 
         static readonly Action<Form> Ok = Press("OK");
 
-        static IEnumerable<Control> All(Control parent)
+        internal static IEnumerable<Control> All(Control parent)
         {
             foreach (Control c in parent.Controls)
             {

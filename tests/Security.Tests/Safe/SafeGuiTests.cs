@@ -117,11 +117,6 @@ namespace Security.Tests.Safe
             }
         }
 
-        static void Run(string program, string arguments)
-        {
-            using (System.Diagnostics.Process p = System.Diagnostics.Process.Start(program, arguments)) p.WaitForExit();
-        }
-
         /// <summary>
         /// Two records match the foreign window's title: the one chosen is typed into the box the
         /// hotkey was pressed in. Mono types only into the window a window manager marks active,
@@ -152,7 +147,7 @@ namespace Security.Tests.Safe
             System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 200 };
             answer.Tick += delegate
             {
-                foreach (Button b in Application.OpenForms.OfType<AppSelectionDlg>().SelectMany(f => Descendants(f)).OfType<Button>().ToArray())
+                foreach (Button b in Application.OpenForms.OfType<AppSelectionDlg>().SelectMany(f => Manager.CardOperationsTests.All(f)).OfType<Button>().ToArray())
                     if (((IApplicationRecord)b.Tag).Name == "Editor") b.PerformClick();
             };
             try
@@ -164,7 +159,7 @@ namespace Security.Tests.Safe
                 answer.Start();
                 Until(() => { window.Activate(); return Form.ActiveForm == window; });
                 pressedIn.Focus();
-                Run("xdotool", "keydown ctrl keydown alt key q keyup alt keyup ctrl");
+                System.Diagnostics.Process.Start("xdotool", "keydown ctrl keydown alt key q keyup alt keyup ctrl").WaitForExit();
                 // DoEvents does not move the focus on Tab: the login and the password both land here.
                 Until(() => pressedIn.Text.EndsWith("Editor-pw"));
                 Assert.StartsWith("Editor-login", pressedIn.Text);
@@ -178,11 +173,6 @@ namespace Security.Tests.Safe
                 wm.Kill();
                 wm.WaitForExit();
             }
-        }
-
-        static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
-        {
-            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
         }
 
         static void Until(Func<bool> done)
