@@ -6,6 +6,7 @@ using cz.ralnoria.telvator.safe;
 using cz.ralnoria.telvator.safe.GUI;
 using cz.ralnoria.telvator.safe.GUI.Dialogs;
 using cz.ralnoria.telvator.safe.GUI.helpers;
+using cz.ralnoria.telvator.safe.Properties;
 using cz.ralnoria.telvator.utils.card;
 using Org.BouncyCastle.Asn1;
 using Xunit;
@@ -58,6 +59,30 @@ namespace Security.Tests.Safe
             Assert.Equal(new object[] { "Mail", "me", password, @"\F1\09\F2\0Dx" }, new object[] { app2.Name, app2.Login, app2.Password, app2.KeysCommand });
             IWebPageRecord web2 = onCard.WebPages.Single();
             Assert.Equal(new object[] { "https://example.org/", "web", "secret", false }, new object[] { web2.Name, web2.Login, web2.Password, web2.Active });
+        }
+
+        [Fact]
+        public void SearchTypedWithARecordSelectedListsTheMatchingRecord()
+        {
+            SmartCard provider = LoggedIn();
+            provider.CreateDatabase(4000, "Safe");
+            provider.Database.AddRecordForApplication().Name = "Terminal";
+            provider.Database.AddRecordForApplication().Name = "Editor";
+            using (MainForm form = new MainForm())
+            {
+                TreeDataProviders providers = (TreeDataProviders)form.Controls.Find("treeDataProviders", true).Single();
+                providers.AddProvider(provider);
+                providers.AppendRecordNodes(provider);
+                TreeView tree = (TreeView)providers.Controls.Find("tree", true).Single();
+                // a collapse moves the selection only in a tree that has its window, as when shown
+                Assert.NotEqual(IntPtr.Zero, tree.Handle);
+                tree.SelectedNode = tree.Nodes.Find("Terminal", true).Single();
+                ToolStripItem search = ((ToolStrip)form.Controls.Find("toolbar", true).Single()).Items["cmbSearch"];
+                search.Text = "te";
+                Assert.Equal("te", search.Text);
+                TreeNode found = tree.Nodes[Resources.TreeDataProviders_Search];
+                Assert.Equal(new[] { "Terminal" }, found.Nodes.Cast<TreeNode>().Select(n => n.Text));
+            }
         }
 
         [Fact]

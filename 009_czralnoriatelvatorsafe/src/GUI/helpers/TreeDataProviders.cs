@@ -559,6 +559,8 @@ namespace cz.ralnoria.telvator.safe.GUI.helpers
                 searchNode.Nodes.Add(i);
             }
             //sbaleni celeho stromu
+            // the Search node is selected first (it raises no event), so the collapse moves no selection
+            tree.SelectedNode = searchNode;
             tree.CollapseAll();
             searchNode.ExpandAll();//rozbaleni vysledku hledani
             //uzavreni editace stromu
