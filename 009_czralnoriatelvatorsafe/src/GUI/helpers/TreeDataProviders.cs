@@ -559,7 +559,8 @@ namespace cz.ralnoria.telvator.safe.GUI.helpers
                 searchNode.Nodes.Add(i);
             }
             //sbaleni celeho stromu
-            // the Search node is selected first (it raises no event), so the collapse moves no selection
+            // The Search node is selected first. It raises no event, and the collapse then moves no
+            // selection to a parent of the node that was selected.
             tree.SelectedNode = searchNode;
             tree.CollapseAll();
             searchNode.ExpandAll();//rozbaleni vysledku hledani
