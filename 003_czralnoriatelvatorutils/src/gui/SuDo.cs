@@ -34,8 +34,10 @@ namespace cz.ralnoria.telvator.utils.gui
         p.StandardInput.Close();
 
         p.WaitForExit();
-        // True means sudo ran and exited; its exit code is not read.
-        return true;
+        // True means sudo exited with 0: the password was right and the command succeeded.
+        bool ok = p.ExitCode == 0;
+        p.Dispose();
+        return ok;
       }
       catch (System.Exception e)
       {

@@ -29,5 +29,14 @@ namespace Security.Tests.Utils
             Assert.Equal("cba", string.Concat(table.Items.Cast<InfoTableItem>().Select(i => i.Text)));
             Assert.Equal(SortOrder.Descending, table.SortOrder);
         }
+
+        [Fact]
+        public void SubitemSetThroughTheIndexerChangesItsOwnColumn()
+        {
+            InfoTableItem item = new InfoTableItem("a").AddSubItem("1");
+            item[1] = "2";
+            Assert.Equal("a", item.Text);
+            Assert.Equal("2", item[1]);
+        }
     }
 }

@@ -1,5 +1,8 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Windows.Forms;
+using cz.ralnoria.telvator.utils.card.wizardpages;
 using cz.ralnoria.telvator.utils.gui;
 using Microsoft.Win32;
 using Xunit;
@@ -70,6 +73,51 @@ namespace Security.Tests.Utils
             finally
             {
                 Registry.CurrentUser.DeleteSubKeyTree(key, false);
+            }
+        }
+
+        [Fact]
+        public void DataObjectSizeTakesASizeBeyondTheHiddenBarOfAnUnlimitedInit()
+        {
+            DataObjFileSize size = new DataObjFileSize();
+            Assert.True(size.Init(300, -1));
+            size.SetSize(5000);
+            int read;
+            Assert.True(size.ReadValidSize(out read));
+            Assert.Equal(5000, read);
+        }
+
+        [Fact]
+        public void SuDoStaysOpenAfterAWrongPasswordAndReturnsOKAfterTheRightOne()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "sudo-" + Guid.NewGuid().ToString("N"));
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Directory.CreateDirectory(dir);
+            try
+            {
+                // sudo as the dialog runs it: the password on standard input, exit code 0 only for "right".
+                File.WriteAllText(Path.Combine(dir, "sudo"), "#!/bin/sh\nread p\n[ \"$p\" = right ]\n");
+                using (Process chmod = Process.Start("chmod", "+x " + Path.Combine(dir, "sudo")))
+                    chmod.WaitForExit();
+                Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
+
+                SuDo dlg = new SuDo { Command = "true" };
+                DialogResult afterWrong = DialogResult.None;
+                dlg.Shown += delegate
+                {
+                    dlg.Controls.Find("txtPass", true)[0].Text = "wrong";
+                    Press(dlg, "bOK");
+                    afterWrong = dlg.DialogResult;
+                    dlg.Controls.Find("txtPass", true)[0].Text = "right";
+                    Press(dlg, "bOK");
+                };
+                Assert.Equal(DialogResult.OK, dlg.ShowDialog());
+                Assert.Equal(DialogResult.None, afterWrong);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                Directory.Delete(dir, true);
             }
         }
     }
