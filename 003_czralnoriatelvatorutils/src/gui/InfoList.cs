@@ -508,6 +508,7 @@ namespace cz.ralnoria.telvator.utils.gui
                     sumWeighted += colwtstored[i];
                 }
             }
+            gr.Dispose();
 
             float[] newWidths;
 
