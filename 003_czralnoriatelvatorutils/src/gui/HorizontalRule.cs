@@ -123,6 +123,10 @@ namespace cz.ralnoria.telvator.utils.gui
                 e.Graphics.DrawLine(darkPen,
                     0, Height - 1, Width, Height - 1);
             }
+            lightPen.Dispose();
+            darkPen.Dispose();
+            lightBrush.Dispose();
+            darkBrush.Dispose();
         }
 
         /// <summary>
