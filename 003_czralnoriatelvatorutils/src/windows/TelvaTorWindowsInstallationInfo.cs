@@ -25,6 +25,7 @@ namespace cz.ralnoria.telvator.utils.windows
                     instance.Version = rk.GetValue("TelvaTorVersion") as string;
                     instance.BuildTimestamp = rk.GetValue("TelvaTorBuildTimestamp") as string;
                     instance.Path = rk.GetValue("TelvaTorPath") as string;
+                    rk.Close();
                 }
             }
             catch
