@@ -41,7 +41,7 @@ namespace cz.ralnoria.telvator.utils.gui
 		public int SubItemCount { get { return subitems.Count; } }
 		public InfoTableItem AddSubItem(string value)
 		{
-			subitems.Add(value);
+			subitems.Add(value == null ? "" : value);
 			if (InfoTable != null) InfoTable.ItemsUpdated();
 			return this;
 		}
@@ -177,6 +177,7 @@ namespace cz.ralnoria.telvator.utils.gui
 			}
 			set
 			{
+				this[index].InfoTable = null;
 				items[index] = value;
 				value.InfoTable = InfoTable;
 				InfoTable.ItemsUpdated();
@@ -250,6 +251,7 @@ namespace cz.ralnoria.telvator.utils.gui
 			}
 			set
 			{
+				this[index].InfoTable = null;
 				items[index] = (InfoTableItem)value;
 				((InfoTableItem)value).InfoTable = InfoTable;
 				InfoTable.ItemsUpdated();
