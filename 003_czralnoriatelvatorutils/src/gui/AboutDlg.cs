@@ -47,6 +47,7 @@ namespace cz.ralnoria.telvator.utils.gui {
         p.StartInfo.UseShellExecute = true;
 
         p.Start();
+        p.Dispose();
       }
       catch {
       }
@@ -151,6 +152,7 @@ namespace cz.ralnoria.telvator.utils.gui {
         ModuleList dlg = new ModuleList();
         dlg.InstallationInfo = (TelvaTorInstallationInfoWithModules)installInfo;
         dlg.ShowDialog(this);
+        dlg.Dispose();
       }
     }
 
