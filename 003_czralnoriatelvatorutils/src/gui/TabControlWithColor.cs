@@ -47,6 +47,15 @@ namespace cz.ralnoria.telvator.utils.gui
         }
       }
 
+      protected override void Dispose(bool disposing)
+      {
+        if (disposing)
+        {
+          strFormat.Dispose();
+        }
+        base.Dispose(disposing);
+      }
+
       private void PaintTabText(DrawItemEventArgs e, Brush foreBrush)
       {
         TabPage tabPage = TabPages[e.Index];
