@@ -221,6 +221,22 @@ namespace Security.Tests.Manager
         }
 
         [Fact]
+        public void StrongProtectionAsksForThePinOnceTheLoginHasEnded()
+        {
+            X509Certificate2 certificate;
+            CardPkiObject pki = ImportPkcs12("Jan Novak", out certificate, Pin(StandInCard.Pin));
+            // Unblocking with the PUK ends the user's login; the private key stays listed.
+            Answering(() => info.UnlockPin(panel), Fill("txtFirst", StandInCard.Puk, "txtNew", "4321", "txtConfirm", "4321"), Ok);
+
+            Answering(() => pki.ChangeStrongProtection(panel), form =>
+            {
+                Find<CheckBox>(form, "chkStrong").Checked = true;
+                ((Button)form.AcceptButton).PerformClick();
+            }, Pin("4321"));
+            Assert.True(pki.PrIsStrongProtected);
+        }
+
+        [Fact]
         public void DataObjectBackedUpDeletedAndRestoredIsTheSameObject()
         {
             string file = Path.Combine(dir, "notes.txt"), backup = Path.Combine(dir, "notes.dao");
