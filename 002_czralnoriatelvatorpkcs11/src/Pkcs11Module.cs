@@ -202,7 +202,7 @@ namespace cz.ralnoria.telvator.pkcs11
 			}
 
 			List<Slot> retval = new List<Slot>();
-			for(int i = 0; i < slots.Length; i++)
+			for(int i = 0; i < len; i++)
 			{
 				P11.CK_SLOT_INFO info;
 				rv = functions.C_GetSlotInfo(slots[i], out info);
