@@ -91,6 +91,7 @@ namespace cz.ralnoria.telvator.manager.dialogs
             }
             catch
             {
+                userSettings = null;
             }
         }
 
