@@ -250,14 +250,18 @@ namespace cz.ralnoria.telvator.manager
         }
 
         /// <summary>
-        /// Clears the selection before removing the panel, so no menu handler is left holding a
-        /// card or object from the unloaded module. This runs only through Invoke from
+        /// Clears the selection before removing and disposing the panel, so no menu handler is left
+        /// holding a card or object from the unloaded module. This runs only through Invoke from
         /// pkcsModules_AfterUnloadModule.
         /// </summary>
         private void UIAfterUnloadModule()
         {
             SelectedNothing();
             toolStripKontejner.ContentPanel.Controls.Remove(cardManager);
+            if (cardManager != null)
+            {
+                cardManager.Dispose();
+            }
             statusBar.Reset();
         }
 
