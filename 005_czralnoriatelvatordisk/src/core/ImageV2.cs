@@ -272,7 +272,9 @@ namespace cz.ralnoria.telvator.disk.core
         private class PwdKeyProt
         {
             public const int SALT_LENGTH = 16;
-            public const int ITERATIONS = 1000;
+            // The count is stored in each record, so raising it leaves older images readable; the
+            // PBKDF2 hash is not stored and stays SHA-1 for the same reason.
+            public const int ITERATIONS = 100000;
 
             private byte[] _iv;
             private byte[] _salt;

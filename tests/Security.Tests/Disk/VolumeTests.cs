@@ -220,6 +220,40 @@ namespace Security.Tests.Disk
             converted.unmount(false);
         }
 
+        /// <summary>
+        /// A new image's password record asks for 100,000 PBKDF2 rounds; a record with 1,000
+        /// rounds, as images were written before, still unlocks, since the count is read from it.
+        /// </summary>
+        [Fact]
+        public void PasswordRecordsKeepTheirRoundCount()
+        {
+            Volume v = NewVolume('I', 2, "pw");
+            byte[] header = Image.decrypt(File.ReadAllBytes(v.fileName).Take(1024).ToArray());
+            Assert.Equal(100000, BitConverter.ToInt32(header, 64)); // the record follows the 64 fixed bytes
+
+            byte[] key = v.image.keyData, salt = new byte[16], iv = new byte[16], wrapped;
+            new Random(3).NextBytes(salt);
+            new Random(4).NextBytes(iv);
+            using (Rfc2898DeriveBytes kdf = new Rfc2898DeriveBytes("pw", salt, 1000))
+            using (Aes aes = Aes.Create())
+            using (ICryptoTransform t = aes.CreateEncryptor(kdf.GetBytes(32), iv))
+                wrapped = t.TransformFinalBlock(key, 0, key.Length);
+            BinaryWriter bw = new BinaryWriter(new MemoryStream(header));
+            bw.Seek(64, SeekOrigin.Begin);
+            bw.Write(1000);
+            bw.Write(wrapped.Length);
+            bw.Write(iv);
+            bw.Write(salt);
+            bw.Write(wrapped);
+            using (FileStream fs = new FileStream(v.fileName, FileMode.Open, FileAccess.Write))
+                fs.Write(Masked(header), 0, header.Length);
+
+            Volume r = Reloaded(v);
+            Assert.Equal(OKdiskException.Type.INVALID_PASSWORD, Error(() => r.unlock("other")));
+            r.unlock("pw");
+            Assert.Equal(key, r.image.keyData);
+        }
+
         [Fact]
         public void DamagedFilesAreFileFormatErrors()
         {
