@@ -15,7 +15,7 @@ namespace cz.ralnoria.telvator
         /// Returned when the provider cannot be opened or stops answering; callers treat it as
         /// "provider not available", not as an error.
         /// </summary>
-        public const int NTE_BAD_KEYSET = -2146434962;
+        public const int NTE_BAD_KEYSET = -2146893802;
         /// <summary>
         /// Ends enumeration normally rather than signalling a failure.
         /// </summary>

@@ -2,13 +2,13 @@
  * "RalnoRia Key Storage Provider", as BdeGui enumerates it (open the provider, enumerate its key
  * containers, free). The containers of the inserted card(s) are the lines of
  * $SECURITY_STUBS_DIR/ncrypt/containers (one container name a line): an empty file means no card,
- * no file means the provider is not available (0x8010006E, which the callers take for that).
+ * no file means the provider is not available (NTE_BAD_KEYSET, which the callers take for that).
  * Built as libncrypt.so into BdeGui's folder; BdeGui.exe.config maps "ncrypt.dll" to it. */
 #include "state.h"
 
 #define NTE_BAD_PROVIDER 0x80090013
 #define NTE_NO_MORE_ITEMS 0x8009002A
-#define PROVIDER_NOT_AVAILABLE 0x8010006E
+#define NTE_BAD_KEYSET 0x80090016
 
 typedef struct {
     WCHAR *pszName;
@@ -31,7 +31,7 @@ int32_t NCryptOpenStorageProvider(void **phProvider, const WCHAR *pszProviderNam
     while (*name && *pszProviderName == (WCHAR)*name) { name++; pszProviderName++; }
     if (*name || *pszProviderName) return (int32_t)NTE_BAD_PROVIDER;
     f = open_state("ncrypt/containers");
-    if (!f) return (int32_t)PROVIDER_NOT_AVAILABLE;
+    if (!f) return (int32_t)NTE_BAD_KEYSET;
     fclose(f);
     *phProvider = &provider;
     return 0;
@@ -44,7 +44,7 @@ int32_t NCryptEnumKeys(void *hProvider, const WCHAR *pszScope, NCryptKeyName **p
     long i;
     int found = 0;
     FILE *f = open_state("ncrypt/containers");
-    if (!f) return (int32_t)PROVIDER_NOT_AVAILABLE;
+    if (!f) return (int32_t)NTE_BAD_KEYSET;
     if (!state) {
         state = calloc(1, sizeof *state);
         *ppEnumState = state;

@@ -95,5 +95,18 @@ namespace Security.Tests.Bde
             Assert.Equal(1, asked);
             Assert.StartsWith("locked", File.ReadAllText(drive));
         }
+
+        /// <summary>Without the key storage provider (NTE_BAD_KEYSET) unlock ends without asking.</summary>
+        [Fact]
+        public void UnlockWithoutTheKeyProviderReturnsFalse()
+        {
+            state("locked\n{6C1A4C5E-0000-4000-8000-000000000001} " + fixture.Certificate.Thumbprint + "\n", "");
+            File.Delete(Path.Combine(fixture.Dir, "ncrypt", "containers"));
+            int asked = 0;
+
+            Assert.False(BDEManager.forDrive("E:").unlockDrive(certificates => null, () => { asked++; return false; }, () => "1234"));
+            Assert.Equal(0, asked);
+            Assert.StartsWith("locked", File.ReadAllText(drive));
+        }
     }
 }
