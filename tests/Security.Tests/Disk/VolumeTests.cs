@@ -6,8 +6,10 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
 using cz.ralnoria.telvator.disk;
 using cz.ralnoria.telvator.disk.core;
+using cz.ralnoria.telvator.disk.gui.dialogs;
 using cz.ralnoria.telvator.pkcs11;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto;
@@ -317,6 +319,37 @@ namespace Security.Tests.Disk
                 v.unlock((PrivateKeyObject)f.Find().Single(), protector);
             }
             return v;
+        }
+
+        /// <summary>The key picker made for any modulus lists the card's public keys.</summary>
+        [Fact]
+        public void KeyPickerForAnyModulusListsTheCardsKeys()
+        {
+            RSAParameters k;
+            using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(1024))
+                k = rsa.ExportParameters(false);
+            using (Session s = card.Slot.OpenSerialSession(true))
+            {
+                s.LoginUser(StandInCard.Pin);
+                PublicKeyObject.Create(s, new byte[] { 1 }, new PrivateKeyMaterial { Modulus = k.Modulus, PublicExponent = k.Exponent }, "Picked");
+            }
+            OKdisk.PkcsModule = card.Module;
+            try
+            {
+                using (PublicKeySelectDialog d = new PublicKeySelectDialog())
+                {
+                    d.Show();
+                    ListView keys = (ListView)d.Controls.Find("keyList", true).Single();
+                    for (DateTime end = DateTime.Now.AddSeconds(10); keys.Items.Count == 0 && DateTime.Now < end; )
+                        Application.DoEvents();
+                    Assert.Equal("Picked", keys.Items.Cast<ListViewItem>().Single().SubItems[1].Text);
+                    d.Close();
+                }
+            }
+            finally
+            {
+                OKdisk.PkcsModule = null;
+            }
         }
 
         static void SetSlotMonitor(SlotEventMonitor monitor)

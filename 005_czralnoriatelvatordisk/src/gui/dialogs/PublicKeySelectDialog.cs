@@ -26,17 +26,13 @@ namespace cz.ralnoria.telvator.disk.gui.dialogs
 		
 		private TokenObjectCollector<PublicKeyObject, PublicKeyInfo> keyCollector;
 		/// <summary>
-		/// Only the constructor taking a bit length creates keyCollector, so the Load and
-		/// FormClosing handlers need that constructor.
+		/// The constructor taking a bit length creates keyCollector, which the Load and FormClosing
+		/// handlers need; the parameterless one passes 0 to it.
 		/// </summary>
 		private int modulusBitLength; // 0 for any modulus
 
-		public PublicKeySelectDialog()
+		public PublicKeySelectDialog() : this(0)
 		{
-			modulusBitLength=0;
-			
-			InitializeComponent();
-			result=DialogResult.Cancel;
 		}
 
 		/// <summary>Allows the caller to specify modulus that will be searched for</summary>
