@@ -41,13 +41,15 @@ namespace cz.ralnoria.telvator
             {
                 // The drive is spliced into the WQL query, which is why the two-character
                 // letter-colon check above runs first.
-                ManagementObjectSearcher searcher = new ManagementObjectSearcher("ROOT\\CIMV2\\Security\\MicrosoftVolumeEncryption", "SELECT * FROM Win32_EncryptableVolume WHERE DriveLetter='"+drive+"'");
-                ManagementObjectCollection c = searcher.Get();
-                // Anything other than exactly one matching volume is treated as unsupported.
-                if (c.Count != 1) return null;
-                foreach (ManagementObject result in c)
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("ROOT\\CIMV2\\Security\\MicrosoftVolumeEncryption", "SELECT * FROM Win32_EncryptableVolume WHERE DriveLetter='"+drive+"'"))
+                using (ManagementObjectCollection c = searcher.Get())
                 {
-                    return new BDEWrapper(result);
+                    // Anything other than exactly one matching volume is treated as unsupported.
+                    if (c.Count != 1) return null;
+                    foreach (ManagementObject result in c)
+                    {
+                        return new BDEWrapper(result);
+                    }
                 }
             }
             catch {}

@@ -22,6 +22,7 @@ namespace cz.ralnoria.telvator
                 if (key != null)
                 {
                     language = key.GetValue("Language");
+                    key.Close();
                 }
                 if (key == null || language == null || !(language is string))
                 {
@@ -29,6 +30,7 @@ namespace cz.ralnoria.telvator
                     if (key != null)
                     {
                         language = key.GetValue("Language");
+                        key.Close();
                     }
                 }
                 if (language != null && language is string)

@@ -4,7 +4,7 @@ using System.Collections;
 
 namespace System.Management
 {
-    public class ManagementObjectCollection : IEnumerable
+    public class ManagementObjectCollection : IEnumerable, IDisposable
     {
         private ManagementObject[] objects;
 
@@ -21,6 +21,11 @@ namespace System.Management
         public IEnumerator GetEnumerator()
         {
             return objects.GetEnumerator();
+        }
+
+        // Nothing is held here; WMI's collection releases its enumerator, not the objects it gave.
+        public void Dispose()
+        {
         }
     }
 }

@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 
 namespace System.Management
 {
-    public class ManagementObjectSearcher
+    public class ManagementObjectSearcher : IDisposable
     {
         private string drive;
 
@@ -23,6 +23,11 @@ namespace System.Management
         {
             ManagementObject volume = new ManagementObject(drive);
             return new ManagementObjectCollection(volume.exists() ? new ManagementObject[] { volume } : new ManagementObject[0]);
+        }
+
+        // Nothing is held here; WMI's searcher releases its connection.
+        public void Dispose()
+        {
         }
     }
 }

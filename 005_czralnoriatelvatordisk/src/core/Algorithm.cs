@@ -141,8 +141,10 @@ namespace cz.ralnoria.telvator.disk.core
             byte[] material = new byte[_genMatLen];
             
             try {
-                RNGCryptoServiceProvider rngCsp = new RNGCryptoServiceProvider();
-                rngCsp.GetBytes(material);
+                using (RNGCryptoServiceProvider rngCsp = new RNGCryptoServiceProvider())
+                {
+                    rngCsp.GetBytes(material);
+                }
             }
             catch (CryptographicException ex)
             {

@@ -98,6 +98,8 @@ namespace cz.ralnoria.telvator.disk.core
 		public override void  unlock(string password)
 		{
 			if (_pwdKeyProt == null) throw new OKdiskException(OKdiskException.Type.INTERNAL);
+			// klic obalu se pocita i z hesla od druheho bajtu, prazdne heslo tedy neodemyka
+			if (password.Length == 0) throw new OKdiskException(OKdiskException.Type.INVALID_PASSWORD);
 			checkKeyData(_pwdKeyProt.getKeyData(password));
 		}
 

@@ -101,12 +101,12 @@ namespace cz.ralnoria.telvator.disk.gui.panels
 
 		private void updateButtons()
 		{
+			// Set before validationChanged, so its listeners read the current value. The value is
+			// null unless a new password is being entered.
+			_password = usePassword.Checked && (!_editMode || change.Checked) ? password1.Text : null;
+
 			if (validationChanged != null)
 				validationChanged(this, new EventArgs());
-
-			// validationChanged listeners run before this line and read the previous value. The
-			// value is null unless a new password is being entered.
-			_password = usePassword.Checked && (!_editMode || change.Checked) ? password1.Text : null;
 		}
 
 		private System.ComponentModel.IContainer components = null;
