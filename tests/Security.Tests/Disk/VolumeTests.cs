@@ -6,8 +6,10 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
 using cz.ralnoria.telvator.disk;
 using cz.ralnoria.telvator.disk.core;
+using cz.ralnoria.telvator.disk.gui.dialogs;
 using cz.ralnoria.telvator.pkcs11;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto;
@@ -220,6 +222,40 @@ namespace Security.Tests.Disk
             converted.unmount(false);
         }
 
+        /// <summary>
+        /// A new image's password record asks for 100,000 PBKDF2 rounds; a record with 1,000
+        /// rounds, as images were written before, still unlocks, since the count is read from it.
+        /// </summary>
+        [Fact]
+        public void PasswordRecordsKeepTheirRoundCount()
+        {
+            Volume v = NewVolume('I', 2, "pw");
+            byte[] header = Image.decrypt(File.ReadAllBytes(v.fileName).Take(1024).ToArray());
+            Assert.Equal(100000, BitConverter.ToInt32(header, 64)); // the record follows the 64 fixed bytes
+
+            byte[] key = v.image.keyData, salt = new byte[16], iv = new byte[16], wrapped;
+            new Random(3).NextBytes(salt);
+            new Random(4).NextBytes(iv);
+            using (Rfc2898DeriveBytes kdf = new Rfc2898DeriveBytes("pw", salt, 1000))
+            using (Aes aes = Aes.Create())
+            using (ICryptoTransform t = aes.CreateEncryptor(kdf.GetBytes(32), iv))
+                wrapped = t.TransformFinalBlock(key, 0, key.Length);
+            BinaryWriter bw = new BinaryWriter(new MemoryStream(header));
+            bw.Seek(64, SeekOrigin.Begin);
+            bw.Write(1000);
+            bw.Write(wrapped.Length);
+            bw.Write(iv);
+            bw.Write(salt);
+            bw.Write(wrapped);
+            using (FileStream fs = new FileStream(v.fileName, FileMode.Open, FileAccess.Write))
+                fs.Write(Masked(header), 0, header.Length);
+
+            Volume r = Reloaded(v);
+            Assert.Equal(OKdiskException.Type.INVALID_PASSWORD, Error(() => r.unlock("other")));
+            r.unlock("pw");
+            Assert.Equal(key, r.image.keyData);
+        }
+
         [Fact]
         public void DamagedFilesAreFileFormatErrors()
         {
@@ -283,6 +319,37 @@ namespace Security.Tests.Disk
                 v.unlock((PrivateKeyObject)f.Find().Single(), protector);
             }
             return v;
+        }
+
+        /// <summary>The key picker made for any modulus lists the card's public keys.</summary>
+        [Fact]
+        public void KeyPickerForAnyModulusListsTheCardsKeys()
+        {
+            RSAParameters k;
+            using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(1024))
+                k = rsa.ExportParameters(false);
+            using (Session s = card.Slot.OpenSerialSession(true))
+            {
+                s.LoginUser(StandInCard.Pin);
+                PublicKeyObject.Create(s, new byte[] { 1 }, new PrivateKeyMaterial { Modulus = k.Modulus, PublicExponent = k.Exponent }, "Picked");
+            }
+            OKdisk.PkcsModule = card.Module;
+            try
+            {
+                using (PublicKeySelectDialog d = new PublicKeySelectDialog())
+                {
+                    d.Show();
+                    ListView keys = (ListView)d.Controls.Find("keyList", true).Single();
+                    for (DateTime end = DateTime.Now.AddSeconds(10); keys.Items.Count == 0 && DateTime.Now < end; )
+                        Application.DoEvents();
+                    Assert.Equal("Picked", keys.Items.Cast<ListViewItem>().Single().SubItems[1].Text);
+                    d.Close();
+                }
+            }
+            finally
+            {
+                OKdisk.PkcsModule = null;
+            }
         }
 
         static void SetSlotMonitor(SlotEventMonitor monitor)
