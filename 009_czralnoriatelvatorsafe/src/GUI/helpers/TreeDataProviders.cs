@@ -300,6 +300,8 @@ namespace cz.ralnoria.telvator.safe.GUI.helpers
             nProvider.Text = provider.Name;
             //vymaz jeho uzlu
             nProvider.Nodes.Clear();
+            // The search results point at the nodes just cleared, so the search ends with them.
+            Search("");
                 //vypis aplikaci
                 TreeNode aplications = new TreeNode(NODE_APPLICATION_TEXT);
                 aplications.Name = NODE_APPLICATION_TEXT;
@@ -459,10 +461,8 @@ namespace cz.ralnoria.telvator.safe.GUI.helpers
                     {
                         // A search result's Tag holds the real record node. Setting SelectedNode
                         // raises AfterSelect again for that node, which fires RecordSelected as
-                        // REC_*. The call below then fires it a second time for the same record.
+                        // REC_*.
                         tree.SelectedNode = tn.Tag as TreeNode;
-                        if (_recordSelectedHandler != null)
-                            _recordSelectedHandler(this, SelectedProvider, (tn.Tag as TreeNode).Tag as ICustomRecord, tn.Tag as TreeNode);
                     }
                     break;
             }
