@@ -318,6 +318,10 @@ namespace cz.ralnoria.telvator.safe.GUI.Dialogs
           key.TextValue = dlg.InsertedText;
           lbKeys.Items.Add(key);
         }
+        dlg.Dispose();
+        // A cancelled text adds no entry, so the selection stays where it was.
+        if (dlg.DialogResult != DialogResult.OK)
+          return;
       }
       else
         lbKeys.Items.Add(((CommandDlg2.UserKey)lbAvaliableKeys.SelectedItem).Clone());
@@ -403,6 +407,7 @@ namespace cz.ralnoria.telvator.safe.GUI.Dialogs
           (this.lbKeys.SelectedItem as CommandDlg2.UserKey).TextValue = dlg.InsertedText;
           UpdateListBoxItem(this.lbKeys, this.lbKeys.SelectedItem);
         }
+        dlg.Dispose();
       }
     }
 
