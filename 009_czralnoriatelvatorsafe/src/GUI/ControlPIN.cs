@@ -76,9 +76,10 @@ namespace cz.ralnoria.telvator.safe.GUI
             // loginDlg is static, so only one PIN dialog can be open across all controls at a
             // time. A second request is ignored while one is open.
             if (loginDlg != null) return;  //uz existuje okno pro PIN...
+            LoginDlg dlg = null;
             try
             {
-                loginDlg = new LoginDlg();
+                dlg = loginDlg = new LoginDlg();
                 loginDlg.StartPosition = FormStartPosition.CenterScreen;
                 loginDlg.TopMost = false;
                 loginDlg.ReaderName = (provider as ISmartCard).CardSlot.Name;
@@ -100,7 +101,10 @@ namespace cz.ralnoria.telvator.safe.GUI
             }
             finally
             {
-                // The field is cleared even on failure, so a later call can open a new dialog.
+                // The field is cleared even on failure, so a later call can open a new dialog. The
+                // dialog is disposed through the local, as CancelLoginDialogForProvider may have
+                // cleared the field already.
+                if (dlg != null) dlg.Dispose();
                 loginDlg = null;
             }
         }
