@@ -123,7 +123,7 @@ namespace cz.ralnoria.telvator.safe {
             // The split is set to half the width only if both panels keep their minimum sizes.
             // Otherwise the designer value stays.
             if (this.container.Panel1MinSize <= splitterDistance
-                && this.Width - this.container.Panel2MinSize >= splitterDistance) {
+                && this.container.Width - this.container.Panel2MinSize - this.container.SplitterWidth >= splitterDistance) {
 
                 this.container.SplitterDistance = splitterDistance;
             }
