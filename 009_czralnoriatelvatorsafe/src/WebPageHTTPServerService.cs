@@ -94,6 +94,8 @@ namespace cz.ralnoria.telvator.safe
             }
             catch (Exception)
             {
+                // without the file no client finds the port
+                FireMessageType(ServiceMessageType.GENERIC_ERROR);
             }
         }
 
