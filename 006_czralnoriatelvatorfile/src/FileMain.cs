@@ -378,8 +378,8 @@ namespace cz.ralnoria.telvator.file
 
 			if (op != null)
 			{
-				// Failures while the operation runs are only printed; unlike parameter errors they
-				// do not set an exit code.
+				// Failures while the operation runs are printed and end the program with exit code
+				// 1; parameter errors give 128.
 				try
 				{
 					op.Run();
@@ -387,6 +387,7 @@ namespace cz.ralnoria.telvator.file
 				catch (Exception ex)
 				{
 					Console.Error.WriteLine(ex.Message);
+					System.Environment.ExitCode = 1;
 				}
 			}
 		}

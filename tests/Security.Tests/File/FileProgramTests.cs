@@ -120,6 +120,16 @@ namespace Security.Tests.Files
         }
 
         [Fact]
+        public void AFailedJobPrintsItsErrorAndEndsWithExitCode1()
+        {
+            string o, e;
+            Assert.Equal(1, Run("-e -c \"" + key.CerFile + "\" -s missing.txt", out o, out e));
+            Assert.Contains("missing.txt", e);
+            Assert.Equal(1, Run("-d missing.txt.ok7 -t out", out o, out e));
+            Assert.Contains("missing.txt.ok7", e);
+        }
+
+        [Fact]
         public void HelpListsEverySwitch()
         {
             string o, e;
