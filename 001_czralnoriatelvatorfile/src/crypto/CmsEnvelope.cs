@@ -114,7 +114,8 @@ namespace cz.ralnoria.telvator.file.crypto
         {
             var rlist = recipients.GetRecipients();
             foreach (RecipientInformation rx in rlist)
-                if (ArraysAreEqual(((X509CertStoreSelector)rx.RecipientID).Issuer.GetEncoded(), recipient.Issuer) &&
+                if (rx is KeyTransRecipientInformation &&
+                    ArraysAreEqual(((X509CertStoreSelector)rx.RecipientID).Issuer.GetEncoded(), recipient.Issuer) &&
                     ArraysAreEqual(((X509CertStoreSelector)rx.RecipientID).SerialNumber.ToByteArrayUnsigned(), recipient.SerialNumber))
                     return rx;
             return null;
