@@ -83,9 +83,10 @@ namespace cz.ralnoria.telvator.file
 
             AddFileDlg.Filter = Resources.fileFilterAllFiles;
 
-            // Paths are treated as case-insensitive only on Mac OS X; derived pages lower-case
-            // paths for duplicate checks when this is false.
-            this.FsIsCaseSensitive = TelvaTorEnvironment.Platform != TelvaTorPlatform.MacOSX;
+            // Paths are treated as case-insensitive on Windows and Mac OS X; derived pages
+            // lower-case paths for duplicate checks when this is false.
+            this.FsIsCaseSensitive = TelvaTorEnvironment.Platform != TelvaTorPlatform.MacOSX &&
+                TelvaTorEnvironment.Platform != TelvaTorPlatform.WINDOWS;
         }
 
         #endregion // Constructor

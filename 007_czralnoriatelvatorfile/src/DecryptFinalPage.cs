@@ -34,11 +34,13 @@ namespace cz.ralnoria.telvator.file
 
 		private bool AskUserToOverwriteFileDlg( string fullPath, out bool useForAllFiles )
 		{
-			FileOverwriteDlg dlg = new FileOverwriteDlg();
-			dlg.FileName = fullPath;
-			DialogResult res = dlg.ShowDialog();
-			useForAllFiles = dlg.UseForAllFiles;
-			return res == DialogResult.Yes;
+			using( FileOverwriteDlg dlg = new FileOverwriteDlg() )
+			{
+				dlg.FileName = fullPath;
+				DialogResult res = dlg.ShowDialog();
+				useForAllFiles = dlg.UseForAllFiles;
+				return res == DialogResult.Yes;
+			}
 		}
 
 		/// <summary>
@@ -55,14 +57,16 @@ namespace cz.ralnoria.telvator.file
 		
 		private Pkcs7MessageRecipient ShowSelectRecipientDlg( Pkcs7MessageRecipient[] recipients )
 		{
-			SelectRecipientDlg dlg = new SelectRecipientDlg();
-			if( !dlg.ShowRecipients( recipients ) )
-				return null;
+			using( SelectRecipientDlg dlg = new SelectRecipientDlg() )
+			{
+				if( !dlg.ShowRecipients( recipients ) )
+					return null;
 
-			if( dlg.ShowDialog() != DialogResult.OK )
-				return null;
+				if( dlg.ShowDialog() != DialogResult.OK )
+					return null;
 
-			return dlg.SelectedRecipient;
+				return dlg.SelectedRecipient;
+			}
 		}
 
 		/// <summary>

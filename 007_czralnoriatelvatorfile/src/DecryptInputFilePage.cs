@@ -81,11 +81,10 @@ namespace cz.ralnoria.telvator.file
 
 		private void DecryptInputFilePage_wizardNext(object sender, WizardPageEventArgs e)
 		{
-			// Checks the raw text, not the trimmed InputFile, so a path with surrounding spaces is
-			// reported as missing.
-			if( !File.Exists( ok7FileTextBox.Text ) )
+			// Checks the trimmed InputFile, the path that the decryption opens.
+			if( !File.Exists( InputFile ) )
 			{
-				FileDoesNotExist( ok7FileTextBox.Text );
+				FileDoesNotExist( InputFile );
 				e.Cancel = true;
 				return;
 			}

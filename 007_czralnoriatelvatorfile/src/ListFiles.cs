@@ -142,11 +142,12 @@ namespace cz.ralnoria.telvator.file {
 			if (filesAndDirectories==null) {
 				filesAndDirectories=new string[0];
 			}
-			ListFiles lf=new ListFiles();
-			lf.filesAndDirectories=filesAndDirectories;
-			lf.customFilter=customFilter;
-			lf.Run();
-			return lf.GetResultIfCompleted();
+			using (ListFiles lf=new ListFiles()) {
+				lf.filesAndDirectories=filesAndDirectories;
+				lf.customFilter=customFilter;
+				lf.Run();
+				return lf.GetResultIfCompleted();
+			}
 		}
 
 		private void ListFiles_Shown(object sender, EventArgs e) {
