@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -49,40 +50,49 @@ namespace cz.ralnoria.telvator.safe
                 while (IsRunning)
                 {
                     var client = listener.AcceptTcpClient();
-                    var stream = client.GetStream();
-                    var sb = new StringBuilder();
-
-
-                    int i;
-                    do
+                    try
                     {
-                        // The request is read in 1024-byte chunks until no more data is waiting; a
-                        // request that arrives in a later packet is cut short, and a multi-byte
-                        // character split across chunks is decoded wrongly.
-                        i = stream.Read(bytes, 0, bytes.Length);
-                        sb.AppendFormat("{0}", Encoding.UTF8.GetString(bytes, 0, i));
-                    } while (stream.DataAvailable);
+                        var stream = client.GetStream();
+                        var sb = new StringBuilder();
 
-                    // The request is read before the client check, so a rejected client still has
-                    // its data consumed before the socket is closed.
-                    var allowed = ClientConnected(client);
-                    if (!allowed)
-                    {
-                        client.Client.Close();
+
+                        int i;
+                        do
+                        {
+                            // The request is read in 1024-byte chunks until no more data is waiting; a
+                            // request that arrives in a later packet is cut short, and a multi-byte
+                            // character split across chunks is decoded wrongly.
+                            i = stream.Read(bytes, 0, bytes.Length);
+                            sb.AppendFormat("{0}", Encoding.UTF8.GetString(bytes, 0, i));
+                        } while (stream.DataAvailable);
+
+                        // The request is read before the client check, so a rejected client still has
+                        // its data consumed before the socket is closed.
+                        var allowed = ClientConnected(client);
+                        if (!allowed)
+                        {
+                            client.Client.Close();
+                            client.Close();
+                            continue;
+                        }
+
+                        var inputMsg = sb.ToString();
+                        var responseMsg = GetResponse(inputMsg);
+                        // Content-Length must count UTF-8 bytes, not characters, because SendData
+                        // encodes with UTF-8.
+                        var responseHeader = GetHeader("HTTP/1.1", "text/plain", Encoding.UTF8.GetByteCount(responseMsg), " 200 OK");
+                        SendData(responseHeader + responseMsg, stream);
+
+                        stream.Close();
                         client.Close();
-                        continue;
+                        Console.Out.WriteLine("** Disconnected from client");
                     }
-
-                    var inputMsg = sb.ToString();
-                    var responseMsg = GetResponse(inputMsg);
-                    // Content-Length must count UTF-8 bytes, not characters, because SendData
-                    // encodes with UTF-8.
-                    var responseHeader = GetHeader("HTTP/1.1", "text/plain", Encoding.UTF8.GetByteCount(responseMsg), " 200 OK");
-                    SendData(responseHeader + responseMsg, stream);
-
-                    stream.Close();
-                    client.Close();
-                    Console.Out.WriteLine("** Disconnected from client");
+                    catch (IOException)
+                    {
+                        // The client closed or reset the connection while it was read or answered:
+                        // its socket is closed and the next client is served.
+                        client.Close();
+                    }
                 }
             } catch (ThreadAbortException) {
                 /* nothing to do */

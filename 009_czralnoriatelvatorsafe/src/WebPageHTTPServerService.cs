@@ -275,12 +275,17 @@ namespace cz.ralnoria.telvator.safe
         {
             IWebPageRecord webPageRecord = null;
             int len = 0;
+            // A match must take in the whole host, up to the first '/', '?' or '#' after "//", so
+            // "https://example.org" does not match "https://example.org.net/".
+            int hostStart = requestedURL.IndexOf("//");
+            int hostEnd = requestedURL.IndexOfAny(new char[] { '/', '?', '#' }, hostStart < 0 ? 0 : hostStart + 2);
 
             // search for longest URL match
             foreach (IWebPageRecord record in provider.Database.WebPages)
             {
                 string currURL = record.Name;
-                if (record.Active && requestedURL.StartsWith(currURL, StringComparison.OrdinalIgnoreCase) && (currURL.Length > len))
+                if (record.Active && requestedURL.StartsWith(currURL, StringComparison.OrdinalIgnoreCase) && (currURL.Length > len)
+                    && currURL.Length >= (hostEnd < 0 ? requestedURL.Length : hostEnd))
                 {
                     webPageRecord = record;
                     len = currURL.Length;

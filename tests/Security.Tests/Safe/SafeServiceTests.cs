@@ -98,5 +98,48 @@ namespace Security.Tests.Safe
             Assert.Equal("changed", onCard.Single(r => r.Name == "https://example.org/").Login);
             Assert.Equal(4, onCard.Length);
         }
+
+        [Fact]
+        public void QueryForAnotherHostBeginningWithAStoredUrlFindsNoRecord()
+        {
+            SmartCard provider = LoggedIn();
+            provider.CreateDatabase(4000, "Web");
+            Web(provider, "https://example.org", "site", true);
+            provider.Save();
+
+            WebPageHTTPServerService service = new WebPageHTTPServerService();
+            service.Start();
+            try
+            {
+                service.DataProviderAdded(provider);
+                Assert.Equal("200 OK\nsite\nsite-pw", Ask(service.Port, "QUERY\nhttps://example.org/login"));
+                Assert.Equal("100 OK\nNo web page record found", Ask(service.Port, "QUERY\nhttps://example.org.other.net/login"));
+            }
+            finally
+            {
+                service.Stop();
+            }
+        }
+
+        [Fact]
+        public void ServerAnswersOnAfterAClientResetsItsConnection()
+        {
+            WebPageHTTPServerService service = new WebPageHTTPServerService();
+            service.Start();
+            try
+            {
+                using (Socket client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+                {
+                    client.Connect(IPAddress.Loopback, service.Port);
+                    // closing with no linger time resets the connection
+                    client.LingerState = new LingerOption(true, 0);
+                }
+                Assert.Equal("501 ERR No data provider", Ask(service.Port, "QUERY\nhttps://example.org/"));
+            }
+            finally
+            {
+                service.Stop();
+            }
+        }
     }
 }
