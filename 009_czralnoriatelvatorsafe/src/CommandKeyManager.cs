@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -44,7 +45,8 @@ namespace cz.ralnoria.telvator.safe
                                                                      "^:{^}\r\n" +
                                                                      "%:{%}\r\n" +
                                                                      "(:{(}\r\n" +
-                                                                     "):{)}\r\n";
+                                                                     "):{)}\r\n" +
+                                                                     "~:{~}\r\n";
 
         /// <summary>
         /// A doubled backslash in code form is shown to the user as a single backslash.
@@ -162,24 +164,31 @@ namespace cz.ralnoria.telvator.safe
         }
 
         /// <summary>
-        /// Replacements run in dictionary enumeration order over the whole string, so one entry's
-        /// output can be rewritten by a later entry.
+        /// Replacements run in dictionary enumeration order over each part between doubled
+        /// backslashes, so one entry's output can be rewritten by a later entry. A doubled
+        /// backslash is a literal one and never starts a code; the parts are joined with one.
         /// </summary>
         public static string KCodeSequence2UserSequence(string seq)
         {
-            string output = seq;
-
-            foreach (KeyValuePair<string, string> pair in _KCode2UserKeySpecial)
+            string[] parts = seq.Split(new string[] { "\\\\" }, StringSplitOptions.None);
+            for (int i = 0; i < parts.Length; i++)
             {
-                output = output.Replace(pair.Key, pair.Value);
+                string output = parts[i];
+
+                foreach (KeyValuePair<string, string> pair in _KCode2UserKeySpecial)
+                {
+                    output = output.Replace(pair.Key, pair.Value);
+                }
+
+                foreach (KeyValuePair<string, string> pair in _KCode2UserKey)
+                {
+                    output = output.Replace(pair.Key, pair.Value);
+                }
+
+                parts[i] = output;
             }
 
-            foreach (KeyValuePair<string, string> pair in _KCode2UserKey)
-            {
-                output = output.Replace(pair.Key, pair.Value);
-            }
-
-            return output;
+            return string.Join("\\", parts);
         }
 
 
@@ -231,21 +240,28 @@ namespace cz.ralnoria.telvator.safe
         private static string KCodeSequence2SendKeySequence(string seq)
         {
             // Only "\n" is removed, and "\r" stays; sequences end lines with {ENTER} and not with
-            // a real line break.
-            string seqOutput = seq.Replace("\n", "");
-
-            //special cases (such as special characters must be escaped)
-            foreach (KeyValuePair<string, string> pair in _KCode2SendKeySpecial)
+            // a real line break. A doubled backslash is a literal one and never starts a code, so
+            // the parts between are converted and joined with one backslash.
+            string[] parts = seq.Replace("\n", "").Split(new string[] { "\\\\" }, StringSplitOptions.None);
+            for (int i = 0; i < parts.Length; i++)
             {
-                seqOutput = seqOutput.Replace(pair.Key, pair.Value);
+                string seqOutput = parts[i];
+
+                //special cases (such as special characters must be escaped)
+                foreach (KeyValuePair<string, string> pair in _KCode2SendKeySpecial)
+                {
+                    seqOutput = seqOutput.Replace(pair.Key, pair.Value);
+                }
+
+                foreach (KeyValuePair<string, string> pair in _KCode2SendKey)
+                {
+                    seqOutput = seqOutput.Replace(pair.Key, pair.Value);
+                }
+
+                parts[i] = seqOutput;
             }
 
-            foreach (KeyValuePair<string, string> pair in _KCode2SendKey)
-            {
-                seqOutput = seqOutput.Replace(pair.Key, pair.Value);
-            }
-
-            return seqOutput;
+            return string.Join("\\", parts);
         }
 
         /// <summary>

@@ -200,6 +200,27 @@ namespace Security.Tests.Safe
             }
         }
 
+        [Fact]
+        public void AutoTypeTypesABackslashBeforeACodesDigitsAsItself()
+        {
+            Assert.Equal(@"a\09{TAB}x\10{ENTER}", CommandKeyManager.KCodeSequence2SendKeySequence(ControlApplication.DEFAULT_KCODE_KEY_SEQUENCE, @"a\09", @"x\10", "Mail"));
+        }
+
+        [Fact]
+        public void AutoTypeTypesATildeAsItself()
+        {
+            Assert.Equal("a{~}b{TAB}pw{ENTER}", CommandKeyManager.KCodeSequence2SendKeySequence(ControlApplication.DEFAULT_KCODE_KEY_SEQUENCE, "a~b", "pw", "Mail"));
+        }
+
+        [Fact]
+        public void KeysWithABackslashBeforeACodesDigitsShowAndSaveAsTyped()
+        {
+            string user = @"{Login}\09{Tab}\\F1";
+            string kcode = CommandKeyManager.UserSequence2KCodeSequence(user);
+            Assert.Equal(@"\F1\\09\09\\\\F1", kcode);
+            Assert.Equal(user, CommandKeyManager.KCodeSequence2UserSequence(kcode));
+        }
+
         static void Until(Func<bool> done)
         {
             for (DateTime end = DateTime.Now.AddSeconds(20); !done(); System.Threading.Thread.Sleep(10))
