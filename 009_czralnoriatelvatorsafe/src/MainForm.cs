@@ -1194,6 +1194,8 @@ namespace cz.ralnoria.telvator.safe {
             // The panel always holds exactly one control. Other code reads it as
             // Panel2.Controls[0].
             container.Panel2.Controls.Clear();
+            // The new panel holds no edits, so Save waits until its record reports a change.
+            saveToolStripMenuItem.Enabled = saveToolStripButton.Enabled = false;
 
             // vložení ovládacího prvku do prostoru panelu
             container.Panel2.Controls.Add(control);

@@ -61,6 +61,39 @@ namespace Security.Tests.Safe
             Assert.Equal(new object[] { "https://example.org/", "web", "secret", false }, new object[] { web2.Name, web2.Login, web2.Password, web2.Active });
         }
 
+        /// <summary>The provider and its records in the main window's tree, which is returned.</summary>
+        static TreeView Listed(MainForm form, SmartCard provider)
+        {
+            TreeDataProviders providers = (TreeDataProviders)form.Controls.Find("treeDataProviders", true).Single();
+            providers.AddProvider(provider);
+            providers.AppendRecordNodes(provider);
+            TreeView tree = (TreeView)providers.Controls.Find("tree", true).Single();
+            // a tree raises AfterSelect, and a collapse moves its selection, only once it has its
+            // window, as when shown
+            Assert.NotEqual(IntPtr.Zero, tree.Handle);
+            return tree;
+        }
+
+        [Fact]
+        public void SaveIsOffOnceAnEditedRecordGaveWayToItsProvider()
+        {
+            SmartCard provider = LoggedIn();
+            provider.CreateDatabase(4000, "Safe");
+            provider.Database.AddRecordForNote().Name = "Diary";
+            provider.Save();
+            using (MainForm form = new MainForm())
+            {
+                TreeView tree = Listed(form, provider);
+                tree.SelectedNode = tree.Nodes.Find("Diary", true).Single();
+                Fill(form, "edText", "changed");
+                ToolStripItem save = ((ToolStrip)form.Controls.Find("toolbar", true).Single()).Items["saveToolStripButton"];
+                Assert.True(save.Enabled);
+                // the provider's panel takes the note's place, and Save has no record to save
+                tree.SelectedNode = tree.Nodes["Safe"];
+                Assert.False(save.Enabled);
+            }
+        }
+
         [Fact]
         public void SearchTypedWithARecordSelectedListsTheMatchingRecord()
         {
@@ -70,12 +103,7 @@ namespace Security.Tests.Safe
             provider.Database.AddRecordForApplication().Name = "Editor";
             using (MainForm form = new MainForm())
             {
-                TreeDataProviders providers = (TreeDataProviders)form.Controls.Find("treeDataProviders", true).Single();
-                providers.AddProvider(provider);
-                providers.AppendRecordNodes(provider);
-                TreeView tree = (TreeView)providers.Controls.Find("tree", true).Single();
-                // a collapse moves the selection only in a tree that has its window, as when shown
-                Assert.NotEqual(IntPtr.Zero, tree.Handle);
+                TreeView tree = Listed(form, provider);
                 tree.SelectedNode = tree.Nodes.Find("Terminal", true).Single();
                 ToolStripItem search = ((ToolStrip)form.Controls.Find("toolbar", true).Single()).Items["cmbSearch"];
                 search.Text = "te";
