@@ -205,8 +205,10 @@ namespace cz.ralnoria.telvator.safe.GUI
                 record.Active = cbActive.Checked;                
                 record.Login = edLogin.Text;                
                 record.Password = edPassword.Text;   
-                // The record holds the kcode form. The editor shows the user form.
-                record.KeysCommand = CommandKeyManager.UserSequence2KCodeSequence(edCommands.Text);
+                // The record holds the kcode form. The editor shows the user form. Keys left as
+                // loaded are not written, so keys that failed to load are kept.
+                if (edCommands.Text != originalUserKeys)
+                    record.KeysCommand = CommandKeyManager.UserSequence2KCodeSequence(edCommands.Text);
                 
                 
 
@@ -216,6 +218,7 @@ namespace cz.ralnoria.telvator.safe.GUI
                 if (ex != null)  throw ex;
 
                 lblInfo.Visible = false;
+                originalUserKeys = edCommands.Text;
 
                 CheckChanges();
 
@@ -260,7 +263,7 @@ namespace cz.ralnoria.telvator.safe.GUI
             catch
             {
                 // If the conversion fails, both the box and the baseline are empty, so the record
-                // shows as unmodified.
+                // shows as unmodified, and Save keeps its keys until the box is edited.
                 originalUserKeys = edCommands.SelectedText = "";
             }
 

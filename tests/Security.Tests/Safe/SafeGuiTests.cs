@@ -46,6 +46,7 @@ namespace Security.Tests.Safe
             Fill(appControl, "edLogin", "me");
             Fill(appControl, "edCommands", "{Login}{Tab}{Password}{Enter}x");
             Assert.True(appControl.Save());
+            Assert.False(modified);
             ControlWebPage webControl = new ControlWebPage(provider, web, tree);
             Fill(webControl, "edURL", "https://example.org/");
             Fill(webControl, "edLogin", "web");
