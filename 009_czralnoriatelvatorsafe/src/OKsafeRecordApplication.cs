@@ -84,26 +84,27 @@ namespace cz.ralnoria.telvator.safe
         internal OKsafeRecordApplication(String name)
             : base(name)
         {
-            // These setters run before any commit, so the pre-commit values recorded here are the
-            // field defaults (null and false); Revert without a Commit keeps them as they are.
-            KeysCommand = "";
-            Login = "";
-            Password = "";
-            Active = true;
+            // Fields are set directly, so a new record starts with nothing to revert and Revert
+            // without a Commit keeps these values.
+            keysCommand = "";
+            login = "";
+            password = "";
+            active = true;
         }
 
         /// <summary>
         /// Field order must match ToAsn1Object: name, login, password, command, active. A wrong
-        /// type or a short sequence throws NullReferenceException or an index error.
+        /// type or a short sequence throws NullReferenceException or an index error. Fields are
+        /// set directly so a decoded record starts with nothing to revert.
         /// </summary>
         internal OKsafeRecordApplication(DerSequence seq)
             : base("")
         {
-            Name = ((seq[0] as DerUtf8String) as DerStringBase).GetString();
-            Login = ((seq[1] as DerUtf8String) as DerStringBase).GetString();
-            Password = ((seq[2] as DerUtf8String) as DerStringBase).GetString();
-            KeysCommand = ((seq[3] as DerUtf8String) as DerStringBase).GetString();
-            Active = ((seq[4] as DerBoolean) as DerBoolean).IsTrue;
+            name = ((seq[0] as DerUtf8String) as DerStringBase).GetString();
+            login = ((seq[1] as DerUtf8String) as DerStringBase).GetString();
+            password = ((seq[2] as DerUtf8String) as DerStringBase).GetString();
+            keysCommand = ((seq[3] as DerUtf8String) as DerStringBase).GetString();
+            active = ((seq[4] as DerBoolean) as DerBoolean).IsTrue;
         }
 
         public override Asn1Object ToAsn1Object()

@@ -73,6 +73,15 @@ namespace Security.Tests.Safe
         }
 
         [Fact]
+        public void ApplicationRecordReadFromDataKeepsItsValuesWhenAnEditIsReverted()
+        {
+            OKsafeRecordApplication app = new OKsafeRecordApplication(new DerSequence(S("Mail"), S("me"), S("pw"), S(@"\F1"), DerBoolean.True));
+            app.Login = "other";
+            app.Revert();
+            Assert.Equal(new object[] { "Mail", "me", "pw", @"\F1", true }, new object[] { app.Name, app.Login, app.Password, app.KeysCommand, app.Active });
+        }
+
+        [Fact]
         public void BackupFileOpensReadOnlyWithItsPassword()
         {
             OKsafeDatabase db = new OKsafeDatabase();
