@@ -77,6 +77,8 @@ namespace cz.ralnoria.telvator.safe {
             }
             AppSelectionDlg dlg = new AppSelectionDlg(recs);
             DialogResult res = dlg.ShowDialog();
+            // A form shown modally is not disposed when it closes; the choice stays readable.
+            dlg.Dispose();
             if (res == DialogResult.OK) {
                 return dlg.SelectedApplication;
             } else {

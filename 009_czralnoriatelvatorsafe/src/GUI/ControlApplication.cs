@@ -92,7 +92,7 @@ namespace cz.ralnoria.telvator.safe.GUI
             bool active = cbActive.Checked;            
             string keys = edCommands.Text;
 
-            bool recordModified = name != record.Name ||
+            bool recordModified = name != record.Name.Trim() ||
                                  login != record.Login ||
                                  pass != record.Password ||
                                  active != record.Active ||

@@ -74,9 +74,8 @@ namespace cz.ralnoria.telvator.safe.GUI
             string text = edText.Text.Trim();
             string name = edName.Text.Trim();
 
-            // Only the record text is trimmed before comparing; the record name is compared as
-            // stored.
-            bool modified = !text.Equals(record.Text.Trim()) || !name.Equals(record.Name);
+            // The record text and name are trimmed too, as Save stores them.
+            bool modified = !text.Equals(record.Text.Trim()) || !name.Equals(record.Name.Trim());
 
             lblInfo.Visible = modified;              
             

@@ -60,7 +60,7 @@ namespace cz.ralnoria.telvator.safe.GUI
         /// </summary>
         private bool CheckChanges()
         {
-            bool modified = edURL.Text.Trim() != record.Name ||
+            bool modified = edURL.Text.Trim() != record.Name.Trim() ||
                             edLogin.Text != record.Login ||
                             edPassword.Text != record.Password ||
                             cbActive.Checked != record.Active;

@@ -78,7 +78,7 @@ namespace cz.ralnoria.telvator.safe.Services
                tcpTable = Marshal.AllocHGlobal(tcpTableLength);
                // Address family 2 is IPv4 (AF_INET). If the table grows between the two calls,
                // this call fails and no rows are returned.
-               if (NativeWin32.GetExtendedTcpTable(tcpTable, ref tcpTableLength, true, 2, NativeWin32.TcpTableType.OwnerPidAll, 0) == 0)
+               if (NativeWin32.GetExtendedTcpTable(tcpTable, ref tcpTableLength, sorted, 2, NativeWin32.TcpTableType.OwnerPidAll, 0) == 0)
                {
                   // Skutečná data.
                   var table = (NativeWin32.TcpTable)Marshal.PtrToStructure(tcpTable, typeof(NativeWin32.TcpTable));

@@ -332,8 +332,9 @@ namespace cz.ralnoria.telvator.safe.GUI.Dialogs
     {
       if (lbKeys.SelectedIndex >= 0)
       {
-        lbKeys.Items.RemoveAt(lbKeys.SelectedIndex);
-        lbKeys.SelectedIndex = Math.Max(lbKeys.SelectedIndex, lbKeys.Items.Count - 1);
+        int index = lbKeys.SelectedIndex;
+        lbKeys.Items.RemoveAt(index);
+        lbKeys.SelectedIndex = Math.Min(index, lbKeys.Items.Count - 1);
         this.UpdateGUI();
       }
     }
