@@ -46,6 +46,7 @@ namespace Security.Tests.Safe
             Fill(appControl, "edLogin", "me");
             Fill(appControl, "edCommands", "{Login}{Tab}{Password}{Enter}x");
             Assert.True(appControl.Save());
+            Assert.False(modified);
             ControlWebPage webControl = new ControlWebPage(provider, web, tree);
             Fill(webControl, "edURL", "https://example.org/");
             Fill(webControl, "edLogin", "web");
@@ -61,6 +62,39 @@ namespace Security.Tests.Safe
             Assert.Equal(new object[] { "https://example.org/", "web", "secret", false }, new object[] { web2.Name, web2.Login, web2.Password, web2.Active });
         }
 
+        /// <summary>The provider and its records in the main window's tree, which is returned.</summary>
+        static TreeView Listed(MainForm form, SmartCard provider)
+        {
+            TreeDataProviders providers = (TreeDataProviders)form.Controls.Find("treeDataProviders", true).Single();
+            providers.AddProvider(provider);
+            providers.AppendRecordNodes(provider);
+            TreeView tree = (TreeView)providers.Controls.Find("tree", true).Single();
+            // a tree raises AfterSelect, and a collapse moves its selection, only once it has its
+            // window, as when shown
+            Assert.NotEqual(IntPtr.Zero, tree.Handle);
+            return tree;
+        }
+
+        [Fact]
+        public void SaveIsOffOnceAnEditedRecordGaveWayToItsProvider()
+        {
+            SmartCard provider = LoggedIn();
+            provider.CreateDatabase(4000, "Safe");
+            provider.Database.AddRecordForNote().Name = "Diary";
+            provider.Save();
+            using (MainForm form = new MainForm())
+            {
+                TreeView tree = Listed(form, provider);
+                tree.SelectedNode = tree.Nodes.Find("Diary", true).Single();
+                Fill(form, "edText", "changed");
+                ToolStripItem save = ((ToolStrip)form.Controls.Find("toolbar", true).Single()).Items["saveToolStripButton"];
+                Assert.True(save.Enabled);
+                // the provider's panel takes the note's place, and Save has no record to save
+                tree.SelectedNode = tree.Nodes["Safe"];
+                Assert.False(save.Enabled);
+            }
+        }
+
         [Fact]
         public void SearchTypedWithARecordSelectedListsTheMatchingRecord()
         {
@@ -70,12 +104,7 @@ namespace Security.Tests.Safe
             provider.Database.AddRecordForApplication().Name = "Editor";
             using (MainForm form = new MainForm())
             {
-                TreeDataProviders providers = (TreeDataProviders)form.Controls.Find("treeDataProviders", true).Single();
-                providers.AddProvider(provider);
-                providers.AppendRecordNodes(provider);
-                TreeView tree = (TreeView)providers.Controls.Find("tree", true).Single();
-                // a collapse moves the selection only in a tree that has its window, as when shown
-                Assert.NotEqual(IntPtr.Zero, tree.Handle);
+                TreeView tree = Listed(form, provider);
                 tree.SelectedNode = tree.Nodes.Find("Terminal", true).Single();
                 ToolStripItem search = ((ToolStrip)form.Controls.Find("toolbar", true).Single()).Items["cmbSearch"];
                 search.Text = "te";
@@ -198,6 +227,27 @@ namespace Security.Tests.Safe
                 wm.Kill();
                 wm.WaitForExit();
             }
+        }
+
+        [Fact]
+        public void AutoTypeTypesABackslashBeforeACodesDigitsAsItself()
+        {
+            Assert.Equal(@"a\09{TAB}x\10{ENTER}", CommandKeyManager.KCodeSequence2SendKeySequence(ControlApplication.DEFAULT_KCODE_KEY_SEQUENCE, @"a\09", @"x\10", "Mail"));
+        }
+
+        [Fact]
+        public void AutoTypeTypesATildeAsItself()
+        {
+            Assert.Equal("a{~}b{TAB}pw{ENTER}", CommandKeyManager.KCodeSequence2SendKeySequence(ControlApplication.DEFAULT_KCODE_KEY_SEQUENCE, "a~b", "pw", "Mail"));
+        }
+
+        [Fact]
+        public void KeysWithABackslashBeforeACodesDigitsShowAndSaveAsTyped()
+        {
+            string user = @"{Login}\09{Tab}\\F1";
+            string kcode = CommandKeyManager.UserSequence2KCodeSequence(user);
+            Assert.Equal(@"\F1\\09\09\\\\F1", kcode);
+            Assert.Equal(user, CommandKeyManager.KCodeSequence2UserSequence(kcode));
         }
 
         static void Until(Func<bool> done)
