@@ -67,7 +67,7 @@ namespace cz.ralnoria.telvator.file.crypto
 
     abstract class CmsEnvelopeBouncyCastleReader : CmsEnvelopeReader
     {
-        private CmsEnvelopedDataParser ep;
+        private CmsEnvelopedDataParser parser;
         private RecipientInformationStore recipients;
         private CmsTypedStream cmsStream;
 
@@ -80,11 +80,11 @@ namespace cz.ralnoria.telvator.file.crypto
         /// </summary>
         public override void BeginReading(Stream inputStream)
         {
-            ep = null;
+            parser = null;
             recipients = null;
             cmsStream = null;
-            ep = new CmsEnvelopedDataParser(inputStream);
-            recipients = ep.GetRecipientInfos();
+            parser = new CmsEnvelopedDataParser(inputStream);
+            recipients = parser.GetRecipientInfos();
             if (recipients.Count == 0)
                 throw new Exception(Resources.exCmsNoRecipients);
 
@@ -113,11 +113,11 @@ namespace cz.ralnoria.telvator.file.crypto
         private RecipientInformation GetRecipientInfo(Pkcs7MessageRecipient recipient)
         {
             var rlist = recipients.GetRecipients();
-            foreach (RecipientInformation rx in rlist)
-                if (rx is KeyTransRecipientInformation &&
-                    ArraysAreEqual(((X509CertStoreSelector)rx.RecipientID).Issuer.GetEncoded(), recipient.Issuer) &&
-                    ArraysAreEqual(((X509CertStoreSelector)rx.RecipientID).SerialNumber.ToByteArrayUnsigned(), recipient.SerialNumber))
-                    return rx;
+            foreach (RecipientInformation recipientInfo in rlist)
+                if (recipientInfo is KeyTransRecipientInformation &&
+                    ArraysAreEqual(((X509CertStoreSelector)recipientInfo.RecipientID).Issuer.GetEncoded(), recipient.Issuer) &&
+                    ArraysAreEqual(((X509CertStoreSelector)recipientInfo.RecipientID).SerialNumber.ToByteArrayUnsigned(), recipient.SerialNumber))
+                    return recipientInfo;
             return null;
         }
 
@@ -130,15 +130,15 @@ namespace cz.ralnoria.telvator.file.crypto
             // The content stream and the encrypted key are reached by reflection on non-public
             // BouncyCastle members. A library build without these names fails here with the member
             // name as the message.
-            MethodInfo gctsk = recipientInfo.GetType().GetMethod("GetContentFromSessionKey",
+            MethodInfo getContentFromSessionKey = recipientInfo.GetType().GetMethod("GetContentFromSessionKey",
                 BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
-            if (gctsk == null) throw new Exception("GetContentFromSessionKey");
+            if (getContentFromSessionKey == null) throw new Exception("GetContentFromSessionKey");
 
-            FieldInfo kinfo = recipientInfo.GetType().GetField("info",
+            FieldInfo infoField = recipientInfo.GetType().GetField("info",
                 BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
-            if (kinfo == null) throw new Exception("KeyTransRecipientInfo::info");
+            if (infoField == null) throw new Exception("KeyTransRecipientInfo::info");
 
-            KeyTransRecipientInfo info = (KeyTransRecipientInfo)kinfo.GetValue(recipientInfo);
+            KeyTransRecipientInfo info = (KeyTransRecipientInfo)infoField.GetValue(recipientInfo);
 
             byte[] sessionKey;
 
@@ -157,10 +157,10 @@ namespace cz.ralnoria.telvator.file.crypto
 
                 // The key parameter is built from the content algorithm OID found in the envelope,
                 // not from GetOid.
-                KeyParameter contentKey = ParameterUtilities.CreateKeyParameter(ep.EncryptionAlgorithmID.ObjectID, sessionKey);
+                KeyParameter contentKey = ParameterUtilities.CreateKeyParameter(parser.EncryptionAlgorithmID.ObjectID, sessionKey);
 
             // content
-            this.cmsStream = (CmsTypedStream)gctsk.Invoke(recipientInfo, new object[] { contentKey });
+            this.cmsStream = (CmsTypedStream)getContentFromSessionKey.Invoke(recipientInfo, new object[] { contentKey });
         }
 
         protected abstract byte[] UnwrapRecipientKey(Pkcs7MessageRecipient recipient, byte[] encryptedKey);
