@@ -103,7 +103,7 @@ namespace cz.ralnoria.telvator.file.crypto
             {
                 if (recipient is KeyTransRecipientInformation)
                     list.Add(
-                        CreateRecipientInfo(index++, ((X509CertStoreSelector)recipient.RecipientID).Issuer.GetEncoded(), ((X509CertStoreSelector)recipient.RecipientID).SerialNumber.ToByteArrayUnsigned()));
+                        CreateRecipientInfo(index++, recipient.RecipientID.Issuer.GetEncoded(), recipient.RecipientID.SerialNumber.ToByteArrayUnsigned()));
             }
             return list.ToArray();
         }
@@ -115,8 +115,8 @@ namespace cz.ralnoria.telvator.file.crypto
             var rlist = recipients.GetRecipients();
             foreach (RecipientInformation recipientInfo in rlist)
                 if (recipientInfo is KeyTransRecipientInformation &&
-                    ArraysAreEqual(((X509CertStoreSelector)recipientInfo.RecipientID).Issuer.GetEncoded(), recipient.Issuer) &&
-                    ArraysAreEqual(((X509CertStoreSelector)recipientInfo.RecipientID).SerialNumber.ToByteArrayUnsigned(), recipient.SerialNumber))
+                    ArraysAreEqual(recipientInfo.RecipientID.Issuer.GetEncoded(), recipient.Issuer) &&
+                    ArraysAreEqual(recipientInfo.RecipientID.SerialNumber.ToByteArrayUnsigned(), recipient.SerialNumber))
                     return recipientInfo;
             return null;
         }

@@ -234,7 +234,7 @@ namespace cz.ralnoria.telvator.file.operations
             {
                 // register count
                 BasicCountingStream countingStream = (BasicCountingStream)input.UnderlyingStream;
-                inputFileSize = ((FileStream)countingStream.UnderlyingStream).Length;
+                inputFileSize = countingStream.UnderlyingStream.Length;
                 countingStream.ReadCountChanged += CountingStreamReadCountChanged;
 
                 Pkcs7MessageRecipient[] recipients = input.GetRecipients();
