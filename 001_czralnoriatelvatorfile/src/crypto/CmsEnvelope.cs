@@ -95,11 +95,10 @@ namespace cz.ralnoria.telvator.file.crypto
         public override Pkcs7MessageRecipient[] GetRecipients()
         {
             List<Pkcs7MessageRecipient> list = new List<Pkcs7MessageRecipient>();
-            var rlist = recipients.GetRecipients();
             int index = 0;
             // Only key-transport recipients are listed. The index counts listed recipients only,
             // so it can differ from the position in the CMS structure.
-            foreach (RecipientInformation recipient in rlist)
+            foreach (RecipientInformation recipient in recipients.GetRecipients())
             {
                 if (recipient is KeyTransRecipientInformation)
                     list.Add(
@@ -112,8 +111,7 @@ namespace cz.ralnoria.telvator.file.crypto
 
         private RecipientInformation GetRecipientInfo(Pkcs7MessageRecipient recipient)
         {
-            var rlist = recipients.GetRecipients();
-            foreach (RecipientInformation recipientInfo in rlist)
+            foreach (RecipientInformation recipientInfo in recipients.GetRecipients())
                 if (recipientInfo is KeyTransRecipientInformation &&
                     ArraysAreEqual(recipientInfo.RecipientID.Issuer.GetEncoded(), recipient.Issuer) &&
                     ArraysAreEqual(recipientInfo.RecipientID.SerialNumber.ToByteArrayUnsigned(), recipient.SerialNumber))

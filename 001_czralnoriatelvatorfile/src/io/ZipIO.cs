@@ -15,9 +15,7 @@ namespace cz.ralnoria.telvator.file.io
         {
             get
             {
-                bool r;
-                lock (SyncLock) r = cancelRequested;
-                return r;
+                lock (SyncLock) return cancelRequested;
             }
             private set { lock (SyncLock) cancelRequested = value; }
         }
