@@ -73,7 +73,7 @@ namespace cz.ralnoria.telvator.file.operations
         public string OutputDirectory { get; set; }
         public bool NeverExtractZipArchive { get; set; }
 
-        public DecryptionOperation.SelectRecipientProc SelectRecipient { get; set; }
+        public SelectRecipientProc SelectRecipient { get; set; }
         
 
         public event ArchiveExtractionFailedEventHandler ArchiveExtractionFailed;

@@ -161,7 +161,7 @@ namespace cz.ralnoria.telvator.file.io.headers
 
             byte[] fn, com;
 
-            if ((GeneralPurposeBitFlag & ZipFileHeader.FLAGS_ENCODE_UTF8) == ZipFileHeader.FLAGS_ENCODE_UTF8)
+            if ((GeneralPurposeBitFlag & FLAGS_ENCODE_UTF8) == FLAGS_ENCODE_UTF8)
             {
                 fn = Encoding.UTF8.GetBytes(FileName);
                 com = Encoding.UTF8.GetBytes(comment);
