@@ -1,7 +1,7 @@
-using cz.ralnoria.telvator.@file.Properties;
+using cz.ralnoria.telvator.file.Properties;
 using System.Collections.Generic;
 
-namespace cz.ralnoria.telvator.@file.operations.shredmethods
+namespace cz.ralnoria.telvator.file.operations.shredmethods
 {
     /// <summary>
     /// The Gutmann Method (35 passes).
