@@ -15,8 +15,8 @@ namespace cz.ralnoria.telvator.file.operations.shredmethods
 		/// Step 1 writes all zeros and step 2 all ones, so every bit is flipped between the two
 		/// passes.
 		/// </summary>
-		private byte[] r1 = new byte[] { 0x00 };
-		private byte[] r2 = new byte[] { 0xFF };
+		private byte[] step1Pattern = new byte[] { 0x00 };
+		private byte[] step2Pattern = new byte[] { 0xFF };
 
 		/// <summary>
 		/// Name of this shred method.
@@ -52,10 +52,10 @@ namespace cz.ralnoria.telvator.file.operations.shredmethods
 			switch (step)
 			{
 				case 1:
-					FillBufferWithConst(buffer, r1);
+					FillBufferWithConst(buffer, step1Pattern);
 					break;
 				case 2:
-					FillBufferWithConst(buffer, r2);
+					FillBufferWithConst(buffer, step2Pattern);
 					break;
 				case 3:
 					rng.GetBytes(buffer);

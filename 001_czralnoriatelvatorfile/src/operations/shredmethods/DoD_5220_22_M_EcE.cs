@@ -37,11 +37,11 @@ namespace cz.ralnoria.telvator.file.operations.shredmethods
 		/// Pass patterns named by the step that writes them; each is a single byte repeated across
 		/// the buffer.
 		/// </summary>
-		private byte[] r1;
-		private byte[] r4;
-		private byte[] r5;
-		private byte[] r2;
-		private byte[] r6;
+		private byte[] step1Pattern;
+		private byte[] step4Pattern;
+		private byte[] step5Pattern;
+		private byte[] step2Pattern;
+		private byte[] step6Pattern;
 
 		/// <summary>
 		/// Prepares data which are used for overwriting the file.
@@ -52,18 +52,18 @@ namespace cz.ralnoria.telvator.file.operations.shredmethods
 			base.Init(rng);
 
 			// One draw of three bytes supplies all independent constants, so each Init call gives
-			// new r1, r4 and r5.
+			// new step1Pattern, step4Pattern and step5Pattern.
 			byte[] temp = new byte[3];
 
 			rng.GetBytes(temp);
-			r1 = new byte[] { temp[0] };
-			r4 = new byte[] { temp[1] };
-			r5 = new byte[] { temp[2] };
-			// Step 2 writes the bitwise complement of step 1, e.g. r1 = 0x3C gives r2 = 0xC3, so
+			step1Pattern = new byte[] { temp[0] };
+			step4Pattern = new byte[] { temp[1] };
+			step5Pattern = new byte[] { temp[2] };
+			// Step 2 writes the bitwise complement of step 1, e.g. step1Pattern = 0x3C gives step2Pattern = 0xC3, so
 			// every bit is flipped between passes.
-			r2 = new byte[] { (byte)~r1[0] };
+			step2Pattern = new byte[] { (byte)~step1Pattern[0] };
 			// Step 6 complements step 5 in the same way.
-			r6 = new byte[] { (byte)~r5[0] };
+			step6Pattern = new byte[] { (byte)~step5Pattern[0] };
 		}
 
 		/// <summary>
@@ -78,22 +78,22 @@ namespace cz.ralnoria.telvator.file.operations.shredmethods
 			switch (step)
 			{
 				case 1:
-					FillBufferWithConst(buffer, r1);
+					FillBufferWithConst(buffer, step1Pattern);
 					break;
 				case 2:
-					FillBufferWithConst(buffer, r2);
+					FillBufferWithConst(buffer, step2Pattern);
 					break;
 				case 3:
 					rng.GetBytes(buffer);
 					break;
 				case 4:
-					FillBufferWithConst(buffer, r4);
+					FillBufferWithConst(buffer, step4Pattern);
 					break;
 				case 5:
-					FillBufferWithConst(buffer, r5);
+					FillBufferWithConst(buffer, step5Pattern);
 					break;
 				case 6:
-					FillBufferWithConst(buffer, r6);
+					FillBufferWithConst(buffer, step6Pattern);
 					break;
 				case 7:
 					rng.GetBytes(buffer);
