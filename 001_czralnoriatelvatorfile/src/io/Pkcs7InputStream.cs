@@ -34,10 +34,10 @@ namespace cz.ralnoria.telvator.file.io
             while (i < n.Length && n[n.Length - (1 + i)] == 0) i++;
             if (i == n.Length) i = n.Length - 1;
 
-            byte[] a = new byte[n.Length - i];
-            for (int j = 0; j < a.Length; j++) a[j] = n[j];
+            byte[] trimmed = new byte[n.Length - i];
+            for (int j = 0; j < trimmed.Length; j++) trimmed[j] = n[j];
 
-            return a;
+            return trimmed;
         }
 
         /// <summary>

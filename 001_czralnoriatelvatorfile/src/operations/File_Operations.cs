@@ -177,9 +177,9 @@ namespace cz.ralnoria.telvator.file.operations
             FilesWritten.Clear();
             
             string outputFile;
-            int n = SourceFile.LastIndexOf('.');
-            if (n > SourceFile.Length - Path.GetFileName(SourceFile).Length)
-                outputFile = SourceFile.Substring(0, n);
+            int lastDot = SourceFile.LastIndexOf('.');
+            if (lastDot > SourceFile.Length - Path.GetFileName(SourceFile).Length)
+                outputFile = SourceFile.Substring(0, lastDot);
             else
                 outputFile = SourceFile + ".decrypted";
 
