@@ -193,8 +193,7 @@ namespace cz.ralnoria.telvator.file
 			// from the first input, a trailing separator left out.
 			string first = inputFiles[0].TrimEnd(System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar);
 			string ext = inputFiles.Count > 1 || System.IO.Directory.Exists(first) ? ".zip.ok7" : ".ok7";
-			string name = System.IO.Path.GetFileName(first) + ext;
-			return name;
+			return System.IO.Path.GetFileName(first) + ext;
 		}
 
 
