@@ -73,7 +73,7 @@ namespace cz.ralnoria.telvator.file.operations
         public string OutputDirectory { get; set; }
         public bool NeverExtractZipArchive { get; set; }
 
-        public DecryptionOperation.SelectRecipientProc SelectRecipient { get; set; }
+        public SelectRecipientProc SelectRecipient { get; set; }
         
 
         public event ArchiveExtractionFailedEventHandler ArchiveExtractionFailed;
@@ -177,9 +177,9 @@ namespace cz.ralnoria.telvator.file.operations
             FilesWritten.Clear();
             
             string outputFile;
-            int n = SourceFile.LastIndexOf('.');
-            if (n > SourceFile.Length - Path.GetFileName(SourceFile).Length)
-                outputFile = SourceFile.Substring(0, n);
+            int lastDot = SourceFile.LastIndexOf('.');
+            if (lastDot > SourceFile.Length - Path.GetFileName(SourceFile).Length)
+                outputFile = SourceFile.Substring(0, lastDot);
             else
                 outputFile = SourceFile + ".decrypted";
 
@@ -234,7 +234,7 @@ namespace cz.ralnoria.telvator.file.operations
             {
                 // register count
                 BasicCountingStream countingStream = (BasicCountingStream)input.UnderlyingStream;
-                inputFileSize = ((FileStream)countingStream.UnderlyingStream).Length;
+                inputFileSize = countingStream.UnderlyingStream.Length;
                 countingStream.ReadCountChanged += CountingStreamReadCountChanged;
 
                 Pkcs7MessageRecipient[] recipients = input.GetRecipients();
