@@ -71,7 +71,7 @@ namespace cz.ralnoria.telvator.pkcs11
 					.AddNull(P11.CKA_LABEL)
 					.AddBYTE(P11.CKA_PRIVATE, 0);
 				at = _Session.GetAttributeValue(_Handle, at);
-				return new DataObjectBasicInfo(AppId, valueLength, ReservedSize, at.GetBYTE(P11.CKA_PRIVATE, 0) != 0, at.GetString(P11.CKA_LABEL));
+				return new DataObjectBasicInfo(AppId, valueLength, ReservedSize, at.GetBYTE(P11.CKA_PRIVATE, P11.CK_FALSE) != P11.CK_FALSE, at.GetString(P11.CKA_LABEL));
 			}
 		}
 

@@ -130,7 +130,7 @@ namespace cz.ralnoria.telvator.pkcs11
 
 		protected void CheckOK (uint rv)
 		{
-			if (rv != 0)
+			if (rv != P11.CKR_OK)
 				throw Pkcs11Exception.Create (rv, this);
 		}
 
@@ -188,13 +188,13 @@ namespace cz.ralnoria.telvator.pkcs11
 		public sealed override Slot[] GetSlotList(bool onlyWithToken)
 		{
 			uint len = 0;
-			CheckOK(functions.C_GetSlotList((byte)(onlyWithToken ? 1 : 0), null, ref len));
+			CheckOK(functions.C_GetSlotList(onlyWithToken ? P11.CK_TRUE : P11.CK_FALSE, null, ref len));
 			uint[] slots;
 			uint rv;
 			while(true)
 			{
 				slots = new uint[len];
-				rv = functions.C_GetSlotList((byte)(onlyWithToken ? 1 : 0), slots, ref len);
+				rv = functions.C_GetSlotList(onlyWithToken ? P11.CK_TRUE : P11.CK_FALSE, slots, ref len);
 				if (rv == P11.CKR_BUFFER_TOO_SMALL)
 					continue;
 				CheckOK (rv);

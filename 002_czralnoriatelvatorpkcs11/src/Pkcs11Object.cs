@@ -65,7 +65,7 @@ namespace cz.ralnoria.telvator.pkcs11
 			byte b;
 			if (!ReadByteAttribute(attr, out b))
 				return defaultValue;
-			return b != 0;
+			return b != P11.CK_FALSE;
 		}
 
 		protected byte[] ReadBytesAttribute(uint attr)

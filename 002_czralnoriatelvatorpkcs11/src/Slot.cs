@@ -53,7 +53,7 @@ namespace cz.ralnoria.telvator.pkcs11
 
 		internal void CheckOK(uint rv)
 		{
-			if (rv != 0)
+			if (rv != P11.CKR_OK)
 				throw Pkcs11Exception.Create(rv, pkcs11);
 		}
 

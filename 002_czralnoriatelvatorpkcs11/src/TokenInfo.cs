@@ -49,7 +49,7 @@ namespace cz.ralnoria.telvator.pkcs11
 		/// True iff the specified value of memory is unavailable.
 		public static bool IsUnavailable(ulong val)
 		{
-			return (val & 0xFFFFFFFFul) == 0xFFFFFFFFul;
+			return (val & P11.CK_UNAVAILABLE_INFORMATION) == P11.CK_UNAVAILABLE_INFORMATION;
 		}
 
 		public readonly string Label;

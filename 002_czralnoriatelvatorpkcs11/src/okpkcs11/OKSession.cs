@@ -29,7 +29,7 @@ namespace cz.ralnoria.telvator.pkcs11.okpkcs11
         {
             get
             {
-                return 32764;
+                return OKDataObject.MAX_SIZE_IN_BYTES;
             }
         }
 
