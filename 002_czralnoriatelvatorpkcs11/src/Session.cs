@@ -83,26 +83,26 @@ namespace cz.ralnoria.telvator.pkcs11
         /// A null PIN gives a null buffer and length 0, which lets the module use its own PIN path;
         /// otherwise the length is the UTF-8 byte count, not the character count.
         /// </summary>
-        protected byte[] GetPinBytes(string p, out uint l)
+        protected byte[] GetPinBytes(string pin, out uint length)
         {
-            if (p == null)
+            if (pin == null)
             {
-                l = 0;
+                length = 0;
                 return null;
             }
             else
             {
-                byte[] b = Encoding.UTF8.GetBytes(p);
-                l = (uint)b.Length;
-                return b;
+                byte[] bytes = Encoding.UTF8.GetBytes(pin);
+                length = (uint)bytes.Length;
+                return bytes;
             }
         }
 
         void Login(uint userType, string pin)
         {
-            uint l;
-            byte[] v = GetPinBytes(pin, out l);
-            CheckOK(pkcs11.functions.C_Login(_Handle, userType, v, l), userType);
+            uint pinLen;
+            byte[] pinBytes = GetPinBytes(pin, out pinLen);
+            CheckOK(pkcs11.functions.C_Login(_Handle, userType, pinBytes, pinLen), userType);
         }
 
         public virtual void LoginUser(string pin)
@@ -382,7 +382,7 @@ namespace cz.ralnoria.telvator.pkcs11
                     && rv != P11.CKR_ATTRIBUTE_TYPE_INVALID)
                     CheckOK(rv);
 
-                AttributeTemplate newLen = new AttributeTemplate(c_template, template_len);
+                AttributeTemplate filledTemplate = new AttributeTemplate(c_template, template_len);
                 // When the template has null values, the buffers are sized from the reported
                 // lengths and the call is repeated to get the data itself.
                 if (template.HasNullValues)
@@ -390,12 +390,12 @@ namespace cz.ralnoria.telvator.pkcs11
                     // The first buffer is freed before it is replaced; the finally block frees the
                     // second one.
                     Marshal.FreeHGlobal(c_template);
-                    c_template = newLen.CopyToHGlobal(out template_len);
+                    c_template = filledTemplate.CopyToHGlobal(out template_len);
                     CheckOK(pkcs11.functions.C_GetAttributeValue(_Handle, hObject, c_template, template_len));
 
-                    newLen = new AttributeTemplate(c_template, template_len);
+                    filledTemplate = new AttributeTemplate(c_template, template_len);
                 }
-                return newLen;
+                return filledTemplate;
             }
             finally
             {

@@ -81,9 +81,9 @@ namespace cz.ralnoria.telvator.pkcs11.okpkcs11
         {
             get
             {
-                byte c;
-                CheckOK(((OKPkcs11)pkcs11).privateFunctions.C_CanSetPUK(slotId, out c));
-                return c != P11.CK_FALSE;
+                byte canSet;
+                CheckOK(((OKPkcs11)pkcs11).privateFunctions.C_CanSetPUK(slotId, out canSet));
+                return canSet != P11.CK_FALSE;
             }
         }
 
@@ -210,8 +210,8 @@ namespace cz.ralnoria.telvator.pkcs11.okpkcs11
             // at the end.
             for (int i = certIndexes.Length - 1; i >= 0; i--)
             {
-                byte[] o = ReadObjectValue(certIndexes[i].Handle);
-                if (CanHasWinLogon(o))
+                byte[] certValue = ReadObjectValue(certIndexes[i].Handle);
+                if (CanHasWinLogon(certValue))
                     return InstantiateObject(certIndexes[i].Handle) as CertificateObject;
             }
 
