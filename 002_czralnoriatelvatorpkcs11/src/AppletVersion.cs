@@ -8,11 +8,11 @@ namespace cz.ralnoria.telvator.pkcs11
 
         public readonly long Build;
 
-        public AppletVersion(long maj, long min, long bu)
+        public AppletVersion(long major, long minor, long build)
         {
-            Major = maj;
-            Minor = min;
-            Build = bu;
+            Major = major;
+            Minor = minor;
+            Build = build;
         }
 
         /// <summary>

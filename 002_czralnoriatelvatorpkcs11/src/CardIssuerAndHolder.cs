@@ -8,10 +8,10 @@ namespace cz.ralnoria.telvator.pkcs11
         /// <summary>
         /// Stores issuer and holder strings unchanged; either may be null.
         /// </summary>
-        public CardIssuerAndHolder(string i, string h)
+        public CardIssuerAndHolder(string issuer, string holder)
         {
-            Issuer = i;
-            Holder = h;
+            Issuer = issuer;
+            Holder = holder;
         }
     }
 }

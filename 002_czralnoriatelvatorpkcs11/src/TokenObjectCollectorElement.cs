@@ -8,10 +8,10 @@ namespace cz.ralnoria.telvator.pkcs11
 		public ulong SlotId { get { return slotId; } }
 		public UserObjectClass TokenObject { get { return tokenObject; } }
 
-		internal TokenObjectCollectorElement (ulong s, UserObjectClass o)
+		internal TokenObjectCollectorElement (ulong slotId, UserObjectClass tokenObject)
 		{
-			this.slotId = s;
-			this.tokenObject = o;
+			this.slotId = slotId;
+			this.tokenObject = tokenObject;
 		}
 	}
 }
