@@ -15,8 +15,7 @@ namespace cz.ralnoria.telvator.pkcs11
 			}
 			set
 			{
-				string label = value != null ? value : "";
-				WriteAttribute(P11.CKA_LABEL, label);
+				WriteAttribute(P11.CKA_LABEL, value != null ? value : "");
 			}
 		}
 

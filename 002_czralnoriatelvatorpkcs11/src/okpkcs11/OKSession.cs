@@ -57,9 +57,7 @@ namespace cz.ralnoria.telvator.pkcs11.okpkcs11
         {
             // Ids are the braced, uppercase GUID text encoded as UTF-8, which is 38 bytes;
             // OKCKA_ID shows them as that text.
-            Guid g = Guid.NewGuid();
-            string idTxt = g.ToString("B").ToUpper();
-            return Encoding.UTF8.GetBytes(idTxt);
+            return Encoding.UTF8.GetBytes(Guid.NewGuid().ToString("B").ToUpper());
         }
 
         public override bool SupportsDataObjectReservedSize
