@@ -29,7 +29,7 @@ namespace cz.ralnoria.telvator.pkcs11.okpkcs11
         {
             get
             {
-                return 32764;
+                return OKDataObject.MAX_SIZE_IN_BYTES;
             }
         }
 
@@ -57,9 +57,7 @@ namespace cz.ralnoria.telvator.pkcs11.okpkcs11
         {
             // Ids are the braced, uppercase GUID text encoded as UTF-8, which is 38 bytes;
             // OKCKA_ID shows them as that text.
-            Guid g = Guid.NewGuid();
-            string idTxt = g.ToString("B").ToUpper();
-            return Encoding.UTF8.GetBytes(idTxt);
+            return Encoding.UTF8.GetBytes(Guid.NewGuid().ToString("B").ToUpper());
         }
 
         public override bool SupportsDataObjectReservedSize
@@ -81,9 +79,9 @@ namespace cz.ralnoria.telvator.pkcs11.okpkcs11
         {
             get
             {
-                byte c;
-                CheckOK(((OKPkcs11)pkcs11).privateFunctions.C_CanSetPUK(slotId, out c));
-                return c != P11.CK_FALSE;
+                byte canSet;
+                CheckOK(((OKPkcs11)pkcs11).privateFunctions.C_CanSetPUK(slotId, out canSet));
+                return canSet != P11.CK_FALSE;
             }
         }
 
@@ -210,8 +208,8 @@ namespace cz.ralnoria.telvator.pkcs11.okpkcs11
             // at the end.
             for (int i = certIndexes.Length - 1; i >= 0; i--)
             {
-                byte[] o = ReadObjectValue(certIndexes[i].Handle);
-                if (CanHasWinLogon(o))
+                byte[] certValue = ReadObjectValue(certIndexes[i].Handle);
+                if (CanHasWinLogon(certValue))
                     return InstantiateObject(certIndexes[i].Handle) as CertificateObject;
             }
 
