@@ -35,14 +35,14 @@ namespace cz.ralnoria.telvator.utils.windows
 
             Modules = null;
 
-            IntPtr zero = CreateInstallationInfoXml();
+            IntPtr xmlPtr = CreateInstallationInfoXml();
             // The native buffer must be released through FreeInstallationInfoXml whether or not
             // parsing succeeds, so the release sits in finally.
-            if (zero != IntPtr.Zero)
+            if (xmlPtr != IntPtr.Zero)
             {
                 try
                 {
-                    string xml = Marshal.PtrToStringAnsi(zero);
+                    string xml = Marshal.PtrToStringAnsi(xmlPtr);
 
                     XmlDocument xdoc = new XmlDocument();
                     xdoc.LoadXml(xml);
@@ -77,7 +77,7 @@ namespace cz.ralnoria.telvator.utils.windows
                 }
                 finally
                 {
-                    FreeInstallationInfoXml(zero);
+                    FreeInstallationInfoXml(xmlPtr);
                 }
             }
         }
