@@ -340,10 +340,10 @@ namespace cz.ralnoria.telvator.utils.gui
 
         private void InfoList_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            ListViewItem doubleI = GetItemAt(e.X, e.Y);
-            if (doubleI != null)
+            ListViewItem item = GetItemAt(e.X, e.Y);
+            if (item != null)
             {
-                itemDoubleClicked(this, doubleI);
+                itemDoubleClicked(this, item);
             }
         }
 
@@ -482,30 +482,30 @@ namespace cz.ralnoria.telvator.utils.gui
         public void AutoSizeColumns()
         {
             Graphics gr = CreateGraphics();
-            InfoListColumnAutoResizeStyle[] colstored = new InfoListColumnAutoResizeStyle[this.Columns.Count];
-            float[] colwtstored = new float[this.Columns.Count];
+            InfoListColumnAutoResizeStyle[] resizeStyles = new InfoListColumnAutoResizeStyle[this.Columns.Count];
+            float[] measuredWidths = new float[this.Columns.Count];
             float sumFixed = 0;
             float sumWeighted = 0;
             for (int i = 0; i < this.Columns.Count; i++)
             {
                 ColumnHeader head = Columns[i];
-                colwtstored[i] = GetLongestValue(i, gr);
+                measuredWidths[i] = GetLongestValue(i, gr);
                 // Columns without an InfoListColumnTag are weighted.
                 if (head.Tag != null && head.Tag is InfoListColumnTag)
                 {
-                    colstored[i] = ((InfoListColumnTag)head.Tag).AutoResizeStyle;
+                    resizeStyles[i] = ((InfoListColumnTag)head.Tag).AutoResizeStyle;
                 }
                 else
                 {
-                    colstored[i] = InfoListColumnAutoResizeStyle.Weighted;
+                    resizeStyles[i] = InfoListColumnAutoResizeStyle.Weighted;
                 }
-                if (colstored[i] == InfoListColumnAutoResizeStyle.AllTextVisible)
+                if (resizeStyles[i] == InfoListColumnAutoResizeStyle.AllTextVisible)
                 {
-                    sumFixed += colwtstored[i];
+                    sumFixed += measuredWidths[i];
                 }
-                if (colstored[i] == InfoListColumnAutoResizeStyle.Weighted)
+                if (resizeStyles[i] == InfoListColumnAutoResizeStyle.Weighted)
                 {
-                    sumWeighted += colwtstored[i];
+                    sumWeighted += measuredWidths[i];
                 }
             }
             gr.Dispose();
@@ -516,11 +516,11 @@ namespace cz.ralnoria.telvator.utils.gui
             // width.
             if (sumFixed >= MaxClientWidth)
             {
-                newWidths = colwtstored;
+                newWidths = measuredWidths;
             }
             else
             {
-                newWidths = ComputeColumnWidths(colwtstored, colstored, sumFixed, sumWeighted);
+                newWidths = ComputeColumnWidths(measuredWidths, resizeStyles, sumFixed, sumWeighted);
             }
 
             for (int i = 0; i < this.Columns.Count; i++)
