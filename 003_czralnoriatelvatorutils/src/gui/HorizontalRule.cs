@@ -101,32 +101,32 @@ namespace cz.ralnoria.telvator.utils.gui
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            Brush darkBrush = new SolidBrush(_lightColor);
-            Brush lightBrush = new SolidBrush(_darkColor);
+            Brush lightBrush = new SolidBrush(_lightColor);
+            Brush darkBrush = new SolidBrush(_darkColor);
 
-            Pen darkPen = new Pen(darkBrush, 1);
             Pen lightPen = new Pen(lightBrush, 1);
+            Pen darkPen = new Pen(darkBrush, 1);
 
             // Only Top and Bottom draw anything. Top uses rows 0 and 1; Bottom uses the last two
             // rows, which are 6 and 7 at the default height of 8.
             if (Edge == RuleEdge.Top)
             {
-                e.Graphics.DrawLine(lightPen,
-                    0, 0, Width, 0);
                 e.Graphics.DrawLine(darkPen,
+                    0, 0, Width, 0);
+                e.Graphics.DrawLine(lightPen,
                     0, 1, Width, 1);
             }
             else if (Edge == RuleEdge.Bottom)
             {
-                e.Graphics.DrawLine(lightPen,
-                    0, Height - 2, Width, Height - 2);
                 e.Graphics.DrawLine(darkPen,
+                    0, Height - 2, Width, Height - 2);
+                e.Graphics.DrawLine(lightPen,
                     0, Height - 1, Width, Height - 1);
             }
-            lightPen.Dispose();
             darkPen.Dispose();
-            lightBrush.Dispose();
+            lightPen.Dispose();
             darkBrush.Dispose();
+            lightBrush.Dispose();
         }
 
         /// <summary>
