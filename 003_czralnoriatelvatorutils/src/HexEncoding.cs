@@ -106,15 +106,15 @@ namespace cz.ralnoria.telvator.utils
         public static bool IsHexDigit(char c)
         {
             int A = Convert.ToInt32('A');
-            int a = Convert.ToInt32('0');
+            int zero = Convert.ToInt32('0');
 
             // Upper-casing makes 'a' to 'f' valid too.
             c = char.ToUpper(c);
             int value = Convert.ToInt32(c);
-            // A to A+5 covers 'A' to 'F'; the local a holds '0', so a to a+9 covers '0' to '9'.
+            // A to A+5 covers 'A' to 'F'; zero to zero+9 covers '0' to '9'.
             if (value >= A && value < (A + 6))
                 return true;
-            if (value >= a && value < (a + 10))
+            if (value >= zero && value < (zero + 10))
                 return true;
             return false;
         }
