@@ -91,10 +91,10 @@ namespace cz.ralnoria.telvator.utils.gui {
           lblTitle.Text = lblTitle.Text.Replace("{appname}", ((AssemblyTitleAttribute)title[0]).Title);
         }
 
-        object[] cr = executingAssembly.GetCustomAttributes(typeof(AssemblyCopyrightAttribute), false);
+        object[] copyright = executingAssembly.GetCustomAttributes(typeof(AssemblyCopyrightAttribute), false);
         string strCopyr;
-        if ((cr.Length > 0) && (cr[0] != null)) {
-          strCopyr = ((AssemblyCopyrightAttribute)cr[0]).Copyright;
+        if ((copyright.Length > 0) && (copyright[0] != null)) {
+          strCopyr = ((AssemblyCopyrightAttribute)copyright[0]).Copyright;
         }
         else {
           strCopyr = "Copyright © RalnoRia s.r.o. 2010";
