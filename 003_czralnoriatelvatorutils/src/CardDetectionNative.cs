@@ -17,11 +17,11 @@ namespace cz.ralnoria.telvator.utils
         static extern IntPtr GetProcAddress(IntPtr hModule, string procName);
 
         /// <summary>
-        /// The fce argument is a native function pointer such as CtlTransmitProc, and cardHandle is
-        /// passed through to it unchanged.
+        /// The transmitProc argument is a native function pointer such as CtlTransmitProc, and
+        /// cardHandle is passed through to it unchanged.
         /// </summary>
         [DllImport("okcarddetection.dll")]
-        public static extern ErrorCode GetCardDescription(byte[] ATR, int ATRlength, IntPtr fce, IntPtr cardHandle, out CardDescriptionNative cardDesc);
+        public static extern ErrorCode GetCardDescription(byte[] ATR, int ATRlength, IntPtr transmitProc, IntPtr cardHandle, out CardDescriptionNative cardDesc);
 
         public enum ErrorCode : uint
         {

@@ -3,5 +3,5 @@ namespace cz.ralnoria.telvator.utils.card
     /// <summary>
     /// Card operation callback taking a caller-supplied state object.
     /// </summary>
-    public delegate void CardOperationProc(object o);
+    public delegate void CardOperationProc(object state);
 }
