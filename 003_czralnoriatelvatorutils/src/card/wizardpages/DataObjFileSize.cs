@@ -157,7 +157,7 @@ namespace cz.ralnoria.telvator.utils.card.wizardpages
             // the free space does not change the selection.
             if (size <= nFileSize.Maximum && size >= nFileSize.Minimum)
             {
-                nFileSize.Value = (decimal)size;
+                nFileSize.Value = size;
                 if (size >= reservedSizeBar.Minimum && size <= reservedSizeBar.Maximum)
                     reservedSizeBar.Value = size;
             }
