@@ -131,8 +131,7 @@ namespace cz.ralnoria.telvator.utils
             {
                 throw new ArgumentException("hex must be 1 or 2 characters in length");
             }
-            byte newByte = byte.Parse(hex, System.Globalization.NumberStyles.HexNumber);
-            return newByte;
+            return byte.Parse(hex, System.Globalization.NumberStyles.HexNumber);
         }
     }
 

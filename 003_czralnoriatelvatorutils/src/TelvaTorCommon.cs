@@ -49,8 +49,7 @@ namespace cz.ralnoria.telvator.utils
             // swallowed.
             try
             {
-                TelvaTorUserSettings userState = TelvaTorUserSettings.CreateInstance();
-                string lang = userState.Language;
+                string lang = TelvaTorUserSettings.CreateInstance().Language;
                 // A null language keeps the current defaults.
                 if (lang != null)
                 {

@@ -71,15 +71,13 @@ namespace cz.ralnoria.telvator.utils.gui
             // body, so it is never null here.
             ListViewItemSorter = sorter;
 
-            AttributeCollection attributes;
             // Applies each DefaultValueAttribute declared on InfoList itself, so the real state
             // matches the designer's defaults. For example, FullRowSelect becomes true, View
             // becomes Details, and AllowSorting becomes false, which in turn makes headers
             // non-clickable.
             foreach (PropertyDescriptor pdesc in TypeDescriptor.GetProperties(this))
             {
-                attributes = pdesc.Attributes;
-                DefaultValueAttribute dva = attributes[typeof(DefaultValueAttribute)] as DefaultValueAttribute;
+                DefaultValueAttribute dva = pdesc.Attributes[typeof(DefaultValueAttribute)] as DefaultValueAttribute;
                 if (dva != null && pdesc.ComponentType == typeof(InfoList))
                 {
                     pdesc.SetValue(this, dva.Value);

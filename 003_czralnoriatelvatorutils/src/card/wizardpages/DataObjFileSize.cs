@@ -50,9 +50,8 @@ namespace cz.ralnoria.telvator.utils.card.wizardpages
         {
             // Both free amounts are passed, not only the one the size was checked against, so the
             // message can show public and private memory side by side.
-            string errText = string.Format(Resources.exDataFileTooLarge,
-                freePublic, freePrivate, fileSize);
-            TelvaTorApplication.ShowError(owner, errText);
+            TelvaTorApplication.ShowError(owner, string.Format(Resources.exDataFileTooLarge,
+                freePublic, freePrivate, fileSize));
         }
 
         /// <summary>
