@@ -110,7 +110,7 @@ namespace cz.ralnoria.telvator.utils.gui
       private void DrawItemNoVisualStyle(DrawItemEventArgs e, Brush backBrush, Brush foreBrush)
       {
         Rectangle r;
-        RectangleF r2;
+        RectangleF rest;
 
         // A positive Top leaves a gap above the tab row, and the fill covers it from y=0 down to
         // the tab.
@@ -141,8 +141,8 @@ namespace cz.ralnoria.telvator.utils.gui
         if (e.Index == TabPages.Count - 1)
         {
           r = GetTabRect(TabPages.Count - 1);
-          r2 = new RectangleF(r.X + r.Width, r.Y - 5, Width - (r.X + r.Width), r.Height + 5);
-          e.Graphics.FillRectangle(backBrush, r2);
+          rest = new RectangleF(r.X + r.Width, r.Y - 5, Width - (r.X + r.Width), r.Height + 5);
+          e.Graphics.FillRectangle(backBrush, rest);
         }
 
         PaintTabText(e, foreBrush);
