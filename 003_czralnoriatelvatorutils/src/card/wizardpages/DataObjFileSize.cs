@@ -50,9 +50,8 @@ namespace cz.ralnoria.telvator.utils.card.wizardpages
         {
             // Both free amounts are passed, not only the one the size was checked against, so the
             // message can show public and private memory side by side.
-            string errText = string.Format(Resources.exDataFileTooLarge,
-                freePublic, freePrivate, fileSize);
-            TelvaTorApplication.ShowError(owner, errText);
+            TelvaTorApplication.ShowError(owner, string.Format(Resources.exDataFileTooLarge,
+                freePublic, freePrivate, fileSize));
         }
 
         /// <summary>
@@ -157,7 +156,7 @@ namespace cz.ralnoria.telvator.utils.card.wizardpages
             // the free space does not change the selection.
             if (size <= nFileSize.Maximum && size >= nFileSize.Minimum)
             {
-                nFileSize.Value = (decimal)size;
+                nFileSize.Value = size;
                 if (size >= reservedSizeBar.Minimum && size <= reservedSizeBar.Maximum)
                     reservedSizeBar.Value = size;
             }
