@@ -83,29 +83,29 @@ namespace cz.ralnoria.telvator
                         string thumbprint = bdeWrapper.getKeyProtectorCertificateThumbprint(protector).ToUpper();
                         if (!thumbprints.Contains(thumbprint))
                         {
-                            X509Certificate2Collection c = certStore.Certificates.Find(X509FindType.FindByThumbprint, thumbprint, false);
-                            if (c.Count > 0)
+                            X509Certificate2Collection found = certStore.Certificates.Find(X509FindType.FindByThumbprint, thumbprint, false);
+                            if (found.Count > 0)
                             {
                                 // A thumbprint is recorded only when found in the store, so each
                                 // certificate is added once even if several protectors share it.
                                 thumbprints.Add(thumbprint);
-                                certificates.AddRange(c);
+                                certificates.AddRange(found);
                             }
                         }
                     }
 
                     X509Certificate2Collection matchingCardCerts = new X509Certificate2Collection();
 
-                    foreach (X509Certificate2 cert1 in certificates)
+                    foreach (X509Certificate2 certificate in certificates)
                     {
-                        if (cert1.HasPrivateKey)
+                        if (certificate.HasPrivateKey)
                         {
-                            CertTools.CryptKeyProvInfo keyStorageProvider = CertTools.getKeyProvInfo(cert1);
+                            CertTools.CryptKeyProvInfo keyProvInfo = CertTools.getKeyProvInfo(certificate);
                             // A certificate counts only when its private key container is one the
                             // provider currently lists, tying it to a present card.
-                            if (containers.Contains(keyStorageProvider.containerName))
+                            if (containers.Contains(keyProvInfo.containerName))
                             {
-                                matchingCardCerts.Add(cert1);
+                                matchingCardCerts.Add(certificate);
                             }
                         }
                     }
@@ -173,12 +173,12 @@ namespace cz.ralnoria.telvator
             // Thumbprints already protecting the volume are collected so they are not offered
             // again.
             string[] keyProtectors = bdeWrapper.getKeyProtectors(BDEWrapper.KPT_PUBLIC_KEY);
-            HashSet<string> existingKeyProtectors = new HashSet<string>();
+            HashSet<string> excludedThumbprints = new HashSet<string>();
 
             foreach (string keyProt in keyProtectors)
             {
                 string thumbprint = bdeWrapper.getKeyProtectorCertificateThumbprint(keyProt);
-                existingKeyProtectors.Add(thumbprint.ToUpper());
+                excludedThumbprints.Add(thumbprint.ToUpper());
             }
 
             X509Certificate2 cert = null;
@@ -193,15 +193,15 @@ namespace cz.ralnoria.telvator
                     X509Certificate2Collection certificates = new X509Certificate2Collection();
                     foreach (string certThumb in validCertificates)
                     {
-                        if (!existingKeyProtectors.Contains(certThumb.ToUpper()))
+                        if (!excludedThumbprints.Contains(certThumb.ToUpper()))
                         {
-                            X509Certificate2Collection c = certStore.Certificates.Find(X509FindType.FindByThumbprint, certThumb, false);
-                            if (c.Count > 0)
+                            X509Certificate2Collection found = certStore.Certificates.Find(X509FindType.FindByThumbprint, certThumb, false);
+                            if (found.Count > 0)
                             {
                                 // Adding the thumbprint to the same set also stops duplicates
                                 // within FindValidCertificates output.
-                                existingKeyProtectors.Add(certThumb.ToUpper());
-                                certificates.AddRange(c);
+                                excludedThumbprints.Add(certThumb.ToUpper());
+                                certificates.AddRange(found);
                             }
                         }
                     }
@@ -260,13 +260,13 @@ namespace cz.ralnoria.telvator
                     // the first protector found for it is mapped and deleted.
                     if (!thumbsToKeyProtectors.ContainsKey(thumbprint.ToUpper()))
                     {
-                        X509Certificate2Collection c = certStore.Certificates.Find(X509FindType.FindByThumbprint, thumbprint, false);
-                        if (c.Count > 0)
+                        X509Certificate2Collection found = certStore.Certificates.Find(X509FindType.FindByThumbprint, thumbprint, false);
+                        if (found.Count > 0)
                         {
                             thumbsToKeyProtectors.Add(thumbprint.ToUpper(), keyProt);
                         }
                         // Runs even when nothing is found, which only adds an empty collection.
-                        certificates.AddRange(c);
+                        certificates.AddRange(found);
                     }
                 }
 
