@@ -42,11 +42,11 @@ namespace cz.ralnoria.telvator
                 // The drive is spliced into the WQL query, which is why the two-character
                 // letter-colon check above runs first.
                 using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("ROOT\\CIMV2\\Security\\MicrosoftVolumeEncryption", "SELECT * FROM Win32_EncryptableVolume WHERE DriveLetter='"+drive+"'"))
-                using (ManagementObjectCollection c = searcher.Get())
+                using (ManagementObjectCollection volumes = searcher.Get())
                 {
                     // Anything other than exactly one matching volume is treated as unsupported.
-                    if (c.Count != 1) return null;
-                    foreach (ManagementObject result in c)
+                    if (volumes.Count != 1) return null;
+                    foreach (ManagementObject result in volumes)
                     {
                         return new BDEWrapper(result);
                     }
@@ -151,13 +151,13 @@ namespace cz.ralnoria.telvator
         private void checkResult(object result)
         {
             checkType(result, typeof(uint));
-            uint ires = (uint)result;
-            if (ires != 0) { throw new Win32Exception((int)ires); }
+            uint status = (uint)result;
+            if (status != 0) { throw new Win32Exception((int)status); }
         }
 
-        private void checkType(object o, Type t)
+        private void checkType(object value, Type type)
         {
-            if (o == null || !t.IsInstanceOfType(o))
+            if (value == null || !type.IsInstanceOfType(value))
             {
                 throw new IncompatibleException();
             }
