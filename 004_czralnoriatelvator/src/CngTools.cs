@@ -85,38 +85,38 @@ namespace cz.ralnoria.telvator
             List<string> keyNames = new List<string>();
 
             int rv;
-            IntPtr phProvider;
-            IntPtr ppEnumState = IntPtr.Zero;
+            IntPtr hProvider;
+            IntPtr pEnumState = IntPtr.Zero;
 
-            rv = NCryptOpenStorageProvider(out phProvider, okProvider, 0);
+            rv = NCryptOpenStorageProvider(out hProvider, okProvider, 0);
             if (rv == NTE_BAD_KEYSET) return null;
             if (rv != 0) throw new Win32Exception(rv);
             try
             {
                 while (true)
                 {
-                    IntPtr _pKeyName;
-                    // ppEnumState starts as zero and is updated by each call, so it must be passed
+                    IntPtr pKeyName;
+                    // pEnumState starts as zero and is updated by each call, so it must be passed
                     // by reference across the whole loop.
-                    rv = NCryptEnumKeys(phProvider, null, out _pKeyName, ref ppEnumState, 0);
+                    rv = NCryptEnumKeys(hProvider, null, out pKeyName, ref pEnumState, 0);
                     if (rv == NTE_NO_MORE_ITEMS) break;
                     // A provider that disappears mid-enumeration yields null, discarding names
                     // gathered so far; the finally block still frees state and handle.
                     if (rv == NTE_BAD_KEYSET) return null;
                     if (rv != 0) throw new Win32Exception(rv);
-                    NCryptKeyName nckn = (NCryptKeyName)Marshal.PtrToStructure(_pKeyName, typeof(NCryptKeyName));
-                    keyNames.Add(Marshal.PtrToStringUni(nckn.pszName));
+                    NCryptKeyName keyName = (NCryptKeyName)Marshal.PtrToStructure(pKeyName, typeof(NCryptKeyName));
+                    keyNames.Add(Marshal.PtrToStringUni(keyName.pszName));
                     // Each key name structure is a separate provider allocation and is freed once
                     // its name is copied to a managed string.
-                    NCryptFreeBuffer(_pKeyName);
+                    NCryptFreeBuffer(pKeyName);
                 }
             }
             finally
             {
                 // The enumeration state is only allocated after a first successful call, so it is
                 // freed only when non-zero.
-                if (!ppEnumState.Equals(IntPtr.Zero)) NCryptFreeBuffer(ppEnumState);
-                NCryptFreeObject(phProvider);
+                if (!pEnumState.Equals(IntPtr.Zero)) NCryptFreeBuffer(pEnumState);
+                NCryptFreeObject(hProvider);
             }
 
             return keyNames;
