@@ -29,7 +29,7 @@ namespace cz.ralnoria.telvator.disk.core
 
 		internal ImageV1(ImageInput iis, BinaryReader br, uint version)
 		{
-			_size = iis.size - 1024;
+			_size = iis.size - HEADER_SIZE;
 			byte aid = br.ReadByte();
 			if (aid != ImageV1.AID_3DES && aid != ImageV1.AID_AES) throw new OKdiskException(OKdiskException.Type.FILE_FORMAT);
 			_algorithm = Algorithm.get(aid);

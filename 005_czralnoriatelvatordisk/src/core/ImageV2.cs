@@ -84,7 +84,7 @@ namespace cz.ralnoria.telvator.disk.core
             // The certificate protectors sit after the image body at offset 1024 + size and are
             // decrypted with the random value from the header, the same value save writes first
             // into the header.
-            byte[] decCKeyData = Image.decrypt(iis.read(1024 + _size, cKeyDataLen), rnd);
+            byte[] decCKeyData = Image.decrypt(iis.read(HEADER_SIZE + _size, cKeyDataLen), rnd);
             using (MemoryStream ms = new MemoryStream(decCKeyData))
             using (BinaryReader cbr = new BinaryReader(ms))
             {
@@ -260,12 +260,12 @@ namespace cz.ralnoria.telvator.disk.core
                         // write header1
                         ios.write(0L, Image.encrypt(buffer));
                         // write header2
-                        ios.write(1024 + _size, Image.encrypt(certProtsBuffer, rnd));
+                        ios.write(HEADER_SIZE + _size, Image.encrypt(certProtsBuffer, rnd));
                     }
                 }
                 // Truncation drops any bytes left from an earlier, longer protector block at the
                 // end of the file.
-                ios.truncate(1024 + _size + certProtsBuffer.Length);
+                ios.truncate(HEADER_SIZE + _size + certProtsBuffer.Length);
             }
         }
 
