@@ -121,7 +121,7 @@ namespace cz.ralnoria.telvator.disk.gui.dialogs
 			// wizard open.
 			if (warning.display(this,
 				DisableableMessageBox.Answer.OK,
-				"Software\\RalnoRia\\TelvaTor\\OKdisk",
+				OKdisk.REGKEY,
 				"dont_warn_unlockable") == DisableableMessageBox.Answer.Cancel)
 			{
 				e.Cancel = true;

@@ -220,7 +220,7 @@ namespace cz.ralnoria.telvator.disk.gui.panels
 						);
 					// The remembered answer is keyed by the certificate thumbprint, so "don't ask"
 					// applies to that certificate only.
-					if (msg.display(this, DisableableMessageBox.Answer.NO_ANSWER, "Software\\RalnoRia\\TelvaTor\\OKdisk", "dont_update_" + ci._cert.Thumbprint) == DisableableMessageBox.Answer.YES_ANSWER)
+					if (msg.display(this, DisableableMessageBox.Answer.NO_ANSWER, OKdisk.REGKEY, "dont_update_" + ci._cert.Thumbprint) == DisableableMessageBox.Answer.YES_ANSWER)
 					{
 						try
 						{
@@ -365,7 +365,7 @@ namespace cz.ralnoria.telvator.disk.gui.panels
 			{
 				TokenInfo tokenInfo = _usedSlot.GetTokenInfo();
 				// With a reader keypad the PIN is typed on the reader, so LoginUser receives null.
-				bool haveKeypad = (tokenInfo.Flags & /*CKF_PROTECTED_AUTHENTICATION_PATH*/ 0x100ul) != 0;
+				bool haveKeypad = (tokenInfo.Flags & TokenInfo.CKF_PROTECTED_AUTHENTICATION_PATH) != 0;
 
 				string pin = null;
 				if (!haveKeypad)
