@@ -361,9 +361,9 @@ namespace cz.ralnoria.telvator.disk.core
                         alg.Padding = PaddingMode.PKCS7;
 
                         byte[] ret;
-                        using (ICryptoTransform enc = alg.CreateDecryptor())
+                        using (ICryptoTransform decryptor = alg.CreateDecryptor())
                         {
-                            ret = enc.TransformFinalBlock(_data, 0, _data.Length);
+                            ret = decryptor.TransformFinalBlock(_data, 0, _data.Length);
                         }
                         alg.Clear();
                         return ret;

@@ -158,8 +158,8 @@ namespace cz.ralnoria.telvator.disk.gui.dialogs
 			// from the delete is ignored so that false is still returned.
 			if (d.ShowDialog(parent) != DialogResult.OK) {
 				try {
-					System.IO.FileInfo oldFile = new System.IO.FileInfo(_filePage.path);
-					oldFile.Delete();
+					System.IO.FileInfo newFile = new System.IO.FileInfo(_filePage.path);
+					newFile.Delete();
 				} catch {}
 				return false;
 			}

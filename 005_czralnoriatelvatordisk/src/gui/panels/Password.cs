@@ -262,11 +262,11 @@ namespace cz.ralnoria.telvator.disk.gui.panels
 		/// </summary>
 		public void init()
 		{
-			int mounted = -1;
+			int recommended = -1;
 			foreach (core.Algorithm a in core.Algorithm.items)
 			{
 				if (a.isRecommended)
-					mounted = alg.Items.Count;
+					recommended = alg.Items.Count;
 
 				alg.Items.Add(a);
 			}
@@ -274,10 +274,10 @@ namespace cz.ralnoria.telvator.disk.gui.panels
 			if (alg.Items.Count == 0)
 				return;
 
-			if (mounted < 0)
+			if (recommended < 0)
 				alg.SelectedIndex = alg.Items.Count - 1;	// posledni v seaznamu je nejnovejsi, bezpecnejsi
 			else
-				alg.SelectedIndex = mounted;
+				alg.SelectedIndex = recommended;
 		}
 
 		private System.ComponentModel.IContainer components = null;
