@@ -248,12 +248,12 @@ namespace cz.ralnoria.telvator.disk.core
 
 			public bool matches(X509Certificate2 certificate, CKA_ID id) { return id.BytesAreEqualTo(_keyId); }
 
-			internal byte[] getKeyData(PrivateKeyObject k)
+			internal byte[] getKeyData(PrivateKeyObject key)
 			{
 				byte[] sKey;
 				try
 				{
-					sKey = k.Decrypt(_data);
+					sKey = key.Decrypt(_data);
 				}
 				catch (Pkcs11Exception e) { throw new OKdiskException(e); }
 				if (sKey.Length == 24) fixParity(sKey);

@@ -471,11 +471,11 @@ namespace cz.ralnoria.telvator.disk.core
                 return ArrayUtil.CompareEquals(certificate.PublicKey.EncodedKeyValue.RawData, _certificate.PublicKey.EncodedKeyValue.RawData);
             }
 
-            internal byte[] getKeyData(PrivateKeyObject k)
+            internal byte[] getKeyData(PrivateKeyObject key)
             {
                 try
                 {
-                    return k.Decrypt(_data);
+                    return key.Decrypt(_data);
                 }
                 catch (Pkcs11Exception pe)
                 {

@@ -171,12 +171,12 @@ namespace cz.ralnoria.telvator.disk.gui.panels
 		/// Returns null for unparsable certificates and for certificates that match no key
 		/// protector of the volume.
 		/// </summary>
-		private CertInfo CreateCertInfo(CertificateObject oc, Slot slot)
+		private CertInfo CreateCertInfo(CertificateObject certObject, Slot slot)
 		{
 			X509Certificate2 cert;
 			try
 			{
-				cert = new X509Certificate2(oc.Value);
+				cert = new X509Certificate2(certObject.Value);
 			}
 			catch (CryptographicException)
 			{
@@ -187,13 +187,13 @@ namespace cz.ralnoria.telvator.disk.gui.panels
 			CardKeyProtector keyProt = null;
 			// If several protectors match, the last one wins.
 			for (int i = 0; i < keyProts.Length; i++)
-				if (keyProts[i].matches(cert, oc.Id))
+				if (keyProts[i].matches(cert, certObject.Id))
 					keyProt = keyProts[i];
 
 			if (keyProt == null)
 				return null;
 
-			return new CertInfo(slot, oc.Id, cert, keyProt);
+			return new CertInfo(slot, certObject.Id, cert, keyProt);
 		}
 
 		private bool validateCertificate(CertInfo ci)
@@ -279,12 +279,12 @@ namespace cz.ralnoria.telvator.disk.gui.panels
 
 				if (certificates.Items.Count == 0 && tokenPresent && _volume.unlockableWithPublicKey)
 				{
-					int l = cardStatus.Text.Length;
-					string add = Properties.Resources.cardShowAllKeys;
-					cardStatus.Text += " (" + add + ")";
+					int statusLength = cardStatus.Text.Length;
+					string linkText = Properties.Resources.cardShowAllKeys;
+					cardStatus.Text += " (" + linkText + ")";
 					// The link starts after the " (" separator. For example, if the status text is
 					// 7 characters long, the link starts at 9.
-					cardStatus.LinkArea = new LinkArea(l + 2, add.Length);
+					cardStatus.LinkArea = new LinkArea(statusLength + 2, linkText.Length);
 				}
 				else
 					cardStatus.LinkArea = new LinkArea(0, 0);
@@ -377,14 +377,14 @@ namespace cz.ralnoria.telvator.disk.gui.panels
 					{
 						session.LoginUser(pin);
 						
-						ObjectFinder f = session.CreateFinder();
-						f.Class = ObjectClass.PRIVATE_KEY;
-						f.Id = id;
-						Pkcs11Object[] o1 = f.Find();
+						ObjectFinder finder = session.CreateFinder();
+						finder.Class = ObjectClass.PRIVATE_KEY;
+						finder.Id = id;
+						Pkcs11Object[] keys = finder.Find();
 						// Exactly one private key object with this id is required. Otherwise
 						// nothing is unlocked and no error is set.
-						if (o1 != null && o1.Length == 1 && o1[0] is PrivateKeyObject)
-							_volume.unlock((PrivateKeyObject)o1[0], keyProt);
+						if (keys != null && keys.Length == 1 && keys[0] is PrivateKeyObject)
+							_volume.unlock((PrivateKeyObject)keys[0], keyProt);
 					}
 				}
 			}
