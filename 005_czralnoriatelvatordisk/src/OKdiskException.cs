@@ -36,7 +36,7 @@ namespace cz.ralnoria.telvator.disk
 		/// <summary>
 		/// The base message is null because Message is built from the type and any inner exception.
 		/// </summary>
-		public OKdiskException(Type type) : base((String)null) {
+		public OKdiskException(Type type) : base(null) {
 			_type = type;
 		}
 		

@@ -105,7 +105,7 @@ namespace cz.ralnoria.telvator.disk.core
 
 		public override void unlock(PrivateKeyObject key, CardKeyProtector protector)
 		{
-			if ((object)_cardKeyProt != (object)protector) throw new OKdiskException(OKdiskException.Type.INTERNAL);
+			if (_cardKeyProt != protector) throw new OKdiskException(OKdiskException.Type.INTERNAL);
 			checkKeyData(_cardKeyProt.getKeyData(key));
 		}
 

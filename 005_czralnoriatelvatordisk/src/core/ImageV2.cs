@@ -238,13 +238,13 @@ namespace cz.ralnoria.telvator.disk.core
 
                         bw.Write(rnd, 0, 16);
                         bw.Write(Image.MAGIC, 0, 8);
-                        bw.Write((int)0x00000002); // OKDISK version
-                        bw.Write((int)-1); // image type
-                        bw.Write((int)512); // file body offset
-                        bw.Write((long)_size); // file body size
-                        bw.Write((int)_certKeyProts.Count); // number of cert protectors
-                        bw.Write((int)certProtsBuffer.Length); // certificate protectors data length
-                        bw.Write((int)pwdProtBuffer.Length); // password protector data length
+                        bw.Write(0x00000002); // OKDISK version
+                        bw.Write(-1); // image type
+                        bw.Write(512); // file body offset
+                        bw.Write(_size); // file body size
+                        bw.Write(_certKeyProts.Count); // number of cert protectors
+                        bw.Write(certProtsBuffer.Length); // certificate protectors data length
+                        bw.Write(pwdProtBuffer.Length); // password protector data length
                         bw.Write(_algorithm.id); // crypto key algorithm
                         bw.Write((byte)_cardRemovalAction); // action upon card removal
                         bw.Write((short)0); // reserved

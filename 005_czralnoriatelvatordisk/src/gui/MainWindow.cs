@@ -26,7 +26,7 @@ namespace cz.ralnoria.telvator.disk.gui
 			}
 			catch (Win32Exception) {
 				// Zero marks a failed registration. openPreviousInstance then skips the broadcast.
-				WM_OPEN_OKDISK = (UInt32)0;
+				WM_OPEN_OKDISK = 0;
 			}
 		}
 		
@@ -511,7 +511,7 @@ namespace cz.ralnoria.telvator.disk.gui
 			try {
 				// Sent by a second instance so the running one shows its window instead of both
 				// running.
-				if (WM_OPEN_OKDISK != (UInt32)0)
+				if (WM_OPEN_OKDISK != 0)
 					WinApi.broadcastMessage(WM_OPEN_OKDISK);
 			}
 			catch (Win32Exception) {
