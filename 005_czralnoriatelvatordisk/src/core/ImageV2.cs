@@ -65,10 +65,9 @@ namespace cz.ralnoria.telvator.disk.core
             int cKeyDataLen = br.ReadInt32();
             int pKeyDataLen = br.ReadInt32();
             _algorithm = Algorithm.get(br.ReadByte());
-            byte krAct = br.ReadByte();
             // Unknown action codes fall back to ASK rather than failing, so a damaged or newer
             // value still opens the image.
-            switch (krAct)
+            switch (br.ReadByte())
             {
                 case 0: _cardRemovalAction = CardRemovalAction.NOTHING; break;
                 case 2: _cardRemovalAction = CardRemovalAction.UNMOUNT; break;
@@ -84,8 +83,7 @@ namespace cz.ralnoria.telvator.disk.core
             // The certificate protectors sit after the image body at offset 1024 + size and are
             // decrypted with the random value from the header, the same value save writes first
             // into the header.
-            byte[] decCKeyData = Image.decrypt(iis.read(HEADER_SIZE + _size, cKeyDataLen), rnd);
-            using (MemoryStream ms = new MemoryStream(decCKeyData))
+            using (MemoryStream ms = new MemoryStream(Image.decrypt(iis.read(HEADER_SIZE + _size, cKeyDataLen), rnd)))
             using (BinaryReader cbr = new BinaryReader(ms))
             {
                 // remLen tracks undecoded bytes so that a declared record length can never run
