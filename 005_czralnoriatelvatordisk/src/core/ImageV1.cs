@@ -113,12 +113,12 @@ namespace cz.ralnoria.telvator.disk.core
 		{
 			for (int i = 0; i < key.Length; i++)
 			{
-				bool b = false;
+				bool odd = false;
 				for (int j = 0; j < 7; j++)
 				{
-					if ((key[i] & (1 << j)) != 0) b = !b;
+					if ((key[i] & (1 << j)) != 0) odd = !odd;
 				}
-				if (b)
+				if (odd)
 					key[i] |= 0x80;
 				else
 					key[i] &= 0x7F;

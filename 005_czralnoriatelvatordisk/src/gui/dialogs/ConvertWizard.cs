@@ -153,10 +153,10 @@ namespace cz.ralnoria.telvator.disk.gui.dialogs
 			
 			if (_newVolume == null) return false;
 			
-			ConvertProgressDialog d = new ConvertProgressDialog(_oldVolume, _newVolume);
+			ConvertProgressDialog convertDialog = new ConvertProgressDialog(_oldVolume, _newVolume);
 			// If copying fails or is cancelled, the file at the new path is deleted; any error
 			// from the delete is ignored so that false is still returned.
-			if (d.ShowDialog(parent) != DialogResult.OK) {
+			if (convertDialog.ShowDialog(parent) != DialogResult.OK) {
 				try {
 					System.IO.FileInfo newFile = new System.IO.FileInfo(_filePage.path);
 					newFile.Delete();

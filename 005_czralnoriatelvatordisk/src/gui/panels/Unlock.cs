@@ -430,9 +430,9 @@ namespace cz.ralnoria.telvator.disk.gui.panels
 			// Vrati se asi jen pro v parovacka, ale kdovi
 			if (_volume.image != null && _volume.image is ImageV1)
 			{
-				ImageV1 iv1 = (ImageV1)_volume.image;
-				if (iv1.cardKeyProtectors != null && iv1.cardKeyProtectors.Length == 1)
-					expectedKeyLen = iv1.cardKeyProtectors[0].dataLength * 8;
+				ImageV1 imageV1 = (ImageV1)_volume.image;
+				if (imageV1.cardKeyProtectors != null && imageV1.cardKeyProtectors.Length == 1)
+					expectedKeyLen = imageV1.cardKeyProtectors[0].dataLength * 8;
 			}
 				
 			PublicKeySelectDialog pks = new PublicKeySelectDialog(expectedKeyLen);
