@@ -244,18 +244,18 @@ namespace cz.ralnoria.telvator.disk.core
 
         private static Mount readMount(char drive)
         {
-            string f = mountFile(drive);
-            if (!File.Exists(f))
+            string path = mountFile(drive);
+            if (!File.Exists(path))
             {
                 return null;
             }
-            string[] l = File.ReadAllLines(f);
+            string[] lines = File.ReadAllLines(path);
             Mount m = new Mount();
-            m.fileName = l[0];
-            m.size = long.Parse(l[1], CultureInfo.InvariantCulture);
-            m.algId = byte.Parse(l[2], CultureInfo.InvariantCulture);
-            m.keyData = Convert.FromBase64String(l[3]);
-            m.readOnly = bool.Parse(l[4]);
+            m.fileName = lines[0];
+            m.size = long.Parse(lines[1], CultureInfo.InvariantCulture);
+            m.algId = byte.Parse(lines[2], CultureInfo.InvariantCulture);
+            m.keyData = Convert.FromBase64String(lines[3]);
+            m.readOnly = bool.Parse(lines[4]);
             return m;
         }
 
