@@ -29,7 +29,7 @@ namespace cz.ralnoria.telvator.disk.core
 
 		internal ImageV1(ImageInput iis, BinaryReader br, uint version)
 		{
-			_size = iis.size - 1024;
+			_size = iis.size - HEADER_SIZE;
 			byte aid = br.ReadByte();
 			if (aid != ImageV1.AID_3DES && aid != ImageV1.AID_AES) throw new OKdiskException(OKdiskException.Type.FILE_FORMAT);
 			_algorithm = Algorithm.get(aid);
@@ -105,7 +105,7 @@ namespace cz.ralnoria.telvator.disk.core
 
 		public override void unlock(PrivateKeyObject key, CardKeyProtector protector)
 		{
-			if ((object)_cardKeyProt != (object)protector) throw new OKdiskException(OKdiskException.Type.INTERNAL);
+			if (_cardKeyProt != protector) throw new OKdiskException(OKdiskException.Type.INTERNAL);
 			checkKeyData(_cardKeyProt.getKeyData(key));
 		}
 
@@ -113,12 +113,12 @@ namespace cz.ralnoria.telvator.disk.core
 		{
 			for (int i = 0; i < key.Length; i++)
 			{
-				bool b = false;
+				bool odd = false;
 				for (int j = 0; j < 7; j++)
 				{
-					if ((key[i] & (1 << j)) != 0) b = !b;
+					if ((key[i] & (1 << j)) != 0) odd = !odd;
 				}
-				if (b)
+				if (odd)
 					key[i] |= 0x80;
 				else
 					key[i] &= 0x7F;
@@ -248,12 +248,12 @@ namespace cz.ralnoria.telvator.disk.core
 
 			public bool matches(X509Certificate2 certificate, CKA_ID id) { return id.BytesAreEqualTo(_keyId); }
 
-			internal byte[] getKeyData(PrivateKeyObject k)
+			internal byte[] getKeyData(PrivateKeyObject key)
 			{
 				byte[] sKey;
 				try
 				{
-					sKey = k.Decrypt(_data);
+					sKey = key.Decrypt(_data);
 				}
 				catch (Pkcs11Exception e) { throw new OKdiskException(e); }
 				if (sKey.Length == 24) fixParity(sKey);

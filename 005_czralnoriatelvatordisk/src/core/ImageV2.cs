@@ -65,10 +65,9 @@ namespace cz.ralnoria.telvator.disk.core
             int cKeyDataLen = br.ReadInt32();
             int pKeyDataLen = br.ReadInt32();
             _algorithm = Algorithm.get(br.ReadByte());
-            byte krAct = br.ReadByte();
             // Unknown action codes fall back to ASK rather than failing, so a damaged or newer
             // value still opens the image.
-            switch (krAct)
+            switch (br.ReadByte())
             {
                 case 0: _cardRemovalAction = CardRemovalAction.NOTHING; break;
                 case 2: _cardRemovalAction = CardRemovalAction.UNMOUNT; break;
@@ -84,8 +83,7 @@ namespace cz.ralnoria.telvator.disk.core
             // The certificate protectors sit after the image body at offset 1024 + size and are
             // decrypted with the random value from the header, the same value save writes first
             // into the header.
-            byte[] decCKeyData = Image.decrypt(iis.read(1024 + _size, cKeyDataLen), rnd);
-            using (MemoryStream ms = new MemoryStream(decCKeyData))
+            using (MemoryStream ms = new MemoryStream(Image.decrypt(iis.read(HEADER_SIZE + _size, cKeyDataLen), rnd)))
             using (BinaryReader cbr = new BinaryReader(ms))
             {
                 // remLen tracks undecoded bytes so that a declared record length can never run
@@ -238,13 +236,13 @@ namespace cz.ralnoria.telvator.disk.core
 
                         bw.Write(rnd, 0, 16);
                         bw.Write(Image.MAGIC, 0, 8);
-                        bw.Write((int)0x00000002); // OKDISK version
-                        bw.Write((int)-1); // image type
-                        bw.Write((int)512); // file body offset
-                        bw.Write((long)_size); // file body size
-                        bw.Write((int)_certKeyProts.Count); // number of cert protectors
-                        bw.Write((int)certProtsBuffer.Length); // certificate protectors data length
-                        bw.Write((int)pwdProtBuffer.Length); // password protector data length
+                        bw.Write(0x00000002); // OKDISK version
+                        bw.Write(-1); // image type
+                        bw.Write(512); // file body offset
+                        bw.Write(_size); // file body size
+                        bw.Write(_certKeyProts.Count); // number of cert protectors
+                        bw.Write(certProtsBuffer.Length); // certificate protectors data length
+                        bw.Write(pwdProtBuffer.Length); // password protector data length
                         bw.Write(_algorithm.id); // crypto key algorithm
                         bw.Write((byte)_cardRemovalAction); // action upon card removal
                         bw.Write((short)0); // reserved
@@ -260,12 +258,12 @@ namespace cz.ralnoria.telvator.disk.core
                         // write header1
                         ios.write(0L, Image.encrypt(buffer));
                         // write header2
-                        ios.write(1024 + _size, Image.encrypt(certProtsBuffer, rnd));
+                        ios.write(HEADER_SIZE + _size, Image.encrypt(certProtsBuffer, rnd));
                     }
                 }
                 // Truncation drops any bytes left from an earlier, longer protector block at the
                 // end of the file.
-                ios.truncate(1024 + _size + certProtsBuffer.Length);
+                ios.truncate(HEADER_SIZE + _size + certProtsBuffer.Length);
             }
         }
 
@@ -361,9 +359,9 @@ namespace cz.ralnoria.telvator.disk.core
                         alg.Padding = PaddingMode.PKCS7;
 
                         byte[] ret;
-                        using (ICryptoTransform enc = alg.CreateDecryptor())
+                        using (ICryptoTransform decryptor = alg.CreateDecryptor())
                         {
-                            ret = enc.TransformFinalBlock(_data, 0, _data.Length);
+                            ret = decryptor.TransformFinalBlock(_data, 0, _data.Length);
                         }
                         alg.Clear();
                         return ret;
@@ -471,11 +469,11 @@ namespace cz.ralnoria.telvator.disk.core
                 return ArrayUtil.CompareEquals(certificate.PublicKey.EncodedKeyValue.RawData, _certificate.PublicKey.EncodedKeyValue.RawData);
             }
 
-            internal byte[] getKeyData(PrivateKeyObject k)
+            internal byte[] getKeyData(PrivateKeyObject key)
             {
                 try
                 {
-                    return k.Decrypt(_data);
+                    return key.Decrypt(_data);
                 }
                 catch (Pkcs11Exception pe)
                 {

@@ -121,7 +121,7 @@ namespace cz.ralnoria.telvator.disk.gui.dialogs
 			// wizard open.
 			if (warning.display(this,
 				DisableableMessageBox.Answer.OK,
-				"Software\\RalnoRia\\TelvaTor\\OKdisk",
+				OKdisk.REGKEY,
 				"dont_warn_unlockable") == DisableableMessageBox.Answer.Cancel)
 			{
 				e.Cancel = true;
@@ -153,13 +153,13 @@ namespace cz.ralnoria.telvator.disk.gui.dialogs
 			
 			if (_newVolume == null) return false;
 			
-			ConvertProgressDialog d = new ConvertProgressDialog(_oldVolume, _newVolume);
+			ConvertProgressDialog convertDialog = new ConvertProgressDialog(_oldVolume, _newVolume);
 			// If copying fails or is cancelled, the file at the new path is deleted; any error
 			// from the delete is ignored so that false is still returned.
-			if (d.ShowDialog(parent) != DialogResult.OK) {
+			if (convertDialog.ShowDialog(parent) != DialogResult.OK) {
 				try {
-					System.IO.FileInfo oldFile = new System.IO.FileInfo(_filePage.path);
-					oldFile.Delete();
+					System.IO.FileInfo newFile = new System.IO.FileInfo(_filePage.path);
+					newFile.Delete();
 				} catch {}
 				return false;
 			}

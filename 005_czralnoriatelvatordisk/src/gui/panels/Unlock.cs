@@ -171,12 +171,12 @@ namespace cz.ralnoria.telvator.disk.gui.panels
 		/// Returns null for unparsable certificates and for certificates that match no key
 		/// protector of the volume.
 		/// </summary>
-		private CertInfo CreateCertInfo(CertificateObject oc, Slot slot)
+		private CertInfo CreateCertInfo(CertificateObject certObject, Slot slot)
 		{
 			X509Certificate2 cert;
 			try
 			{
-				cert = new X509Certificate2(oc.Value);
+				cert = new X509Certificate2(certObject.Value);
 			}
 			catch (CryptographicException)
 			{
@@ -187,13 +187,13 @@ namespace cz.ralnoria.telvator.disk.gui.panels
 			CardKeyProtector keyProt = null;
 			// If several protectors match, the last one wins.
 			for (int i = 0; i < keyProts.Length; i++)
-				if (keyProts[i].matches(cert, oc.Id))
+				if (keyProts[i].matches(cert, certObject.Id))
 					keyProt = keyProts[i];
 
 			if (keyProt == null)
 				return null;
 
-			return new CertInfo(slot, oc.Id, cert, keyProt);
+			return new CertInfo(slot, certObject.Id, cert, keyProt);
 		}
 
 		private bool validateCertificate(CertInfo ci)
@@ -220,7 +220,7 @@ namespace cz.ralnoria.telvator.disk.gui.panels
 						);
 					// The remembered answer is keyed by the certificate thumbprint, so "don't ask"
 					// applies to that certificate only.
-					if (msg.display(this, DisableableMessageBox.Answer.NO_ANSWER, "Software\\RalnoRia\\TelvaTor\\OKdisk", "dont_update_" + ci._cert.Thumbprint) == DisableableMessageBox.Answer.YES_ANSWER)
+					if (msg.display(this, DisableableMessageBox.Answer.NO_ANSWER, OKdisk.REGKEY, "dont_update_" + ci._cert.Thumbprint) == DisableableMessageBox.Answer.YES_ANSWER)
 					{
 						try
 						{
@@ -279,12 +279,12 @@ namespace cz.ralnoria.telvator.disk.gui.panels
 
 				if (certificates.Items.Count == 0 && tokenPresent && _volume.unlockableWithPublicKey)
 				{
-					int l = cardStatus.Text.Length;
-					string add = Properties.Resources.cardShowAllKeys;
-					cardStatus.Text += " (" + add + ")";
+					int statusLength = cardStatus.Text.Length;
+					string linkText = Properties.Resources.cardShowAllKeys;
+					cardStatus.Text += " (" + linkText + ")";
 					// The link starts after the " (" separator. For example, if the status text is
 					// 7 characters long, the link starts at 9.
-					cardStatus.LinkArea = new LinkArea(l + 2, add.Length);
+					cardStatus.LinkArea = new LinkArea(statusLength + 2, linkText.Length);
 				}
 				else
 					cardStatus.LinkArea = new LinkArea(0, 0);
@@ -365,7 +365,7 @@ namespace cz.ralnoria.telvator.disk.gui.panels
 			{
 				TokenInfo tokenInfo = _usedSlot.GetTokenInfo();
 				// With a reader keypad the PIN is typed on the reader, so LoginUser receives null.
-				bool haveKeypad = (tokenInfo.Flags & /*CKF_PROTECTED_AUTHENTICATION_PATH*/ 0x100ul) != 0;
+				bool haveKeypad = (tokenInfo.Flags & TokenInfo.CKF_PROTECTED_AUTHENTICATION_PATH) != 0;
 
 				string pin = null;
 				if (!haveKeypad)
@@ -377,14 +377,14 @@ namespace cz.ralnoria.telvator.disk.gui.panels
 					{
 						session.LoginUser(pin);
 						
-						ObjectFinder f = session.CreateFinder();
-						f.Class = ObjectClass.PRIVATE_KEY;
-						f.Id = id;
-						Pkcs11Object[] o1 = f.Find();
+						ObjectFinder finder = session.CreateFinder();
+						finder.Class = ObjectClass.PRIVATE_KEY;
+						finder.Id = id;
+						Pkcs11Object[] keys = finder.Find();
 						// Exactly one private key object with this id is required. Otherwise
 						// nothing is unlocked and no error is set.
-						if (o1 != null && o1.Length == 1 && o1[0] is PrivateKeyObject)
-							_volume.unlock((PrivateKeyObject)o1[0], keyProt);
+						if (keys != null && keys.Length == 1 && keys[0] is PrivateKeyObject)
+							_volume.unlock((PrivateKeyObject)keys[0], keyProt);
 					}
 				}
 			}
@@ -430,9 +430,9 @@ namespace cz.ralnoria.telvator.disk.gui.panels
 			// Vrati se asi jen pro v parovacka, ale kdovi
 			if (_volume.image != null && _volume.image is ImageV1)
 			{
-				ImageV1 iv1 = (ImageV1)_volume.image;
-				if (iv1.cardKeyProtectors != null && iv1.cardKeyProtectors.Length == 1)
-					expectedKeyLen = iv1.cardKeyProtectors[0].dataLength * 8;
+				ImageV1 imageV1 = (ImageV1)_volume.image;
+				if (imageV1.cardKeyProtectors != null && imageV1.cardKeyProtectors.Length == 1)
+					expectedKeyLen = imageV1.cardKeyProtectors[0].dataLength * 8;
 			}
 				
 			PublicKeySelectDialog pks = new PublicKeySelectDialog(expectedKeyLen);
