@@ -137,8 +137,8 @@ namespace cz.ralnoria.telvator.file
 		{
 			if( ItsTimeToUpdateProgress() )
 			{
-				double p = bytesRead * 100.0 / bytesTotal;
-				UpdateProgress( (int)p, string.Format( readingOnly ? Properties.Resources.msgDecryptingFileOnlyReading : Properties.Resources.msgDecryptingFile, currentOutputFileName ) );
+				double percent = bytesRead * 100.0 / bytesTotal;
+				UpdateProgress( (int)percent, string.Format( readingOnly ? Properties.Resources.msgDecryptingFileOnlyReading : Properties.Resources.msgDecryptingFile, currentOutputFileName ) );
 			}
 		}
 

@@ -102,28 +102,28 @@ namespace cz.ralnoria.telvator.file
         {
             // Bytes as double so the divisions keep fractions. Example: 1536 gives 1.50 KB and
             // 3221225472 gives 3.00 GB. The decimal separator follows the current culture.
-            double kb = (double) totalSize;
-            string unit = "";
+            double bytes = (double) totalSize;
+            string sizeText = "";
             if (totalSize < 1024)
             {
-                unit = totalSize.ToString() + Resources.strBytes;
+                sizeText = totalSize.ToString() + Resources.strBytes;
             }
             else if (totalSize < 1024 * 1024)
             {
-                double size = kb / 1024;
-                unit = size.ToString("F02") + Resources.strKBytes;
+                double size = bytes / 1024;
+                sizeText = size.ToString("F02") + Resources.strKBytes;
             }
             else if (totalSize < 1024 * 1024 * 1024)
             {
-                double size = kb / (1024 * 1024);
-                unit = size.ToString("F02") + Resources.strMBytes;
+                double size = bytes / (1024 * 1024);
+                sizeText = size.ToString("F02") + Resources.strMBytes;
             }
             else
             {
-                double size = kb / (1024 * 1024 * 1024);
-                unit = size.ToString("F02") + Resources.strGBytes;
+                double size = bytes / (1024 * 1024 * 1024);
+                sizeText = size.ToString("F02") + Resources.strGBytes;
             }
-            summaryLabel.Text = String.Format(Resources.lblEncryptFilesSummary, unit, lstFiles.Items.Count);
+            summaryLabel.Text = String.Format(Resources.lblEncryptFilesSummary, sizeText, lstFiles.Items.Count);
             // Next is enabled only with at least one file.
             this.getWizard().setContinuationButtonEnabled(lstFiles.Items.Count > 0);
         }
@@ -135,19 +135,19 @@ namespace cz.ralnoria.telvator.file
         private object[] ListFilesCreateItems(List<string> files)
         {
             List<FileToEncrypt> fileItems = new List<FileToEncrypt>();
-            Dictionary<string, string> dict = new Dictionary<string, string>();
+            Dictionary<string, string> batchKeys = new Dictionary<string, string>();
 
             foreach (string path in files)
             {
-                string upath = FsIsCaseSensitive ? path : path.ToLower();
-                if (!existingEntries.ContainsKey(upath) && !dict.ContainsKey(upath))
+                string pathKey = FsIsCaseSensitive ? path : path.ToLower();
+                if (!existingEntries.ContainsKey(pathKey) && !batchKeys.ContainsKey(pathKey))
                 {
                     try
                     {
                         FileToEncrypt fi = new FileToEncrypt(path);
                         // Recorded only after the size was read, so a failing path is not marked
                         // as seen.
-                        dict.Add(upath, upath);
+                        batchKeys.Add(pathKey, pathKey);
                         fileItems.Add(fi);
                     }
                     catch
@@ -170,10 +170,10 @@ namespace cz.ralnoria.telvator.file
                 FileToEncrypt[] fileItems = (FileToEncrypt[]) newItems;
                 foreach (FileToEncrypt item in fileItems)
                 {
-                    string upath = FsIsCaseSensitive ? item.Path : item.Path.ToLower();
+                    string pathKey = FsIsCaseSensitive ? item.Path : item.Path.ToLower();
                     // Add throws on a duplicate key; the filter already skipped paths present
                     // here.
-                    existingEntries.Add(upath, upath);
+                    existingEntries.Add(pathKey, pathKey);
                     totalSize += item.Length;
                 }
 

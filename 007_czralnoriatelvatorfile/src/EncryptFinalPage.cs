@@ -21,11 +21,11 @@ namespace cz.ralnoria.telvator.file
             // A new operation on each activation, filled from the choices made on the earlier
             // encrypt pages.
             op = new EncryptionOperation();
-            FileWizard w = (FileWizard)getWizard();
-            w.EncryptAddFiles.CopyFileList(op.InputFiles);
-            w.EncryptSelectCerts.GetCertificateList(op.CertificateX509s);
-            op.EncryptionAlgorithm = w.EncryptSelectOutputFile.SelectedAlgorithm;
-            op.OutputPath = w.EncryptSelectOutputFile.OutputFile;
+            FileWizard fileWizard = (FileWizard)getWizard();
+            fileWizard.EncryptAddFiles.CopyFileList(op.InputFiles);
+            fileWizard.EncryptSelectCerts.GetCertificateList(op.CertificateX509s);
+            op.EncryptionAlgorithm = fileWizard.EncryptSelectOutputFile.SelectedAlgorithm;
+            op.OutputPath = fileWizard.EncryptSelectOutputFile.OutputFile;
 
             op.UpdateProgress += new EncryptionOperation.UpdateProgressEventHandler(op_UpdateProgress);
             // An existing file at OutputPath is replaced without a prompt from the operation.
@@ -40,8 +40,8 @@ namespace cz.ralnoria.telvator.file
             {
                 // Example: 512 of 2048 bytes gives 25. Values above 100 are capped by
                 // SetPercentCompleted.
-                double temp = (((double)bytesRead) * 100) / ((double)bytesTotal);
-                UpdateProgress((int)temp, String.Format(Properties.Resources.msgEncryptingFile, currentFileName));
+                double percent = (((double)bytesRead) * 100) / ((double)bytesTotal);
+                UpdateProgress((int)percent, String.Format(Properties.Resources.msgEncryptingFile, currentFileName));
             }
         }
 

@@ -64,21 +64,21 @@ namespace cz.ralnoria.telvator.file
         private static string[] ExtractSHMParameters(string handleAsString) {
             try {
                 handleAsString=handleAsString.Trim().ToLower();
-                System.Globalization.NumberStyles ns;
+                System.Globalization.NumberStyles numberStyles;
                 if (handleAsString.StartsWith("0x")) {
-                    ns=System.Globalization.NumberStyles.HexNumber;
+                    numberStyles=System.Globalization.NumberStyles.HexNumber;
                     handleAsString=handleAsString.Substring(2);
                 } else {
-                    ns=System.Globalization.NumberStyles.Integer;
+                    numberStyles=System.Globalization.NumberStyles.Integer;
                 }
-                IntPtr h;
+                IntPtr handle;
                 if (IntPtr.Size==4) {
-                    h=new IntPtr(int.Parse(handleAsString,ns));
+                    handle=new IntPtr(int.Parse(handleAsString,numberStyles));
                 } else {
-                    h=new IntPtr(long.Parse(handleAsString,ns));
+                    handle=new IntPtr(long.Parse(handleAsString,numberStyles));
                 }
-                string [] retval=ExtractSHMParameters(h);
-                CloseHandle(h);
+                string [] retval=ExtractSHMParameters(handle);
+                CloseHandle(handle);
                 return retval;
             } catch {
                 return null;

@@ -109,16 +109,16 @@ namespace cz.ralnoria.telvator.file {
 		}
 
 		private void Run() {
-			Thread t=new Thread(EnumThreadProc);
-			t.Name="ListFiles::EnumThreadProc";
+			Thread thread=new Thread(EnumThreadProc);
+			thread.Name="ListFiles::EnumThreadProc";
 			// Keeps resource strings such as msgFinishing in the same language as the UI thread.
-			t.CurrentUICulture=Thread.CurrentThread.CurrentUICulture;
-			t.Start();
+			thread.CurrentUICulture=Thread.CurrentThread.CurrentUICulture;
+			thread.Start();
 			// The dialog appears only when the walk takes longer than 500 ms. After the dialog
 			// closes, whether by completion or Cancel, the thread is aborted.
-			if (!t.Join(500)) {
+			if (!thread.Join(500)) {
 				ShowDialog();				
-				t.Abort();
+				thread.Abort();
 			}
 		}
 
@@ -127,11 +127,11 @@ namespace cz.ralnoria.telvator.file {
 		/// treat null as cancellation.
 		/// </summary>
 		private object[] GetResultIfCompleted() {
-			bool c;
+			bool isCompleted;
 			lock(lockObj) {
-				c=completed;
+				isCompleted=completed;
 			}
-			if (c) {
+			if (isCompleted) {
 				return filteredResult;
 			} else {
 				return null;

@@ -25,12 +25,12 @@ namespace cz.ralnoria.telvator.file
             lstCerts.BeginUpdate();
             lstCerts.Items.Clear();
             X509Certificate2 cert;
-            foreach (Pkcs7MessageRecipient r in recipients)
+            foreach (Pkcs7MessageRecipient recipient in recipients)
             {
-                cert = r.FindCertificate();
+                cert = recipient.FindCertificate();
                 if (cert != null)
                 {
-                    lstCerts.Items.Add(new SelectRecipientDlgListItem(r, cert));
+                    lstCerts.Items.Add(new SelectRecipientDlgListItem(recipient, cert));
                     haveCert = true;
                 }
             }
@@ -80,10 +80,10 @@ namespace cz.ralnoria.telvator.file
             public Pkcs7MessageRecipient Recipient;
             public X509Certificate2 Certificate;
 
-            public SelectRecipientDlgListItem(Pkcs7MessageRecipient r, X509Certificate2 c)
+            public SelectRecipientDlgListItem(Pkcs7MessageRecipient recipient, X509Certificate2 certificate)
             {
-                this.Recipient = r;
-                this.Certificate = c;
+                this.Recipient = recipient;
+                this.Certificate = certificate;
             }
 
             #region ToString

@@ -28,9 +28,9 @@ namespace cz.ralnoria.telvator.@file
 		/// </summary>
 		public ShredItem[] Items {
 			get {
-				ShredItem[] arr = new ShredItem[existingEntries.Values.Count];
-				existingEntries.Values.CopyTo(arr, 0);
-				return arr;
+				ShredItem[] items = new ShredItem[existingEntries.Values.Count];
+				existingEntries.Values.CopyTo(items, 0);
+				return items;
 			}
 		}
 		
@@ -66,9 +66,9 @@ namespace cz.ralnoria.telvator.@file
 				if (!existingEntries.ContainsKey(pathKey)) {
 					// Whether an entry is a folder is fixed when it is added; a path that does not
 					// exist counts as a file.
-					ShredItem ch = new ShredItem(path, System.IO.Directory.Exists(path));
-					existingEntries.Add(pathKey, ch);
-					lstFiles.Items.Add(ch);
+					ShredItem item = new ShredItem(path, System.IO.Directory.Exists(path));
+					existingEntries.Add(pathKey, item);
+					lstFiles.Items.Add(item);
 				}
 			}
 			this.lstFiles.EndUpdate();
@@ -79,10 +79,10 @@ namespace cz.ralnoria.telvator.@file
 			if (lstFiles.SelectedItems != null) {
 				// Selected items are copied first because removing from the list while enumerating
 				// SelectedItems would change that collection mid-loop.
-				object[] arr = new object[lstFiles.SelectedItems.Count];
-				(this.lstFiles.SelectedItems).CopyTo(arr, 0);
+				object[] items = new object[lstFiles.SelectedItems.Count];
+				(this.lstFiles.SelectedItems).CopyTo(items, 0);
 				this.lstFiles.BeginUpdate();
-				foreach (ShredItem item in arr) {
+				foreach (ShredItem item in items) {
 					lstFiles.Items.Remove(item);
 					existingEntries.Remove(
 					    FsIsCaseSensitive ? item.Path : item.Path.ToLower()

@@ -19,16 +19,16 @@ namespace cz.ralnoria.telvator.file
 
         private void ShredFinalPage_setActive(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            FileWizard w = (FileWizard)getWizard();
+            FileWizard fileWizard = (FileWizard)getWizard();
 
             // Default value to operation success
-            w.ShredFinalSummary.SetProblems(new ShredOperationProblem[0]);
+            fileWizard.ShredFinalSummary.SetProblems(new ShredOperationProblem[0]);
 
             // A fresh operation per activation, so handlers from an earlier run are not attached
             // twice.
             op = new ShredOperation();
 
-            ShredItem[] items = w.ShredAddFiles.Items;
+            ShredItem[] items = fileWizard.ShredAddFiles.Items;
             foreach (ShredItem item in items)
             {
                 if (item.IsDirectory)
@@ -37,8 +37,8 @@ namespace cz.ralnoria.telvator.file
                     op.Files.Add(item.Path);
             }
 
-            op.Method = w.ShredOpts.Method;
-            op.OverwriteFileNames = w.ShredOpts.OverwriteFileNames;
+            op.Method = fileWizard.ShredOpts.Method;
+            op.OverwriteFileNames = fileWizard.ShredOpts.OverwriteFileNames;
 
             op.UpdateProgress += new ShredOperation.UpdateProgressEventHandler(op_UpdateProgress);
             op.RemovingDirs += new ShredOperation.RemovingDirsEventHandler(op_RemovingDirs);
@@ -61,8 +61,8 @@ namespace cz.ralnoria.telvator.file
             if (ItsTimeToUpdateProgress())
             {
                 // Example: 750 of 1000 bytes gives 75. The cap of 99 leaves 100 for completion.
-                double temp = ((double)bytesWritten * 100) / ((double)bytesTotal);
-                int progress = Math.Min(99, (int)temp);
+                double percent = ((double)bytesWritten * 100) / ((double)bytesTotal);
+                int progress = Math.Min(99, (int)percent);
                 if (currentFileName != null)
                     UpdateProgress(progress, String.Format(Properties.Resources.msgShreddingFile, currentFileName, pass, totalPasses));
                 else
