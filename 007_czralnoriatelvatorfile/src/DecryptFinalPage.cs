@@ -74,8 +74,7 @@ namespace cz.ralnoria.telvator.file
 		/// </summary>
 		private Pkcs7MessageRecipient SelectRecipient( Pkcs7MessageRecipient[] recipients )
 		{
-			ShowSelectRecipientDlgProc dlgProc = new ShowSelectRecipientDlgProc( ShowSelectRecipientDlg );
-			return (Pkcs7MessageRecipient)Invoke( dlgProc, (object)recipients );
+			return (Pkcs7MessageRecipient)Invoke( new ShowSelectRecipientDlgProc( ShowSelectRecipientDlg ), (object)recipients );
 		}
 
 		/// <summary>

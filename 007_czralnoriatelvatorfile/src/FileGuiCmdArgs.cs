@@ -44,8 +44,7 @@ namespace cz.ralnoria.telvator.file
                 if (pMap==IntPtr.Zero) {
                     throw new Win32Exception();
                 }
-                string s=Marshal.PtrToStringUni(pMap);
-                return ParseCmdString(s);
+                return ParseCmdString(Marshal.PtrToStringUni(pMap));
             } catch {
                 return null;
             } finally {

@@ -82,7 +82,7 @@ namespace cz.ralnoria.telvator.file
 
         private void FinalPageWithOperation_wizardFinish(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            ((Form)getWizard()).Close();
+            getWizard().Close();
         }
 
         private void ShowCancellingState()

@@ -28,8 +28,7 @@ namespace cz.ralnoria.telvator.file
             // twice.
             op = new ShredOperation();
 
-            ShredItem[] items = fileWizard.ShredAddFiles.Items;
-            foreach (ShredItem item in items)
+            foreach (ShredItem item in fileWizard.ShredAddFiles.Items)
             {
                 if (item.IsDirectory)
                     op.Directories.Add(item.Path);

@@ -34,8 +34,7 @@ namespace cz.ralnoria.telvator.file
             // first visit. This avoids duplicate methods and keeps the user's earlier choice.
             if (cmbMethod.Items.Count == 0)
             {
-                ShredMethod[] methods = ShredMethod.GetMethods();
-                cmbMethod.Items.AddRange(methods);
+                cmbMethod.Items.AddRange(ShredMethod.GetMethods());
                 // If GetMethods returns no methods, nothing is selected and Method returns null.
                 if (cmbMethod.Items.Count > 0) cmbMethod.SelectedIndex = 0;
             }
