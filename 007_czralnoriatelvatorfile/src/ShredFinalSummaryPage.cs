@@ -54,7 +54,7 @@ namespace cz.ralnoria.telvator.file
             // The index comes from the cursor position, so a double-click on blank space below the
             // items gives -1 and shows nothing.
             int index = lstFailed.IndexFromPoint(lstFailed.PointToClient(System.Windows.Forms.Cursor.Position));
-            if (index != -1)
+            if (index != ListBox.NoMatches)
             {
                 info = lstFailed.Items[index] as ShredOperationProblem;
             }
