@@ -74,8 +74,7 @@ namespace cz.ralnoria.telvator.file
 		/// </summary>
 		private Pkcs7MessageRecipient SelectRecipient( Pkcs7MessageRecipient[] recipients )
 		{
-			ShowSelectRecipientDlgProc dlgProc = new ShowSelectRecipientDlgProc( ShowSelectRecipientDlg );
-			return (Pkcs7MessageRecipient)Invoke( dlgProc, (object)recipients );
+			return (Pkcs7MessageRecipient)Invoke( new ShowSelectRecipientDlgProc( ShowSelectRecipientDlg ), (object)recipients );
 		}
 
 		/// <summary>
@@ -137,8 +136,8 @@ namespace cz.ralnoria.telvator.file
 		{
 			if( ItsTimeToUpdateProgress() )
 			{
-				double p = bytesRead * 100.0 / bytesTotal;
-				UpdateProgress( (int)p, string.Format( readingOnly ? Properties.Resources.msgDecryptingFileOnlyReading : Properties.Resources.msgDecryptingFile, currentOutputFileName ) );
+				double percent = bytesRead * 100.0 / bytesTotal;
+				UpdateProgress( (int)percent, string.Format( readingOnly ? Properties.Resources.msgDecryptingFileOnlyReading : Properties.Resources.msgDecryptingFile, currentOutputFileName ) );
 			}
 		}
 
