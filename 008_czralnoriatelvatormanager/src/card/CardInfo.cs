@@ -79,9 +79,9 @@ namespace cz.ralnoria.telvator.manager.card
             {
                 if (slot is ISlotGetIssuerAndHolder)
                 {
-                    CardIssuerAndHolder ver = ((ISlotGetIssuerAndHolder)slot).IssuerAndHolder;
-                    gInfo.Issuer = ver.Issuer;
-                    gInfo.Holder = ver.Holder;
+                    CardIssuerAndHolder issuerAndHolder = ((ISlotGetIssuerAndHolder)slot).IssuerAndHolder;
+                    gInfo.Issuer = issuerAndHolder.Issuer;
+                    gInfo.Holder = issuerAndHolder.Holder;
                 }
             }
             catch { }
@@ -95,21 +95,21 @@ namespace cz.ralnoria.telvator.manager.card
         /// </summary>
         public static CardInfo ReadCard(Slot slot)
         {
-            CardGeneralInfo GeneralInfo = null;
+            CardGeneralInfo generalInfo = null;
 
             try
             {
                 TokenInfo tokInfo;
 
-                GeneralInfo = LoadGeneralInfo(slot, out tokInfo);
+                generalInfo = LoadGeneralInfo(slot, out tokInfo);
 
                 Session session = slot.OpenSerialSession(true);
-                return new CardInfoFull(GeneralInfo, tokInfo, slot, session);
+                return new CardInfoFull(generalInfo, tokInfo, slot, session);
             }
             catch (Exception ex)
             {
-                if (GeneralInfo == null) GeneralInfo = new CardGeneralInfo();
-                return new CardInfo(slot, GeneralInfo, ex);
+                if (generalInfo == null) generalInfo = new CardGeneralInfo();
+                return new CardInfo(slot, generalInfo, ex);
             }
         }
 
