@@ -383,20 +383,20 @@ namespace cz.ralnoria.telvator.manager
 
         private void FillGeneral(CardInfoFull card)
         {
-            CardGeneralInfo g = card.GeneralInfo;
+            CardGeneralInfo general = card.GeneralInfo;
             propertyPage.AddPropAlways(Resources.propReader, card.slot.Name);
-            propertyPage.AddPropAlways(Resources.propCardName, g.Name);
-            propertyPage.AddPropAlways(Resources.propLabel, g.Label);
-            propertyPage.AddPropAlways(Resources.propSerial, g.Serial);
+            propertyPage.AddPropAlways(Resources.propCardName, general.Name);
+            propertyPage.AddPropAlways(Resources.propLabel, general.Label);
+            propertyPage.AddPropAlways(Resources.propSerial, general.Serial);
             if (card.TokenInfo != null)
                 propertyPage.AddProp(Resources.propManufacturer, card.TokenInfo.ManufacturerID);
-            propertyPage.AddProp(Resources.propATR, g.ATR);
-            propertyPage.AddProp(Resources.propAppletVersion, g.AppVersion);
-            propertyPage.AddProp(Resources.propIssuer, g.Issuer);
-            propertyPage.AddProp(Resources.propHolder, g.Holder);
-            propertyPage.AddProp(Resources.propCsp, g.Csp);
-            propertyPage.AddProp(Resources.propKsp, g.Ksp);
-            propertyPage.AddYesNoProperty(Resources.propProtectedAuthPath, g.HasProtectedAuthPath);
+            propertyPage.AddProp(Resources.propATR, general.ATR);
+            propertyPage.AddProp(Resources.propAppletVersion, general.AppVersion);
+            propertyPage.AddProp(Resources.propIssuer, general.Issuer);
+            propertyPage.AddProp(Resources.propHolder, general.Holder);
+            propertyPage.AddProp(Resources.propCsp, general.Csp);
+            propertyPage.AddProp(Resources.propKsp, general.Ksp);
+            propertyPage.AddYesNoProperty(Resources.propProtectedAuthPath, general.HasProtectedAuthPath);
         }
 
         private static string Bytes(long value)
@@ -408,16 +408,16 @@ namespace cz.ralnoria.telvator.manager
         {
             if (card.DataObjectMemory != null)
             {
-                DataObjectMemoryInfo m = card.DataObjectMemory.Value;
-                propertyPage.AddPropAlways(Resources.propDataMemoryTotal, Bytes(m.Total));
-                propertyPage.AddPropAlways(Resources.propDataMemoryUsed, Bytes(m.Used));
-                propertyPage.AddPropAlways(Resources.propDataMemoryFree, Bytes(m.Free));
+                DataObjectMemoryInfo memory = card.DataObjectMemory.Value;
+                propertyPage.AddPropAlways(Resources.propDataMemoryTotal, Bytes(memory.Total));
+                propertyPage.AddPropAlways(Resources.propDataMemoryUsed, Bytes(memory.Used));
+                propertyPage.AddPropAlways(Resources.propDataMemoryFree, Bytes(memory.Free));
             }
-            TokenInfo t = card.TokenInfo;
-            if (t != null && !TokenInfo.IsUnavailable(t.TotalPublicMemory))
-                propertyPage.AddPropAlways(Resources.propPublicMemory, string.Format(Resources.strFreeOfTotal, Bytes((long)t.FreePublicMemory), Bytes((long)t.TotalPublicMemory)));
-            if (t != null && !TokenInfo.IsUnavailable(t.TotalPrivateMemory))
-                propertyPage.AddPropAlways(Resources.propPrivateMemory, string.Format(Resources.strFreeOfTotal, Bytes((long)t.FreePrivateMemory), Bytes((long)t.TotalPrivateMemory)));
+            TokenInfo tokenInfo = card.TokenInfo;
+            if (tokenInfo != null && !TokenInfo.IsUnavailable(tokenInfo.TotalPublicMemory))
+                propertyPage.AddPropAlways(Resources.propPublicMemory, string.Format(Resources.strFreeOfTotal, Bytes((long)tokenInfo.FreePublicMemory), Bytes((long)tokenInfo.TotalPublicMemory)));
+            if (tokenInfo != null && !TokenInfo.IsUnavailable(tokenInfo.TotalPrivateMemory))
+                propertyPage.AddPropAlways(Resources.propPrivateMemory, string.Format(Resources.strFreeOfTotal, Bytes((long)tokenInfo.FreePrivateMemory), Bytes((long)tokenInfo.TotalPrivateMemory)));
             if (card.KeySlots != null)
                 foreach (KeyValuePair<uint, KeySizeStat> size in card.KeySlots.Value.DifferentSizes)
                     propertyPage.AddPropAlways(string.Format(Resources.propKeySlots, size.Key),
