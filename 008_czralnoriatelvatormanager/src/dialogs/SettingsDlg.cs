@@ -216,12 +216,12 @@ namespace cz.ralnoria.telvator.manager.dialogs
             cmbApp.Tag = appsWithDefaultModule[index];
             cmbApp.Items.Clear();
             cmbApp.Items.AddRange(allModules);
-            var driversDefaultDriver = config.GetDefaultModuleId(appsWithDefaultModule[index].Id);
+            var defaultModuleId = config.GetDefaultModuleId(appsWithDefaultModule[index].Id);
             // If the app's default is null, the leading null entry matches. If nothing matches,
             // the selection stays at -1 after Clear.
             for (int j = 0; j < cmbApp.Items.Count; j++)
             {
-                if (((ModuleListItem) cmbApp.Items[j]).Id == driversDefaultDriver)
+                if (((ModuleListItem) cmbApp.Items[j]).Id == defaultModuleId)
                     cmbApp.SelectedIndex = j;
             }
 
