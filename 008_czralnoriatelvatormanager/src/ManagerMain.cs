@@ -191,21 +191,21 @@ namespace cz.ralnoria.telvator.manager
                 }
             }
             cardOpToolStrip.Height = 37;
-            foreach (ToolStripItem item2 in mainMenu.Items)
+            foreach (ToolStripItem menuItem in mainMenu.Items)
             {
-                if (!(item2 is ToolStripMenuItem))
+                if (!(menuItem is ToolStripMenuItem))
                 {
                     // Turns off drop-down tooltips because each item's ToolTipText is shown in the
                     // status bar instead. Only first-level drop-down items are wired for this.
                     continue;
                 }
-                ((ToolStripMenuItem)item2).DropDown.ShowItemToolTips = false;
-                foreach (ToolStripItem current in ((ToolStripMenuItem)item2).DropDownItems)
+                ((ToolStripMenuItem)menuItem).DropDown.ShowItemToolTips = false;
+                foreach (ToolStripItem dropDownItem in ((ToolStripMenuItem)menuItem).DropDownItems)
                 {
-                    if (current is ToolStripMenuItem)
+                    if (dropDownItem is ToolStripMenuItem)
                     {
-                        current.MouseEnter += item_MouseEnter;
-                        current.MouseLeave += item_MouseLeave;
+                        dropDownItem.MouseEnter += item_MouseEnter;
+                        dropDownItem.MouseLeave += item_MouseLeave;
                     }
                 }
             }
@@ -286,11 +286,11 @@ namespace cz.ralnoria.telvator.manager
                 pkcsModulesMenu.Visible = true;
                 if (platform == TelvaTorPlatform.WINDOWS)
                 {
-                    ToolStripMenuItem toolStripMenuItem = new ToolStripMenuItem(Resources.miUserCertMgr);
-                    toolStripMenuItem.Click += miUserCertMgr_Click;
+                    ToolStripMenuItem userCertMgrItem = new ToolStripMenuItem(Resources.miUserCertMgr);
+                    userCertMgrItem.Click += miUserCertMgr_Click;
                     // Inserted at index 0 with a separator at index 1, ahead of the designer's
                     // activation and exit items.
-                    fileToolStripMenuItem.DropDownItems.Insert(0, toolStripMenuItem);
+                    fileToolStripMenuItem.DropDownItems.Insert(0, userCertMgrItem);
                     fileToolStripMenuItem.DropDownItems.Insert(1, new ToolStripSeparator());
                 }
             }
@@ -386,13 +386,13 @@ namespace cz.ralnoria.telvator.manager
             {
                 dropDownItem.Enabled = false;
             }
-            foreach (ToolStripItem dropDownItem2 in dataObjectsToolStripMenuItem.DropDownItems)
+            foreach (ToolStripItem dropDownItem in dataObjectsToolStripMenuItem.DropDownItems)
             {
-                dropDownItem2.Enabled = false;
+                dropDownItem.Enabled = false;
             }
-            foreach (ToolStripItem dropDownItem3 in pINAndPUKToolStripMenuItem.DropDownItems)
+            foreach (ToolStripItem dropDownItem in pINAndPUKToolStripMenuItem.DropDownItems)
             {
-                dropDownItem3.Enabled = false;
+                dropDownItem.Enabled = false;
             }
             foreach (ToolStripItem item in cardOpToolStrip.Items)
             {
