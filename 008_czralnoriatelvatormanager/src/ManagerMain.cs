@@ -17,8 +17,6 @@ namespace cz.ralnoria.telvator.manager
 {
     public class ManagerMain : Form, IFormWithActivationState
     {
-        private delegate void VoidFunc();
-
         private PkcsModuleSelector pkcsModules;
 
         private CardManagerPanel cardManager;
@@ -276,7 +274,7 @@ namespace cz.ralnoria.telvator.manager
             {
                 cardManager.JoinPkcsThreads();
             }
-            Invoke(new VoidFunc(UIAfterUnloadModule));
+            Invoke(new MethodInvoker(UIAfterUnloadModule));
         }
 
         private void checkPowerUserMenuItems()
