@@ -358,7 +358,6 @@ namespace cz.ralnoria.telvator.manager
 
         private void button_EnabledChanged(object sender, EventArgs e)
         {
-            _ = (ToolStripButton)sender;
         }
 
         /// <summary>

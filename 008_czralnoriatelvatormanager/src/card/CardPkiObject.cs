@@ -480,8 +480,7 @@ namespace cz.ralnoria.telvator.manager.card
 
         private void ChangeStrongProtectionProc(object o)
         {
-            bool opt = (bool)o;
-            ((IPrivateKeyProtection)this.PrKey).StrongProtected = opt;
+            ((IPrivateKeyProtection)this.PrKey).StrongProtected = (bool)o;
             // Reads the flag back from the key rather than keeping the requested value, so the
             // cache shows what the card actually holds.
             this.PrIsStrongProtected = ((IPrivateKeyProtection)this.PrKey).StrongProtected;
@@ -497,8 +496,7 @@ namespace cz.ralnoria.telvator.manager.card
 
             if (!this.LoginIfNeeded(managerPanel)) return;
 
-            bool param = dlg.StrongProtected;
-            CardOperationDlg.StartAndCheck(managerPanel, Properties.Resources.processChangingAttr, this.ChangeStrongProtectionProc, param);
+            CardOperationDlg.StartAndCheck(managerPanel, Properties.Resources.processChangingAttr, this.ChangeStrongProtectionProc, dlg.StrongProtected);
 
             managerPanel.ReselectCurrentPage();
         }
