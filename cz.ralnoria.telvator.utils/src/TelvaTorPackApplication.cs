@@ -10,7 +10,7 @@ namespace cz.ralnoria.telvator.utils
     /// </summary>
     public class TelvaTorPackApplication
     {
-        public static readonly TelvaTorPackApplication Manager = new TelvaTorPackApplication("Manager", "TelvaTor Manager", "Manager", "008_czralnoriatelvatormanager");
+        public static readonly TelvaTorPackApplication Manager = new TelvaTorPackApplication("Manager", "TelvaTor Manager", "Manager", "Manager");
         public static readonly TelvaTorPackApplication Safe = new TelvaTorPackApplication("Safe", "OKsafe", "OKsafe", "009_czralnoriatelvatorsafe");
         public static readonly TelvaTorPackApplication Disk = new TelvaTorPackApplication("Disk", "OKdisk", "OKdisk", "OKdisk");
         public static readonly TelvaTorPackApplication File = new TelvaTorPackApplication("File", "TelvaTor File", "FileGui", "FileGui");
