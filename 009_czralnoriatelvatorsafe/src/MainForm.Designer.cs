@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using cz.ralnoria.telvator.safe.GUI;
-using cz.ralnoria.telvator.safe.GUI.helpers;
+using cz.ralnoria.telvator.safe.GUI.Helpers;
 
 namespace cz.ralnoria.telvator.safe {
     partial class MainForm {
@@ -137,7 +137,7 @@ namespace cz.ralnoria.telvator.safe {
             this.contextMenuNotifyIcon = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.exitToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
             this.imageListToolbar = new System.Windows.Forms.ImageList(this.components);
-            this.treeDataProviders = new cz.ralnoria.telvator.safe.GUI.helpers.TreeDataProviders();
+            this.treeDataProviders = new cz.ralnoria.telvator.safe.GUI.Helpers.TreeDataProviders();
             this.controlApplication1 = new cz.ralnoria.telvator.safe.GUI.ControlApplication();
             toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
             System.Windows.Forms.ToolStripSeparator toolStripSeparator3 = new System.Windows.Forms.ToolStripSeparator();
@@ -562,12 +562,12 @@ namespace cz.ralnoria.telvator.safe {
             this.treeDataProviders.ContextMenuStripTree = this.contextMenuTree;
             resources.ApplyResources(this.treeDataProviders, "treeDataProviders");
             this.treeDataProviders.Name = "treeDataProviders";
-            this.treeDataProviders.ProviderMode = cz.ralnoria.telvator.safe.GUI.helpers.TreeDataProvidersMode.ONE_AUTHORIZED_DATAPROVIDER;
+            this.treeDataProviders.ProviderMode = cz.ralnoria.telvator.safe.GUI.Helpers.TreeDataProvidersMode.ONE_AUTHORIZED_DATAPROVIDER;
             this.treeDataProviders.SelectedProvider = null;
-            this.treeDataProviders.ProviderForcedRemoved += new cz.ralnoria.telvator.safe.GUI.helpers.TokenStatusHandler(this.DataProvider_TokenRemoved);
-            this.treeDataProviders.TokenSelected += new cz.ralnoria.telvator.safe.GUI.helpers.TokenSelectedHandler(this.treeDataProviders_TokenSelected);
+            this.treeDataProviders.ProviderForcedRemoved += new cz.ralnoria.telvator.safe.GUI.Helpers.TokenStatusHandler(this.DataProvider_TokenRemoved);
+            this.treeDataProviders.TokenSelected += new cz.ralnoria.telvator.safe.GUI.Helpers.TokenSelectedHandler(this.treeDataProviders_TokenSelected);
             this.treeDataProviders.ProviderLoginRequired += new System.EventHandler(this.treeDataProviders_ProviderLoginRequired);
-            this.treeDataProviders.RecordSelected += new cz.ralnoria.telvator.safe.GUI.helpers.RecordSelectedHandler(this.treeDataProviders_RecordSelected);
+            this.treeDataProviders.RecordSelected += new cz.ralnoria.telvator.safe.GUI.Helpers.RecordSelectedHandler(this.treeDataProviders_RecordSelected);
             // 
             // controlApplication1
             // 

@@ -9,7 +9,7 @@ using System.Threading;
 using System.Windows.Forms;
 using cz.ralnoria.telvator.safe.GUI;
 using cz.ralnoria.telvator.safe.GUI.Dialogs;
-using cz.ralnoria.telvator.safe.GUI.helpers;
+using cz.ralnoria.telvator.safe.GUI.Helpers;
 using cz.ralnoria.telvator.safe.Properties;
 using cz.ralnoria.telvator.utils;
 using cz.ralnoria.telvator.utils.card;

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using cz.ralnoria.telvator.safe;
 using cz.ralnoria.telvator.safe.GUI;
 using cz.ralnoria.telvator.safe.GUI.Dialogs;
-using cz.ralnoria.telvator.safe.GUI.helpers;
+using cz.ralnoria.telvator.safe.GUI.Helpers;
 using cz.ralnoria.telvator.safe.Properties;
 using cz.ralnoria.telvator.utils.card;
 using Org.BouncyCastle.Asn1;

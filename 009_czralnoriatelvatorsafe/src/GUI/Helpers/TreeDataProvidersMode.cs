@@ -1,4 +1,4 @@
-namespace cz.ralnoria.telvator.safe.GUI.helpers
+namespace cz.ralnoria.telvator.safe.GUI.Helpers
 {
 	public delegate void RecordSelectedHandler(object sender, IDataProvider provider, ICustomRecord record, System.Windows.Forms.TreeNode node);
 	public delegate void TokenSelectedHandler(object sender, IDataProvider provider);

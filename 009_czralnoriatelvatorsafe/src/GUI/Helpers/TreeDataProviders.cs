@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using cz.ralnoria.telvator.safe.Properties;
 
 
-namespace cz.ralnoria.telvator.safe.GUI.helpers
+namespace cz.ralnoria.telvator.safe.GUI.Helpers
 {
     /// <summary>
     /// TreeDataProviders je strom, ktery se stara o vyklresleni jednotlivych poskytovatelu a jejich aplikaci, webovych zaznamu a poznamek.
