@@ -149,7 +149,7 @@ namespace cz.ralnoria.telvator.safe
 
         private static IEnumerable<KeyCommand> ParseKeys(string strKeys)
         {
-            List<KeyCommand> l = new List<KeyCommand>();
+            List<KeyCommand> keys = new List<KeyCommand>();
             var regex = "\\[([^>,]+),([^>,]+),([^>,]+)\\]";
 
             Regex rx = new Regex(regex);
@@ -157,10 +157,10 @@ namespace cz.ralnoria.telvator.safe
             foreach (Match match in rx.Matches(strKeys))
             {
                 KeyCommand k = new KeyCommand(match.Groups[1].Value, match.Groups[2].Value, match.Groups[3].Value);
-                l.Add(k);
+                keys.Add(k);
             }
 
-            return l;
+            return keys;
         }
 
         /// <summary>

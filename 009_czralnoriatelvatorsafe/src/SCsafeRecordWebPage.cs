@@ -22,20 +22,20 @@ namespace cz.ralnoria.telvator.safe
 
             foreach (DerSequence sequFormItem in prFormData)
             {
-                DerEnumerated valEvType = (DerEnumerated)sequFormItem[0];
-                switch ((int)valEvType.Value.IntValue)
+                DerEnumerated fieldType = (DerEnumerated)sequFormItem[0];
+                switch ((int)fieldType.Value.IntValue)
                 {
                     case 0: // form.LoginField
-                        DerUtf8String li = sequFormItem[1] as DerUtf8String;
+                        DerUtf8String loginField = sequFormItem[1] as DerUtf8String;
                         if (!passwordFromSSLFormFound || Login == "")
                         {
-                            Login = li.GetString();
+                            Login = loginField.GetString();
                         }
                         break;
 
                     case 1: // form.PasswordField
-                        DerUtf8String pa = sequFormItem[1] as DerUtf8String;
-                        Password = pa.GetString();
+                        DerUtf8String passwordField = sequFormItem[1] as DerUtf8String;
+                        Password = passwordField.GetString();
                         passwordFromSSLFormFound = true;
                         break;
 

@@ -121,9 +121,9 @@ namespace cz.ralnoria.telvator.safe
         {
             try
             {
-                TcpTable tt = TcpTable.GetExtendedTcpTable(false);
+                TcpTable tcpTable = TcpTable.GetExtendedTcpTable(false);
                 int? remoteClientProcessId = null; //Nothing.
-                foreach (var row in tt.Rows)
+                foreach (var row in tcpTable.Rows)
                 {
                     if (row.LocalEndPoint.Equals(client.Client.RemoteEndPoint))
                     {

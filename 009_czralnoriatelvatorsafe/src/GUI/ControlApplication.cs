@@ -46,7 +46,7 @@ namespace cz.ralnoria.telvator.safe.GUI
         /// the flag cancels validation so the message box taking focus does not trigger the save
         /// prompt.
         /// </summary>
-        private void ControlNote_Validating(object sender, CancelEventArgs e)
+        private void ControlApplication_Validating(object sender, CancelEventArgs e)
         {
             if (explicitlyStopValidation)
             {
@@ -328,7 +328,7 @@ namespace cz.ralnoria.telvator.safe.GUI
             {
                 // VYVOLEJ UNMANAGED FCI A DOPLN NAZVY TITULKU OKEN -> ADD
                 // http://msdn.microsoft.com/en-us/library/windows/desktop/ms633505
-                NativeWin32.EnumWindowsProc enumfce = delegate (IntPtr hWnd, IntPtr lParam)
+                NativeWin32.EnumWindowsProc enumWindowsProc = delegate (IntPtr hWnd, IntPtr lParam)
                 {
                 // Get the window's title;
                 string strTitle = GetWindowText(hWnd);
@@ -344,7 +344,7 @@ namespace cz.ralnoria.telvator.safe.GUI
                     // Returning true continues the enumeration.
                     return true;
                 };
-                NativeWin32.EnumWindows(enumfce, IntPtr.Zero);
+                NativeWin32.EnumWindows(enumWindowsProc, IntPtr.Zero);
             }
             catch (Exception)
             {
@@ -402,10 +402,10 @@ namespace cz.ralnoria.telvator.safe.GUI
             if (!isValid)
             {
                 explicitlyStopValidation = true;
-                var ao = TelvaTorApplication.ShowMessage(this.Parent, cz.ralnoria.telvator.safe.Properties.Resources.ControlApplication_SequenceNotValidQuestion, 
+                var answer = TelvaTorApplication.ShowMessage(this.Parent, cz.ralnoria.telvator.safe.Properties.Resources.ControlApplication_SequenceNotValidQuestion, 
                     System.Windows.Forms.MessageBoxButtons.YesNo , System.Windows.Forms.MessageBoxIcon.Question);
                 explicitlyStopValidation =  false ;
-                if (ao == DialogResult.No) return;
+                if (answer == DialogResult.No) return;
 
             }
             CommandDlg2 dlg = new CommandDlg2 (edCommands.Text);
@@ -708,7 +708,7 @@ namespace cz.ralnoria.telvator.safe.GUI
             this.Controls.Add(this.label1);
             this.Font = null;
             this.Name = "ControlApplication";
-            this.Validating += new System.ComponentModel.CancelEventHandler(this.ControlNote_Validating);
+            this.Validating += new System.ComponentModel.CancelEventHandler(this.ControlApplication_Validating);
             this.ResumeLayout(false);
             this.PerformLayout();
         }

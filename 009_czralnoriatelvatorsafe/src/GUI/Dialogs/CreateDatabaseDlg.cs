@@ -73,16 +73,16 @@ namespace cz.ralnoria.telvator.safe.GUI.Dialogs
             }
             try
             {
-                Exception ee = CardOperationDlg.Start(this, Resources.CreateDatabaseDlg_CreatingDatabase, o =>
+                Exception error = CardOperationDlg.Start(this, Resources.CreateDatabaseDlg_CreatingDatabase, o =>
                 {
                     DataProvider.CreateDatabase(DBsize, DBname);
                     DataProvider.Save();
                 }, null);
-                if (ee != null)
+                if (error != null)
                 {
                     // Rethrown so a Pkcs11Exception from the worker thread is shown together with
                     // its message.
-                    throw ee;
+                    throw error;
                 }
                 this.DialogResult = DialogResult.OK;
             }

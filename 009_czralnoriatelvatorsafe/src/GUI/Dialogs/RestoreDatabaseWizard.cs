@@ -58,12 +58,12 @@ namespace cz.ralnoria.telvator.safe.GUI.Dialogs
         {
             try
             {
-                Exception ee = CardOperationDlg.Start(this, Resources.RestoreDatabaseWizard_RestoringDatabase, new CardOperationProc(RestoreDBThread), null);
-                if (ee != null)
+                Exception error = CardOperationDlg.Start(this, Resources.RestoreDatabaseWizard_RestoringDatabase, new CardOperationProc(RestoreDBThread), null);
+                if (error != null)
                 {
                     // The worker thread's exception is rethrown here so the typed handlers below
                     // can pick the matching message.
-                    throw ee;
+                    throw error;
                 }
                 TelvaTorApplication.ShowMessage(this, Resources.MSG_DATABASE_RESTORED_SUCCESS);
                 return true;

@@ -278,21 +278,21 @@ namespace cz.ralnoria.telvator.safe.GUI.Helpers
             if (this.ProviderMode == TreeDataProvidersMode.ONE_AUTHORIZED_DATAPROVIDER)
             {
                 //koll predeslych providery
-                List<IDataProvider> tmp = new List<IDataProvider>();
+                List<IDataProvider> otherProviders = new List<IDataProvider>();
                 // Survivors are copied to a separate list first, because RemoveProvider mutates
                 // providers and that collection cannot change while it is being enumerated.
                 foreach (IDataProvider item in providers)
                 {
                     if (item != provider)
-                        tmp.Add(item);
+                        otherProviders.Add(item);
                 }
 
                 //vymaz techto uzlu
-                foreach (IDataProvider tmpProvider in tmp)
+                foreach (IDataProvider otherProvider in otherProviders)
                 {
-                    RemoveProvider(tmpProvider);
+                    RemoveProvider(otherProvider);
                     if (_removeRequire != null)
-                        _removeRequire(tmpProvider);
+                        _removeRequire(otherProvider);
                 }
             }
             //vypis poskytovatele
@@ -391,15 +391,15 @@ namespace cz.ralnoria.telvator.safe.GUI.Helpers
             {
                 try
                 {
-                    TreeNode n = tree.SelectedNode;
+                    TreeNode node = tree.SelectedNode;
                     
-                    // When nothing is selected, n is null and the dereference throws. The catch
+                    // When nothing is selected, node is null and the dereference throws. The catch
                     // turns that into a null return.
-                    while (n.Parent != null) //najdu koren v podstromu
+                    while (node.Parent != null) //najdu koren v podstromu
                     {
-                        n = n.Parent;
+                        node = node.Parent;
                     }
-                    return n.Tag as IDataProvider;
+                    return node.Tag as IDataProvider;
                 }
                 catch (Exception)
                 {
@@ -413,8 +413,8 @@ namespace cz.ralnoria.telvator.safe.GUI.Helpers
                     if (value == null) return;
                     // An unknown provider makes Provider2Node throw. The setter swallows this and
                     // the selection stays unchanged.
-                    TreeNode n = Provider2Node(value); //najde se korenovy uzel stromu
-                    tree.SelectedNode = n; //vymeni se selectnuty uzel
+                    TreeNode node = Provider2Node(value); //najde se korenovy uzel stromu
+                    tree.SelectedNode = node; //vymeni se selectnuty uzel
                 }
                 catch (Exception)
                 {
@@ -427,13 +427,13 @@ namespace cz.ralnoria.telvator.safe.GUI.Helpers
         private void tree_AfterSelect(object sender, TreeViewEventArgs e)
         {
             //selectnuty uzel
-            TreeNode tn = tree.SelectedNode;
-            if (tn == null) return; //pokud se nepovedlo ziskat selectnuty uzel, nic se nedeje
+            TreeNode node = tree.SelectedNode;
+            if (node == null) return; //pokud se nepovedlo ziskat selectnuty uzel, nic se nedeje
 
-            bool useColor = tn.Tag is ICustomRecord;
-            nodeColorer.Color(tn, useColor);
+            bool useColor = node.Tag is ICustomRecord;
+            nodeColorer.Color(node, useColor);
 
-            NODE_TYPE type = GetNodeType(tn);
+            NODE_TYPE type = GetNodeType(node);
             switch (type)
             {
                 #region pokud se jedna o poznamku, webovou stranku, aplikaci, providera nebo aplikaci/web/zaznam
@@ -453,7 +453,7 @@ namespace cz.ralnoria.telvator.safe.GUI.Helpers
                     {
                         //udalost pri vybrani noveho zaznamu
                         if (_recordSelectedHandler != null)
-                            _recordSelectedHandler(this, SelectedProvider, tn.Tag as ICustomRecord, tn);
+                            _recordSelectedHandler(this, SelectedProvider, node.Tag as ICustomRecord, node);
                     }
                     break;
                 #endregion
@@ -462,7 +462,7 @@ namespace cz.ralnoria.telvator.safe.GUI.Helpers
                         // A search result's Tag holds the real record node. Setting SelectedNode
                         // raises AfterSelect again for that node, which fires RecordSelected as
                         // REC_*.
-                        tree.SelectedNode = tn.Tag as TreeNode;
+                        tree.SelectedNode = node.Tag as TreeNode;
                     }
                     break;
             }
@@ -517,8 +517,8 @@ namespace cz.ralnoria.telvator.safe.GUI.Helpers
         {
             // Record2Node returns null when the record is not in the tree. Remove is then called
             // on null and throws.
-            TreeNode rec = Record2Node(tree.Nodes, record);
-            rec.Remove();
+            TreeNode node = Record2Node(tree.Nodes, record);
+            node.Remove();
         }
 
         /// <summary>
@@ -526,8 +526,8 @@ namespace cz.ralnoria.telvator.safe.GUI.Helpers
         /// </summary>
         public void RemoveSelectedRecord()
         {
-            TreeNode rec = tree.SelectedNode;
-            rec.Remove();
+            TreeNode node = tree.SelectedNode;
+            node.Remove();
         }
         /// <summary>
         /// Metoda umozni hledat zaznamy podle nejakeho retezce.
@@ -554,9 +554,9 @@ namespace cz.ralnoria.telvator.safe.GUI.Helpers
             //vyhledani zaznamu podle jejich jmena            
             TreeNode[] nodes = FindNodesInTreeView(tree.Nodes, pattern);
             //vlozeni do stromu
-            foreach (TreeNode i in nodes)
+            foreach (TreeNode node in nodes)
             {
-                searchNode.Nodes.Add(i);
+                searchNode.Nodes.Add(node);
             }
             //sbaleni celeho stromu
             // The Search node is selected first. It raises no event, and the collapse then moves no
@@ -724,9 +724,9 @@ namespace cz.ralnoria.telvator.safe.GUI.Helpers
                 else
                     if (node.Nodes.Count > 0)
                     {
-                        TreeNode tmp = Record2Node(node.Nodes, rec);
-                        if (tmp != null)
-                            return tmp;
+                        TreeNode found = Record2Node(node.Nodes, rec);
+                        if (found != null)
+                            return found;
                     }
             }
             return null;
