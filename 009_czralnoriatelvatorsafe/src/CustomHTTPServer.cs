@@ -141,8 +141,7 @@ namespace cz.ralnoria.telvator.safe
             // differs on each run.
             listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            return port;
+            return ((IPEndPoint)listener.LocalEndpoint).Port;
         }
     }
 }

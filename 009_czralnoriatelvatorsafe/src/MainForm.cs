@@ -537,8 +537,7 @@ namespace cz.ralnoria.telvator.safe {
         /// Zobrazení výsledku hledání textu
         /// </summary>
         private void btnSearch_Click(object sender, EventArgs e) {
-            String text = this.cmbSearch.Text;
-            this.treeDataProviders.Search(text);
+            this.treeDataProviders.Search(this.cmbSearch.Text);
         }
 
         private void cmbSearch_KeyPress(object sender, KeyPressEventArgs e) {
@@ -596,8 +595,7 @@ namespace cz.ralnoria.telvator.safe {
         private void saveToolStripButton_Click(object sender, EventArgs e) {
             // The right panel is expected to hold an IRecordGUI control. The save buttons are
             // enabled only by RecordModifiedStatusChanged, which comes from those controls.
-            IRecordGUI record = this.container.Panel2.Controls[0] as IRecordGUI;
-            record.Save();
+            (this.container.Panel2.Controls[0] as IRecordGUI).Save();
         }
 
         /// <summary>

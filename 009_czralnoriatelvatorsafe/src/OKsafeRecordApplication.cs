@@ -100,11 +100,11 @@ namespace cz.ralnoria.telvator.safe
         internal OKsafeRecordApplication(DerSequence seq)
             : base("")
         {
-            name = ((seq[0] as DerUtf8String) as DerStringBase).GetString();
-            login = ((seq[1] as DerUtf8String) as DerStringBase).GetString();
-            password = ((seq[2] as DerUtf8String) as DerStringBase).GetString();
-            keysCommand = ((seq[3] as DerUtf8String) as DerStringBase).GetString();
-            active = ((seq[4] as DerBoolean) as DerBoolean).IsTrue;
+            name = (seq[0] as DerUtf8String).GetString();
+            login = (seq[1] as DerUtf8String).GetString();
+            password = (seq[2] as DerUtf8String).GetString();
+            keysCommand = (seq[3] as DerUtf8String).GetString();
+            active = (seq[4] as DerBoolean).IsTrue;
         }
 
         public override Asn1Object ToAsn1Object()

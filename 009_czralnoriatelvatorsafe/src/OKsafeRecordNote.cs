@@ -40,8 +40,8 @@ namespace cz.ralnoria.telvator.safe
     internal OKsafeRecordNote(DerSequence seq)
       : base("")
     {
-      this.name = (((Asn1Sequence)seq)[0] as DerUtf8String).GetString();
-      this.text = (((Asn1Sequence)seq)[1] as DerUtf8String).GetString();
+      this.name = (seq[0] as DerUtf8String).GetString();
+      this.text = (seq[1] as DerUtf8String).GetString();
     }
 
     public override Asn1Object ToAsn1Object()

@@ -40,9 +40,9 @@ namespace cz.ralnoria.telvator.safe
         internal OKsafeRecordWebPage(DerSequence seq)
             : base("")
         {
-            name = ((seq[0] as DerUtf8String) as DerStringBase).GetString();
-            login = ((seq[1] as DerUtf8String) as DerStringBase).GetString();
-            password = ((seq[2] as DerUtf8String) as DerStringBase).GetString();
+            name = (seq[0] as DerUtf8String).GetString();
+            login = (seq[1] as DerUtf8String).GetString();
+            password = (seq[2] as DerUtf8String).GetString();
             active = (seq[3] as DerBoolean).IsTrue;
         }
 

@@ -23,7 +23,7 @@ namespace cz.ralnoria.telvator.safe
             foreach (DerSequence sequFormItem in prFormData)
             {
                 DerEnumerated fieldType = (DerEnumerated)sequFormItem[0];
-                switch ((int)fieldType.Value.IntValue)
+                switch (fieldType.Value.IntValue)
                 {
                     case 0: // form.LoginField
                         DerUtf8String loginField = sequFormItem[1] as DerUtf8String;

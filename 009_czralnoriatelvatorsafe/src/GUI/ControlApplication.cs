@@ -370,14 +370,12 @@ namespace cz.ralnoria.telvator.safe.GUI
             var sb = new StringBuilder(length + 1);
             NativeWin32.GetWindowText(hWnd, sb, sb.Capacity);
 
-            string w = sb.ToString();
-            return w.Trim();
+            return sb.ToString().Trim();
         }
 
         private static int GetWindowStyle(IntPtr hWnd)
         {
-            int iStyle = NativeWin32.GetWindowLong(hWnd, -16);
-            return iStyle;
+            return NativeWin32.GetWindowLong(hWnd, -16);
         }
 
         /// <summary>

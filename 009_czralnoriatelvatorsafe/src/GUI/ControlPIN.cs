@@ -144,9 +144,7 @@ namespace cz.ralnoria.telvator.safe.GUI
         {
             // This callback must be passed a LoginParams, or the unboxing cast throws.
             LoginParams p = (LoginParams)o;
-            IDataProvider provider = p.DataProvider;
-            string password = p.Password;
-            provider.Login(password);
+            p.DataProvider.Login(p.Password);
         }
         #region Component pro zobrazeni ovladacich prvku
         private System.ComponentModel.IContainer components;
