@@ -52,7 +52,7 @@ namespace cz.ralnoria.telvator.safe
             //Extract the code for the pressed key itself
             //*Need to do this cos e.KeyData gives key and modifier 
             //*e.g. Pressed Ctrl+A would give CtrlA not A
-            uint iKeyCode = (uint)kKey & 0x0000ffff;
+            uint iKeyCode = (uint)(kKey & Keys.KeyCode);
 
             //Unregister the hotkey first if anything registered
             UnregisterHotKey();

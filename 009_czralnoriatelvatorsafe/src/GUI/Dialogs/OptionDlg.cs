@@ -72,15 +72,15 @@ namespace cz.ralnoria.telvator.safe.GUI.Dialogs
 
         private void tbAutoTypeSpeed_Scroll(object sender, EventArgs e)
         {
-            switch (tbAutoTypeSpeed.Value)
+            switch ((AutoTypeSpeed)tbAutoTypeSpeed.Value)
             {
-                case 0:
+                case AutoTypeSpeed.SLOW:
                     lbAutoTypeSpeedText.Text = Resources.OptionDlg_AutoTypeSpeedSlow;
                     break;
-                case 1:
+                case AutoTypeSpeed.NORMAL:
                     lbAutoTypeSpeedText.Text = Resources.OptionDlg_AutoTypeSpeedNormal;
                     break;
-                case 2:
+                case AutoTypeSpeed.FAST:
                     lbAutoTypeSpeedText.Text = Resources.OptionDlg_AutoTypeSpeedFast;
                     break;
             }
