@@ -150,8 +150,8 @@ namespace cz.ralnoria.telvator.safe {
 
             // spuštìní služby loklaního webového serveru pro zobrazování záznamù obsahující webové stránky
             this.webPageService = new WebPageHTTPServerService();
-            this.webPageService.WebPageRecordCreated += new RecordModifiedHandler(_HTTPService_WebPageRecordCreated);
-            this.webPageService.WebPageRecordUpdated += new RecordModifiedHandler(_HTTPService_WebPageRecordUpdated);
+            this.webPageService.WebPageRecordCreated += new RecordModifiedHandler(webPageService_WebPageRecordCreated);
+            this.webPageService.WebPageRecordUpdated += new RecordModifiedHandler(webPageService_WebPageRecordUpdated);
             this.webPageService.MessageRequest += new ShowMessageHandler(Service_MessageRequest);
             this.webPageService.Start();
             this.servicesList.Add(this.webPageService);
@@ -267,7 +267,7 @@ namespace cz.ralnoria.telvator.safe {
         /// <summary>
         /// Metoda asynchronnì volaná pøi editaci záznamu pole URL z lokálního HTTP serveru.
         /// </summary>
-        private void _HTTPService_WebPageRecordUpdated(IDataProvider provider, IWebPageRecord record) {
+        private void webPageService_WebPageRecordUpdated(IDataProvider provider, IWebPageRecord record) {
             this.BeginInvoke(new MethodInvoker(delegate {
                 this.treeDataProviders.RemoveRecord(record);
                 this.treeDataProviders.AddRecord(provider, record);
@@ -277,7 +277,7 @@ namespace cz.ralnoria.telvator.safe {
         /// <summary>
         /// Metoda asynchronnì pro pøidání vytvoøeného záznamu do stromu pøes HTTP server.
         /// </summary>
-        private void _HTTPService_WebPageRecordCreated(IDataProvider provider, IWebPageRecord record) {
+        private void webPageService_WebPageRecordCreated(IDataProvider provider, IWebPageRecord record) {
             this.BeginInvoke(new MethodInvoker(() => {
                 this.treeDataProviders.AddRecord(provider, record);
             }));

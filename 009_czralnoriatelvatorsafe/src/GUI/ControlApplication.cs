@@ -126,7 +126,7 @@ namespace cz.ralnoria.telvator.safe.GUI
             CheckChanges();
         }
 
-        private void edName_TextChanged(object sender, EventArgs e)
+        private void cmbName_TextChanged(object sender, EventArgs e)
         {
             CheckChanges();
         }
@@ -305,7 +305,7 @@ namespace cz.ralnoria.telvator.safe.GUI
             MessageBox.Show(sendkeyseqence);
         }
 
-        private void lbReadOnly_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        private void lblConvert_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             if (this.ConvertProviderClicked!=null)
                 ConvertProviderClicked(this, EventArgs.Empty);
@@ -615,7 +615,7 @@ namespace cz.ralnoria.telvator.safe.GUI
             this.lblConvert.LinkColor = System.Drawing.Color.DarkOliveGreen;
             this.lblConvert.Name = "lblConvert";
             this.lblConvert.TabStop = true;
-            this.lblConvert.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lbReadOnly_LinkClicked);
+            this.lblConvert.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lblConvert_LinkClicked);
             // 
             // horizontalRule2
             // 
@@ -639,7 +639,7 @@ namespace cz.ralnoria.telvator.safe.GUI
             this.cmbName.FormattingEnabled = true;
             this.cmbName.Name = "cmbName";
             this.cmbName.DropDown += new System.EventHandler(this.cmbName_DropDown);
-            this.cmbName.TextChanged += new System.EventHandler(this.edName_TextChanged);
+            this.cmbName.TextChanged += new System.EventHandler(this.cmbName_TextChanged);
             // 
             // lnkReset
             // 

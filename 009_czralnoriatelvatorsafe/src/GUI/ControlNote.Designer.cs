@@ -106,7 +106,7 @@ namespace cz.ralnoria.telvator.safe.GUI
             this.lblConvert.LinkColor = System.Drawing.Color.DarkOliveGreen;
             this.lblConvert.Name = "lblConvert";
             this.lblConvert.TabStop = true;
-            this.lblConvert.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lbReadOnly_LinkClicked);
+            this.lblConvert.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lblConvert_LinkClicked);
             // 
             // horizontalRule2
             // 

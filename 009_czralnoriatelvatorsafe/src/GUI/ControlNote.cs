@@ -152,7 +152,7 @@ namespace cz.ralnoria.telvator.safe.GUI
         }
 
 
-        private void lbReadOnly_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        private void lblConvert_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             if (ConvertProviderClicked != null)
             {
