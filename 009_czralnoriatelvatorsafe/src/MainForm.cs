@@ -9,7 +9,7 @@ using System.Threading;
 using System.Windows.Forms;
 using cz.ralnoria.telvator.safe.GUI;
 using cz.ralnoria.telvator.safe.GUI.Dialogs;
-using cz.ralnoria.telvator.safe.GUI.helpers;
+using cz.ralnoria.telvator.safe.GUI.Helpers;
 using cz.ralnoria.telvator.safe.Properties;
 using cz.ralnoria.telvator.utils;
 using cz.ralnoria.telvator.utils.card;
@@ -150,8 +150,8 @@ namespace cz.ralnoria.telvator.safe {
 
             // spuštìní služby loklaního webového serveru pro zobrazování záznamù obsahující webové stránky
             this.webPageService = new WebPageHTTPServerService();
-            this.webPageService.WebPageRecordCreated += new RecordModifiedHandler(_HTTPService_WebPageRecordCreated);
-            this.webPageService.WebPageRecordUpdated += new RecordModifiedHandler(_HTTPService_WebPageRecordUpdated);
+            this.webPageService.WebPageRecordCreated += new RecordModifiedHandler(webPageService_WebPageRecordCreated);
+            this.webPageService.WebPageRecordUpdated += new RecordModifiedHandler(webPageService_WebPageRecordUpdated);
             this.webPageService.MessageRequest += new ShowMessageHandler(Service_MessageRequest);
             this.webPageService.Start();
             this.servicesList.Add(this.webPageService);
@@ -267,7 +267,7 @@ namespace cz.ralnoria.telvator.safe {
         /// <summary>
         /// Metoda asynchronnì volaná pøi editaci záznamu pole URL z lokálního HTTP serveru.
         /// </summary>
-        private void _HTTPService_WebPageRecordUpdated(IDataProvider provider, IWebPageRecord record) {
+        private void webPageService_WebPageRecordUpdated(IDataProvider provider, IWebPageRecord record) {
             this.BeginInvoke(new MethodInvoker(delegate {
                 this.treeDataProviders.RemoveRecord(record);
                 this.treeDataProviders.AddRecord(provider, record);
@@ -277,7 +277,7 @@ namespace cz.ralnoria.telvator.safe {
         /// <summary>
         /// Metoda asynchronnì pro pøidání vytvoøeného záznamu do stromu pøes HTTP server.
         /// </summary>
-        private void _HTTPService_WebPageRecordCreated(IDataProvider provider, IWebPageRecord record) {
+        private void webPageService_WebPageRecordCreated(IDataProvider provider, IWebPageRecord record) {
             this.BeginInvoke(new MethodInvoker(() => {
                 this.treeDataProviders.AddRecord(provider, record);
             }));
@@ -537,8 +537,7 @@ namespace cz.ralnoria.telvator.safe {
         /// Zobrazení výsledku hledání textu
         /// </summary>
         private void btnSearch_Click(object sender, EventArgs e) {
-            String text = this.cmbSearch.Text;
-            this.treeDataProviders.Search(text);
+            this.treeDataProviders.Search(this.cmbSearch.Text);
         }
 
         private void cmbSearch_KeyPress(object sender, KeyPressEventArgs e) {
@@ -596,8 +595,7 @@ namespace cz.ralnoria.telvator.safe {
         private void saveToolStripButton_Click(object sender, EventArgs e) {
             // The right panel is expected to hold an IRecordGUI control. The save buttons are
             // enabled only by RecordModifiedStatusChanged, which comes from those controls.
-            IRecordGUI record = this.container.Panel2.Controls[0] as IRecordGUI;
-            record.Save();
+            (this.container.Panel2.Controls[0] as IRecordGUI).Save();
         }
 
         /// <summary>

@@ -46,7 +46,7 @@ namespace cz.ralnoria.telvator.safe.GUI
         /// the flag cancels validation so the message box taking focus does not trigger the save
         /// prompt.
         /// </summary>
-        private void ControlNote_Validating(object sender, CancelEventArgs e)
+        private void ControlApplication_Validating(object sender, CancelEventArgs e)
         {
             if (explicitlyStopValidation)
             {
@@ -126,7 +126,7 @@ namespace cz.ralnoria.telvator.safe.GUI
             CheckChanges();
         }
 
-        private void edName_TextChanged(object sender, EventArgs e)
+        private void cmbName_TextChanged(object sender, EventArgs e)
         {
             CheckChanges();
         }
@@ -305,7 +305,7 @@ namespace cz.ralnoria.telvator.safe.GUI
             MessageBox.Show(sendkeyseqence);
         }
 
-        private void lbReadOnly_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        private void lblConvert_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             if (this.ConvertProviderClicked!=null)
                 ConvertProviderClicked(this, EventArgs.Empty);
@@ -328,7 +328,7 @@ namespace cz.ralnoria.telvator.safe.GUI
             {
                 // VYVOLEJ UNMANAGED FCI A DOPLN NAZVY TITULKU OKEN -> ADD
                 // http://msdn.microsoft.com/en-us/library/windows/desktop/ms633505
-                NativeWin32.EnumWindowsProc enumfce = delegate (IntPtr hWnd, IntPtr lParam)
+                NativeWin32.EnumWindowsProc enumWindowsProc = delegate (IntPtr hWnd, IntPtr lParam)
                 {
                 // Get the window's title;
                 string strTitle = GetWindowText(hWnd);
@@ -344,7 +344,7 @@ namespace cz.ralnoria.telvator.safe.GUI
                     // Returning true continues the enumeration.
                     return true;
                 };
-                NativeWin32.EnumWindows(enumfce, IntPtr.Zero);
+                NativeWin32.EnumWindows(enumWindowsProc, IntPtr.Zero);
             }
             catch (Exception)
             {
@@ -370,14 +370,12 @@ namespace cz.ralnoria.telvator.safe.GUI
             var sb = new StringBuilder(length + 1);
             NativeWin32.GetWindowText(hWnd, sb, sb.Capacity);
 
-            string w = sb.ToString();
-            return w.Trim();
+            return sb.ToString().Trim();
         }
 
         private static int GetWindowStyle(IntPtr hWnd)
         {
-            int iStyle = NativeWin32.GetWindowLong(hWnd, -16);
-            return iStyle;
+            return NativeWin32.GetWindowLong(hWnd, -16);
         }
 
         /// <summary>
@@ -402,10 +400,10 @@ namespace cz.ralnoria.telvator.safe.GUI
             if (!isValid)
             {
                 explicitlyStopValidation = true;
-                var ao = TelvaTorApplication.ShowMessage(this.Parent, cz.ralnoria.telvator.safe.Properties.Resources.ControlApplication_SequenceNotValidQuestion, 
+                var answer = TelvaTorApplication.ShowMessage(this.Parent, cz.ralnoria.telvator.safe.Properties.Resources.ControlApplication_SequenceNotValidQuestion, 
                     System.Windows.Forms.MessageBoxButtons.YesNo , System.Windows.Forms.MessageBoxIcon.Question);
                 explicitlyStopValidation =  false ;
-                if (ao == DialogResult.No) return;
+                if (answer == DialogResult.No) return;
 
             }
             CommandDlg2 dlg = new CommandDlg2 (edCommands.Text);
@@ -617,7 +615,7 @@ namespace cz.ralnoria.telvator.safe.GUI
             this.lblConvert.LinkColor = System.Drawing.Color.DarkOliveGreen;
             this.lblConvert.Name = "lblConvert";
             this.lblConvert.TabStop = true;
-            this.lblConvert.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lbReadOnly_LinkClicked);
+            this.lblConvert.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lblConvert_LinkClicked);
             // 
             // horizontalRule2
             // 
@@ -641,7 +639,7 @@ namespace cz.ralnoria.telvator.safe.GUI
             this.cmbName.FormattingEnabled = true;
             this.cmbName.Name = "cmbName";
             this.cmbName.DropDown += new System.EventHandler(this.cmbName_DropDown);
-            this.cmbName.TextChanged += new System.EventHandler(this.edName_TextChanged);
+            this.cmbName.TextChanged += new System.EventHandler(this.cmbName_TextChanged);
             // 
             // lnkReset
             // 
@@ -708,7 +706,7 @@ namespace cz.ralnoria.telvator.safe.GUI
             this.Controls.Add(this.label1);
             this.Font = null;
             this.Name = "ControlApplication";
-            this.Validating += new System.ComponentModel.CancelEventHandler(this.ControlNote_Validating);
+            this.Validating += new System.ComponentModel.CancelEventHandler(this.ControlApplication_Validating);
             this.ResumeLayout(false);
             this.PerformLayout();
         }
