@@ -11,7 +11,7 @@ namespace cz.ralnoria.telvator.utils
     public class TelvaTorPackApplication
     {
         public static readonly TelvaTorPackApplication Manager = new TelvaTorPackApplication("Manager", "TelvaTor Manager", "Manager", "Manager");
-        public static readonly TelvaTorPackApplication Safe = new TelvaTorPackApplication("Safe", "OKsafe", "OKsafe", "009_czralnoriatelvatorsafe");
+        public static readonly TelvaTorPackApplication Safe = new TelvaTorPackApplication("Safe", "OKsafe", "OKsafe", "OKsafe");
         public static readonly TelvaTorPackApplication Disk = new TelvaTorPackApplication("Disk", "OKdisk", "OKdisk", "OKdisk");
         public static readonly TelvaTorPackApplication File = new TelvaTorPackApplication("File", "TelvaTor File", "FileGui", "FileGui");
         public static readonly TelvaTorPackApplication Format = new TelvaTorPackApplication("Format", "TelvaTor Format", "Format", null);
